@@ -1,0 +1,7 @@
+namespace Cynelor.LorviRex.Messages {
+	public enum StringMatchType : byte {
+		Partial,
+		Exact,
+		Regex,
+	}
+}

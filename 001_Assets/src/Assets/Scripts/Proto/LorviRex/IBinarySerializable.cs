@@ -1,0 +1,8 @@
+using System;
+
+namespace Cynelor.LorviRex {
+	public interface IBinarySerializable {
+		ArraySegment<byte> Serialize();
+		void Deserialize(ArraySegment<byte> buffer);
+	}
+}

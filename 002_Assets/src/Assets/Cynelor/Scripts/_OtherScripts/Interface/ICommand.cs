@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Cynelor
+{
+    public interface ICommand
+    {
+        void Do();
+    }
+}

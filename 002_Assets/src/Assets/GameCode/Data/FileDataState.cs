@@ -1,0 +1,8 @@
+namespace FileListInfoGenerator {
+    public enum eFileDataState {
+        Common,
+        New,
+        Update,
+        Lost,
+    }
+}

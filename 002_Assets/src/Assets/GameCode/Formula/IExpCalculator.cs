@@ -1,0 +1,5 @@
+namespace SpeedRunning.Formula {
+    internal interface IExpCalculator {
+        float Calculate();
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+public interface IGameValueSourcePorcess {
+    void ComponentEnable(Action<object> gameValueChangeCallBack);
+    void ComponentDisable(Action<object> gameValueChangeCallBack);
+    void GameValueRefresh(GameValuePurposeDataHolder gvDataHolder);
+}

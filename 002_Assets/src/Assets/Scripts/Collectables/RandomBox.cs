@@ -1,0 +1,28 @@
+using UnityEngine;
+using Assets.Scripts.Button_Commands;
+using Assets.Scripts.Trigger_Events;
+
+public class RandomBox : Collectable
+{
+	protected override void Start ()
+	{
+		base.Start ();
+	}
+
+	protected override void Update ()
+	{
+		base.Update ();
+	}
+
+	public override void TriggerEffect (PlayerControl playerControl = null)
+	{
+		if (playerControl && this.usedID.Contains (playerControl.NetworkPlayerId))
+			return;
+		base.TriggerEffect (playerControl);
+
+		if ((Object)UnitySingleton<GameManager>.Instance.MainLevelControl != (Object)null)
+		{
+			UnitySingleton<GameManager>.Instance.MainLevelControl.GainRandomBox(playerControl.NetworkPlayerId);
+		}
+	}
+}

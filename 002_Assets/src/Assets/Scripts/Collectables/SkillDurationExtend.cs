@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class SkillDurationExtend : Collectable
+{
+	public float duration = 0.5f;
+
+	public override void TriggerEffect (PlayerControl playerControl = null)
+	{
+		base.TriggerEffect (playerControl);
+
+		UnitySingleton<GameManager>.Instance.MainLevelControl.GainObject (playerControl, LevelControl.CollectionTypes.SkillDurationExtend, new float[]{ duration });
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class Energyboost : Collectable
+{
+    public enum ValueTypes
+    {
+        Value,
+        Percentage,
+    }
+
+    [SerializeField]
+    ValueTypes ValueType;
+    [SerializeField]
+    float energy = 200;
+
+	// Use this for initialization
+    protected override void Start()
+    {
+        base.Start();
+    }
+    
+    // Update is called once per frame
+    protected override void Update()
+    {
+        base.Update();
+    }
+    
+    public override void TriggerEffect(PlayerControl playerControl = null)
+    {
+        base.TriggerEffect(playerControl);
+        UnitySingleton<GameManager>.Instance.MainLevelControl.GainENBoost(energy, ValueType);
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class Enlarge : Collectable
+{
+
+   	// Use this for initialization
+    protected override void Start()
+    {
+        base.Start();
+    }
+
+    // Update is called once per frame
+    protected override void Update()
+    {
+        base.Update();
+    }
+
+    public override void TriggerEffect(PlayerControl playerControl = null)
+    {
+        base.TriggerEffect(playerControl);
+        UnitySingleton<GameManager>.Instance.MainLevelControl.MainPlayerControl.GetEnlargeItem();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace SpeedRunning.Schema.Json
+{
+  public class MiracleIapValidateResponseSchema : DefaultRequestJsonSchema
+  {
+    public const String FunctionToken = "mgiapvalidate";
+  }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace SpeedRunning.Schema.Json
+{
+  public class UPointQueryPriceRequestSchema : DefaultRequestJsonSchema
+  {
+    public const String FunctionToken = "upointqueryprice";
+  }
+}

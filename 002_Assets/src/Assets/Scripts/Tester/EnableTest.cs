@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class EnableTest : MonoBehaviour
+{
+	void OnEnable()
+	{
+		Debug.Log("OnEnable");
+	}
+
+	void OnDisable()
+	{
+		Debug.Log("OnDisable");
+	}
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+using System;
+
+public class SkillData
+{
+	public UInt16 ID;
+	public UInt16 SkillName;
+	public UInt16 SkillInfo;
+	public string SkillIcon;
+	public byte SkillSwitch;
+	public float Skillcontinuetime0;
+	public float CoolDownTime;
+	public string SkillHitEffect;
+    public string SkillLoopEffect;
+    public byte SkillMove;
+	public byte SkillFollow;
+	public float SkillMoveTypevalue01;
+	public float SkillMoveTypevalue02;
+	public string SkillGameObject;
+	public UInt16 Destroy;
+	public byte Skilltarget01;
+	public byte SkillFunction01;
+	public Int16 SkillFunctionvalue01;
+	public byte SkillType01;
+	public float SkillValue01_1;
+	public float SkillValue01_2;
+	public string SkillStatusEffect01;
+	public float Skillcontinuetime1;
+	public byte Skilltarget02;
+	public byte SkillFunction02;
+	public Int16 SkillFunctionvalue02;
+	public byte SkillType02;
+	public float SkillValue02_1;
+	public float SkillValue02_2;
+	public string SkillStatusEffect02;
+	public float Skillcontinuetime2;
+	public byte Skilltarget03;
+	public byte SkillFunction03;
+	public Int16 SkillFunctionvalue03;
+	public byte SkillType03;
+	public float SkillValue03_1;
+	public float SkillValue03_2;
+	public string SkillStatusEffect03;
+	public float Skillcontinuetime3;
+	public byte Skilltarget04;
+	public byte SkillFunction04;
+	public Int16 SkillFunctionvalue04;
+	public byte SkillType04;
+	public float SkillValue04_1;
+	public float SkillValue04_2;
+	public string SkillStatusEffect04;
+	public float Skillcontinuetime4;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PetSummonResultUI : MonoBehaviour
+{
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+}

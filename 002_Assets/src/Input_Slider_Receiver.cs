@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[RequireComponent(typeof(UIEventListener))]
+public class Input_Slider_Receiver : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		UIEventListener lis = GetComponent<UIEventListener>();
+		lis.onPress += ReceiveOnPress;
+	}
+	
+	void ReceiveOnPress(GameObject gameObject, bool isPressed)
+	{
+		if (UnitySingleton<GameManager>.Instance.MainLevelControl!=null)
+			UnitySingleton<GameManager>.Instance.MainLevelControl.PlayerSlide(isPressed);
+	}	
+}

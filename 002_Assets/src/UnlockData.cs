@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class UnlockData {
+    public ushort ID;
+    public ushort UnlockDiamond;
+    public byte UnlockConditions;
+    public string UnlockWord;
+    public ushort Unlockvalue;
+    public ushort Unlockcost;
+    public byte Unlocktype; 
+    public ushort UnlockTreasureID;  
+    public ushort UnlockNumber;  
+    public ushort UnlockBoxs;  
+    public ushort UnlockTreasureBox;  
+    
+    public UnlockData()
+    {
+    }  
+}
