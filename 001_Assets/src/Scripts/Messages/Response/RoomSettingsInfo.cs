@@ -1,7 +1,7 @@
 using System;
 using FlatBuffers;
 
-namespace Cynelor.LorviRex.Messages
+namespace Cynelor.LorviRex.Messages.Proto
 {
   public sealed class RoomSettingsInfo : Table
   {
