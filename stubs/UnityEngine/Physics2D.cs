@@ -1,0 +1,463 @@
+// Unity stand-in (not the engine): 2D physics as far as the game needs: bodies move by velocity and gravity, solid
+// colliders push dynamic bodies out (axis-aligned), overlaps send OnTrigger*2D/OnCollision*2D; raycasts/overlaps test the same shapes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode2D { Force, Impulse }
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
+    public enum CollisionDetectionMode2D { None = 0, Discrete = 0, Continuous = 1 }
+    public enum RigidbodySleepMode2D { NeverSleep, StartAwake, StartAsleep }
+    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+
+    public sealed class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public float gravityScale { get; set; } = 1f;
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool simulated { get; set; } = true;
+        public RigidbodyType2D bodyType { get; set; }
+        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
+        public RigidbodyConstraints2D constraints { get; set; }
+        public bool freezeRotation { get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; } set { constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; } }
+        public bool fixedAngle { get { return freezeRotation; } set { freezeRotation = value; } }
+        public RigidbodyInterpolation2D interpolation { get; set; }
+        public CollisionDetectionMode2D collisionDetectionMode { get; set; }
+        public RigidbodySleepMode2D sleepMode { get; set; }
+        public bool useAutoMass { get; set; }
+        public Vector2 centerOfMass { get; set; }
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+        public Vector2 position { get { return transform.position; } set { var p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); } }
+        public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0, 0, value); } }
+        public void MovePosition(Vector2 p) { position = p; }
+        public void MoveRotation(float angle) { rotation = angle; }
+        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
+        public void AddForce(Vector2 force, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic) velocity += force / Mathf.Max(mass, 1e-4f) * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime); }
+        public void AddForceAtPosition(Vector2 force, Vector2 position) { AddForce(force); }
+        public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode) { AddForce(force, mode); }
+        public void AddRelativeForce(Vector2 force) { AddForce(transform.TransformDirection(force)); }
+        public void AddRelativeForce(Vector2 force, ForceMode2D mode) { AddForce(transform.TransformDirection(force), mode); }
+        public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
+        public void AddTorque(float torque, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic && !freezeRotation) angularVelocity += torque / Mathf.Max(mass, 1e-4f) * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime) * Mathf.Rad2Deg; }
+        bool m_Sleeping;
+        public void Sleep() { m_Sleeping = true; }
+        public void WakeUp() { m_Sleeping = false; }
+        public bool IsSleeping() { return m_Sleeping; }
+        public bool IsAwake() { return !m_Sleeping; }
+        public bool IsTouching(Collider2D collider) { return Physics2D.Touching(this, collider); }
+        public bool IsTouchingLayers() { return IsTouchingLayers(-1); }
+        public bool IsTouchingLayers(int layerMask) { return Physics2D.TouchingLayers(this, layerMask); }
+        public bool OverlapPoint(Vector2 point) { return GetComponentsInChildren<Collider2D>().Any(c => c.OverlapPoint(point)); }
+        public Vector2 GetPoint(Vector2 point) { return transform.InverseTransformPoint(point); }
+        public Vector2 GetRelativePoint(Vector2 relativePoint) { return transform.TransformPoint(relativePoint); }
+        internal void Integrate(float dt)
+        {
+            if (!simulated || bodyType == RigidbodyType2D.Static || m_Sleeping) return;
+            var v = velocity;
+            if (bodyType == RigidbodyType2D.Dynamic) { v += Physics2D.gravity * gravityScale * dt; if (drag > 0f) v *= 1f / (1f + drag * dt); }
+            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0f;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0f;
+            velocity = v;
+            var p = transform.position;
+            transform.position = new Vector3(p.x + v.x * dt, p.y + v.y * dt, p.z);
+            if (!freezeRotation && angularVelocity != 0f) rotation += angularVelocity * dt;
+        }
+    }
+
+    public abstract class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+        public bool usedByEffector { get; set; }
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+        public Bounds bounds { get { var r = WorldRect(); return new Bounds(new Vector3(r.center.x, r.center.y, transform.position.z), new Vector3(r.width, r.height, 0f)); } }
+        public int shapeCount { get { return 1; } }
+        internal virtual Vector2 Center { get { return transform.TransformPoint(offset); } }
+        internal abstract Rect WorldRect();
+        internal virtual bool IsCircle { get { return false; } }
+        internal virtual float WorldRadius { get { return 0f; } }
+        internal virtual Vector2[] Segments { get { return null; } }
+        internal bool Live { get { return enabled && gameObject.activeInHierarchy && !m_Destroyed; } }
+        public bool OverlapPoint(Vector2 point) { return Physics2D.Overlaps(this, point, point, 0f); }
+        public bool IsTouching(Collider2D collider) { return Physics2D.Touching(this, collider); }
+        public bool IsTouchingLayers() { return IsTouchingLayers(-1); }
+        public bool IsTouchingLayers(int layerMask) { return Physics2D.TouchingLayers(this, layerMask); }
+        public int Raycast(Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity) { return 0; }
+        static Rect FromPoints(IEnumerable<Vector2> pts) { float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue; foreach (var p in pts) { x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y); } return x0 > x1 ? new Rect() : Rect.MinMaxRect(x0, y0, x1, y1); }
+        internal Rect Box(Vector2 size)
+        {
+            var h = size * 0.5f; var t = transform;
+            return FromPoints(new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }.Select(p => (Vector2)t.TransformPoint(p + offset)));
+        }
+        internal Rect Points(Vector2[] pts) { var t = transform; return FromPoints(pts.Select(p => (Vector2)t.TransformPoint(p + offset))); }
+    }
+
+    public sealed class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+        public float edgeRadius { get; set; }
+        public bool autoTiling { get; set; }
+        internal override Rect WorldRect() { return Box(size); }
+    }
+    public sealed class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+        internal override bool IsCircle { get { return true; } }
+        internal override float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
+        internal override Rect WorldRect() { var c = Center; var r = WorldRadius; return new Rect(c.x - r, c.y - r, 2 * r, 2 * r); }
+    }
+    public sealed class CapsuleCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = new Vector2(0.5f, 1f);
+        internal override Rect WorldRect() { return Box(size); }
+    }
+    public sealed class EdgeCollider2D : Collider2D
+    {
+        public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
+        public float edgeRadius { get; set; }
+        public int pointCount { get { return points.Length; } }
+        public int edgeCount { get { return Math.Max(0, points.Length - 1); } }
+        internal override Rect WorldRect() { return Points(points); }
+        internal override Vector2[] Segments { get { var t = transform; return points.Select(p => (Vector2)t.TransformPoint(p + offset)).ToArray(); } }
+    }
+    public sealed class PolygonCollider2D : Collider2D
+    {
+        readonly List<Vector2[]> m_Paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
+        public Vector2[] points { get { return m_Paths[0]; } set { m_Paths[0] = value; } }
+        public int pathCount { get { return m_Paths.Count; } set { while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]); while (m_Paths.Count > value && value > 0) m_Paths.RemoveAt(m_Paths.Count - 1); } }
+        public Vector2[] GetPath(int index) { return m_Paths[index]; }
+        public void SetPath(int index, Vector2[] points) { pathCount = Math.Max(pathCount, index + 1); m_Paths[index] = points; }
+        public int GetTotalPointCount() { return m_Paths.Sum(p => p.Length); }
+        internal override Rect WorldRect() { return Points(m_Paths.SelectMany(p => p).ToArray()); }
+    }
+
+    public struct ContactPoint2D
+    {
+        public Vector2 point { get; internal set; }
+        public Vector2 normal { get; internal set; }
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+        public Rigidbody2D otherRigidbody { get { return otherCollider == null ? null : otherCollider.attachedRigidbody; } }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+        public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
+        public Vector2 relativeVelocity { get; internal set; }
+        public bool enabled { get { return true; } }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Vector2 centroid { get; set; }
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public float distance { get; set; }
+        public float fraction { get; set; }
+        public Collider2D collider { get; internal set; }
+        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
+        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        public static bool queriesHitTriggers { get; set; } = true;
+        public static bool queriesStartInColliders { get; set; } = true;
+        public static bool raycastsHitTriggers { get { return queriesHitTriggers; } set { queriesHitTriggers = value; } }
+        public static int velocityIterations { get; set; } = 8;
+        public static int positionIterations { get; set; } = 3;
+        static readonly int[] s_Ignore = new int[32];
+        static readonly HashSet<long> s_IgnorePairs = new HashSet<long>();
+        static Dictionary<long, bool> s_Contacts = new Dictionary<long, bool>();
+        static readonly Dictionary<long, Collider2D[]> s_Pair = new Dictionary<long, Collider2D[]>();
+
+        internal static void Reset() { Array.Clear(s_Ignore, 0, 32); s_IgnorePairs.Clear(); s_Contacts.Clear(); s_Pair.Clear(); gravity = new Vector2(0f, -9.81f); queriesHitTriggers = true; }
+        public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            if (ignore) { s_Ignore[layer1] |= 1 << layer2; s_Ignore[layer2] |= 1 << layer1; }
+            else { s_Ignore[layer1] &= ~(1 << layer2); s_Ignore[layer2] &= ~(1 << layer1); }
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_Ignore[layer1] & (1 << layer2)) != 0; }
+        public static void IgnoreCollision(Collider2D a, Collider2D b) { IgnoreCollision(a, b, true); }
+        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore) { if (ignore) s_IgnorePairs.Add(Key(a, b)); else s_IgnorePairs.Remove(Key(a, b)); }
+        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) { return s_IgnorePairs.Contains(Key(a, b)); }
+        static long Key(Collider2D a, Collider2D b) { long x = a.GetInstanceID(), y = b.GetInstanceID(); return x < y ? (x << 32) | (uint)y : (y << 32) | (uint)x; }
+
+        static List<Collider2D> All() { return Object.FindObjectsOfType<Collider2D>().ToList(); }
+
+        // One fixed step: move bodies, push dynamic bodies out of solid colliders, then send the enter/stay/exit messages.
+        internal static void Simulate(float dt)
+        {
+            var bodies = Object.FindObjectsOfType<Rigidbody2D>();
+            if (bodies.Length == 0 && s_Contacts.Count == 0) return;
+            foreach (var b in bodies) b.Integrate(dt);
+            var cols = All();
+            foreach (var b in bodies)
+            {
+                if (b.bodyType != RigidbodyType2D.Dynamic || !b.simulated) continue;
+                foreach (var c in b.GetComponentsInChildren<Collider2D>())
+                {
+                    if (c.isTrigger || c.attachedRigidbody != b) continue;
+                    foreach (var o in cols)
+                    {
+                        if (o.isTrigger || o.attachedRigidbody == b || !CanCollide(c, o)) continue;
+                        Rect a = c.WorldRect(), r = o.WorldRect();
+                        if (!Hit(c, o)) continue;
+                        float dx1 = r.xMax - a.xMin, dx2 = a.xMax - r.xMin, dy1 = r.yMax - a.yMin, dy2 = a.yMax - r.yMin;
+                        float mx = Math.Min(dx1, dx2), my = Math.Min(dy1, dy2);
+                        var v = b.velocity; var p = b.position;
+                        if (my <= mx) { if (dy1 < dy2) { p.y += dy1; if (v.y < 0f) v.y = 0f; } else { p.y -= dy2; if (v.y > 0f) v.y = 0f; } }
+                        else { if (dx1 < dx2) { p.x += dx1; if (v.x < 0f) v.x = 0f; } else { p.x -= dx2; if (v.x > 0f) v.x = 0f; } }
+                        b.position = p; b.velocity = v;
+                    }
+                }
+            }
+            var now = new Dictionary<long, bool>();
+            for (int i = 0; i < cols.Count; i++)
+                for (int j = i + 1; j < cols.Count; j++)
+                {
+                    Collider2D a = cols[i], c = cols[j];
+                    var ra = a.attachedRigidbody; var rc = c.attachedRigidbody;
+                    if ((ra == null && rc == null) || (ra != null && ra == rc) || !CanCollide(a, c)) continue;
+                    bool trig = a.isTrigger || c.isTrigger;
+                    if (!Hit(a, c, trig ? 0f : 0.01f)) continue;
+                    var k = Key(a, c); now[k] = trig; s_Pair[k] = new[] { a, c };
+                    Send(a, c, trig, s_Contacts.ContainsKey(k) ? "Stay" : "Enter");
+                }
+            foreach (var kv in s_Contacts)
+                if (!now.ContainsKey(kv.Key)) { var p = s_Pair[kv.Key]; if (p[0] && p[1]) Send(p[0], p[1], kv.Value, "Exit"); s_Pair.Remove(kv.Key); }
+            s_Contacts = now;
+        }
+
+        static bool CanCollide(Collider2D a, Collider2D b)
+        {
+            return a != b && a.Live && b.Live && !GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) && !s_IgnorePairs.Contains(Key(a, b));
+        }
+
+        static void Send(Collider2D a, Collider2D b, bool trigger, string phase)
+        {
+            if (trigger) { Deliver(a, "OnTrigger" + phase + "2D", b); Deliver(b, "OnTrigger" + phase + "2D", a); return; }
+            Deliver(a, "OnCollision" + phase + "2D", Make(b, a)); Deliver(b, "OnCollision" + phase + "2D", Make(a, b));
+        }
+        static Collision2D Make(Collider2D other, Collider2D self)
+        {
+            var pt = (Vector2)other.WorldRect().center;
+            return new Collision2D { collider = other, otherCollider = self, contacts = new[] { new ContactPoint2D { point = pt, normal = ((Vector2)self.Center - pt).normalized, collider = other, otherCollider = self } } };
+        }
+        static void Deliver(Collider2D to, string msg, object arg)
+        {
+            if (!to) return;
+            Messages.Send(to.gameObject, msg, arg);
+            var rb = to.attachedRigidbody;
+            if (rb != null && rb.gameObject != to.gameObject) Messages.Send(rb.gameObject, msg, arg);
+        }
+
+        internal static bool Touching(Component a, Collider2D b)
+        {
+            foreach (var kv in s_Contacts) { var p = s_Pair[kv.Key]; if ((p[0] == b || p[1] == b) && (Owns(a, p[0]) || Owns(a, p[1]))) return true; }
+            return false;
+        }
+        internal static bool TouchingLayers(Component a, int mask)
+        {
+            foreach (var kv in s_Contacts)
+            {
+                var p = s_Pair[kv.Key];
+                if (Owns(a, p[0]) && p[1] && (mask & (1 << p[1].gameObject.layer)) != 0) return true;
+                if (Owns(a, p[1]) && p[0] && (mask & (1 << p[0].gameObject.layer)) != 0) return true;
+            }
+            return false;
+        }
+        static bool Owns(Component a, Collider2D c) { return c == a || (a is Rigidbody2D && c && c.attachedRigidbody == a); }
+
+        // ---- shape tests ----
+        static bool Hit(Collider2D a, Collider2D b, float slop = 0f)
+        {
+            if (a.IsCircle && b.IsCircle) return ((Vector2)a.Center - b.Center).magnitude < a.WorldRadius + b.WorldRadius + slop;
+            if (a.Segments != null && b.Segments != null) return false;
+            if (a.Segments != null || b.Segments != null) { var e = a.Segments != null ? a : b; var o = e == a ? b : a; return SegmentsHit(e.Segments, o, slop); }
+            if (a.IsCircle || b.IsCircle) { var c = a.IsCircle ? a : b; var o = c == a ? b : a; return CircleRect(c.Center, c.WorldRadius + slop, o.WorldRect()); }
+            Rect ra = a.WorldRect(), rb = b.WorldRect();
+            return ra.xMin < rb.xMax + slop && rb.xMin < ra.xMax + slop && ra.yMin < rb.yMax + slop && rb.yMin < ra.yMax + slop;
+        }
+        static bool CircleRect(Vector2 c, float r, Rect rect) { var q = new Vector2(Mathf.Clamp(c.x, rect.xMin, rect.xMax), Mathf.Clamp(c.y, rect.yMin, rect.yMax)); return (q - c).sqrMagnitude <= r * r; }
+        static bool SegmentsHit(Vector2[] pts, Collider2D o, float slop)
+        {
+            for (int i = 0; i + 1 < pts.Length; i++)
+            {
+                if (o.IsCircle) { if (SegDist(pts[i], pts[i + 1], o.Center) <= o.WorldRadius + slop) return true; }
+                else { var r = o.WorldRect(); r = Rect.MinMaxRect(r.xMin - slop, r.yMin - slop, r.xMax + slop, r.yMax + slop); float t; if (SegRect(pts[i], pts[i + 1], r, out t)) return true; }
+            }
+            return false;
+        }
+        static float SegDist(Vector2 a, Vector2 b, Vector2 p) { var ab = b - a; var t = ab.sqrMagnitude == 0f ? 0f : Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude); return (a + ab * t - p).magnitude; }
+        static bool SegRect(Vector2 a, Vector2 b, Rect r, out float tHit)
+        {
+            float t0 = 0f, t1 = 1f; var d = b - a; tHit = 0f;
+            for (int i = 0; i < 2; i++)
+            {
+                float o = a[i], dd = d[i], mn = i == 0 ? r.xMin : r.yMin, mx = i == 0 ? r.xMax : r.yMax;
+                if (Math.Abs(dd) < 1e-9f) { if (o < mn || o > mx) return false; continue; }
+                float u = (mn - o) / dd, v = (mx - o) / dd; if (u > v) { var t = u; u = v; v = t; }
+                t0 = Math.Max(t0, u); t1 = Math.Min(t1, v); if (t0 > t1) return false;
+            }
+            tHit = t0; return true;
+        }
+        static bool SegCircle(Vector2 a, Vector2 b, Vector2 c, float r, out float tHit)
+        {
+            var d = b - a; var f = a - c; float A = Vector2.Dot(d, d), B = 2 * Vector2.Dot(f, d), C = Vector2.Dot(f, f) - r * r; tHit = 0f;
+            if (C <= 0f) return true;
+            if (A < 1e-12f) return false;
+            var disc = B * B - 4 * A * C; if (disc < 0f) return false;
+            var t = (-B - Mathf.Sqrt(disc)) / (2 * A); if (t < 0f || t > 1f) return false; tHit = t; return true;
+        }
+        static bool SegSeg(Vector2 p, Vector2 p2, Vector2 q, Vector2 q2, out float t)
+        {
+            var r = p2 - p; var s = q2 - q; float den = r.x * s.y - r.y * s.x; t = 0f;
+            if (Math.Abs(den) < 1e-9f) return false;
+            var qp = q - p; t = (qp.x * s.y - qp.y * s.x) / den; var u = (qp.x * r.y - qp.y * r.x) / den;
+            return t >= 0f && t <= 1f && u >= 0f && u <= 1f;
+        }
+        static bool Cast(Collider2D c, Vector2 a, Vector2 b, float radius, out float t)
+        {
+            t = 0f;
+            if (c.Segments != null) { var s = c.Segments; float best = float.MaxValue; for (int i = 0; i + 1 < s.Length; i++) { float u; if (SegSeg(a, b, s[i], s[i + 1], out u) && u < best) best = u; } t = best; return best <= 1f; }
+            if (c.IsCircle) return SegCircle(a, b, c.Center, c.WorldRadius + radius, out t);
+            var r = c.WorldRect(); return SegRect(a, b, Rect.MinMaxRect(r.xMin - radius, r.yMin - radius, r.xMax + radius, r.yMax + radius), out t);
+        }
+        internal static bool Overlaps(Collider2D c, Vector2 min, Vector2 max, float radius)
+        {
+            if (radius > 0f) { if (c.IsCircle) return (min - (Vector2)c.Center).magnitude <= radius + c.WorldRadius; if (c.Segments != null) return SegmentsHit(c.Segments, new Probe(min, radius), 0f); return CircleRect(min, radius, c.WorldRect()); }
+            var area = Rect.MinMaxRect(min.x, min.y, max.x, max.y);
+            if (c.IsCircle) return CircleRect(c.Center, c.WorldRadius, area);
+            var r = c.WorldRect();
+            return r.xMin <= area.xMax && area.xMin <= r.xMax && r.yMin <= area.yMax && area.yMin <= r.yMax;
+        }
+        sealed class Probe : Collider2D
+        {
+            readonly Vector2 m_C; readonly float m_R;
+            internal Probe(Vector2 c, float r) { m_C = c; m_R = r; }
+            internal override bool IsCircle { get { return true; } }
+            internal override float WorldRadius { get { return m_R; } }
+            internal override Rect WorldRect() { return new Rect(m_C.x - m_R, m_C.y - m_R, 2 * m_R, 2 * m_R); }
+            internal override Vector2 Center { get { return m_C; } }
+        }
+
+        static IEnumerable<Collider2D> Query(int mask, float minDepth, float maxDepth)
+        {
+            return All().Where(c => (mask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger) && c.transform.position.z >= minDepth && c.transform.position.z <= maxDepth);
+        }
+        static RaycastHit2D[] CastAll(Vector2 a, Vector2 b, float radius, int mask, float minDepth, float maxDepth)
+        {
+            var len = (b - a).magnitude; var hits = new List<RaycastHit2D>();
+            foreach (var c in Query(mask, minDepth, maxDepth))
+            {
+                float t; if (!Cast(c, a, b, radius, out t)) continue;
+                var p = a + (b - a) * t; var n = (a - (Vector2)c.WorldRect().center).normalized;
+                hits.Add(new RaycastHit2D { collider = c, point = p, centroid = p, normal = n, fraction = t, distance = t * len });
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+        static Vector2 End(Vector2 o, Vector2 d, float dist) { if (float.IsInfinity(dist) || dist > 1e6f) dist = 1e6f; return o + d.normalized * dist; }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), 0f, layerMask, minDepth, maxDepth).FirstOrDefault(); }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), 0f, layerMask, minDepth, maxDepth); }
+        public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(RaycastAll(origin, direction, distance, layerMask, minDepth, maxDepth), results); }
+        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(start, end, 0f, layerMask, minDepth, maxDepth).FirstOrDefault(); }
+        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(start, end, 0f, layerMask, minDepth, maxDepth); }
+        public static int LinecastNonAlloc(Vector2 start, Vector2 end, RaycastHit2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(LinecastAll(start, end, layerMask, minDepth, maxDepth), results); }
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), radius, layerMask, minDepth, maxDepth).FirstOrDefault(); }
+        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), radius, layerMask, minDepth, maxDepth); }
+        public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(CircleCastAll(origin, radius, direction, distance, layerMask, minDepth, maxDepth), results); }
+        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CircleCast(origin, Mathf.Max(size.x, size.y) * 0.5f, direction, distance, layerMask, minDepth, maxDepth); }
+        static int Fill<T>(T[] src, T[] dst) { int n = Math.Min(src.Length, dst.Length); Array.Copy(src, dst, n); return n; }
+
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapPointAll(point, layerMask, minDepth, maxDepth).FirstOrDefault(); }
+        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Query(layerMask, minDepth, maxDepth).Where(c => Overlaps(c, point, point, 0f)).ToArray(); }
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth).FirstOrDefault(); }
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Query(layerMask, minDepth, maxDepth).Where(c => Overlaps(c, point, point, Mathf.Max(radius, 1e-6f))).ToArray(); }
+        public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth), results); }
+        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapAreaAll(pointA, pointB, layerMask, minDepth, maxDepth).FirstOrDefault(); }
+        public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Query(layerMask, minDepth, maxDepth).Where(c => Overlaps(c, Vector2.Min(pointA, pointB), Vector2.Max(pointA, pointB), 0f)).ToArray(); }
+        public static int OverlapAreaNonAlloc(Vector2 pointA, Vector2 pointB, Collider2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(OverlapAreaAll(pointA, pointB, layerMask, minDepth, maxDepth), results); }
+        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapArea(point - size * 0.5f, point + size * 0.5f, layerMask, minDepth, maxDepth); }
+        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapAreaAll(point - size * 0.5f, point + size * 0.5f, layerMask, minDepth, maxDepth); }
+        public static bool IsTouching(Collider2D a, Collider2D b) { return Touching(a, b); }
+        public static bool IsTouchingLayers(Collider2D c, int layerMask = AllLayers) { return TouchingLayers(c, layerMask); }
+    }
+
+    // 3D physics: only what the 2D game touches (gravity, a few component values); 3D queries hit nothing.
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Rigidbody rigidbody { get { return collider == null ? null : collider.GetComponent<Rigidbody>(); } }
+    }
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return false; }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
+    }
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+        public Vector3 relativeVelocity { get; internal set; }
+    }
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
+    }
+    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+    public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
+    public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(Vector3 force, ForceMode mode) { velocity += force / mass; }
+        public void MovePosition(Vector3 p) { position = p; }
+        public void Sleep() { }
+        public void WakeUp() { }
+    }
+}
