@@ -13,9 +13,6 @@ namespace UnityEngine
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum LogType { Error, Assert, Warning, Log, Exception }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
     public static class Application
     {
@@ -47,12 +44,8 @@ namespace UnityEngine
         public static string productName { get; set; } = "SpeedRunning";
         public static string companyName { get; set; } = "";
         public static string unityVersion { get { return "5.6.0f1"; } }
-        public static string cloudProjectId { get { return ""; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static ThreadPriority backgroundLoadingPriority { get; set; }
-        public static bool genuine { get { return true; } }
-        public static bool genuineCheckAvailable { get { return true; } }
         // Set by Quit(); the Player stops its loop when it sees it.
         public static bool quitRequested { get; private set; }
         public static string lastOpenedURL { get; private set; }
@@ -60,7 +53,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
         public static void RegisterLogCallback(LogCallback handler) { logMessageReceived += handler; }
-        public static void RegisterLogCallbackThreaded(LogCallback handler) { logMessageReceivedThreaded += handler; }
         internal static void RaiseLog(string msg, string stack, LogType type)
         {
             var a = logMessageReceived; if (a != null) a(msg, stack, type);
@@ -74,8 +66,6 @@ namespace UnityEngine
             foreach (var g in EngineHost.AllObjects()) foreach (var c in g.m_Components.ToArray()) Messages.Call(c, "OnApplicationQuit");
         }
         public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL: " + url); }
-        public static void CaptureScreenshot(string filename) { }
-        public static void ExternalCall(string functionName, params object[] args) { }
         public static bool CanStreamedLevelBeLoaded(string levelName) { return Scenes.IndexOf(levelName) >= 0; }
         public static bool CanStreamedLevelBeLoaded(int levelIndex) { return levelIndex >= 0 && levelIndex < Scenes.s_Table.Count; }
         public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
@@ -89,7 +79,6 @@ namespace UnityEngine
         public static AsyncOperation LoadLevelAsync(string name) { return SceneManager.LoadSceneAsync(name); }
         public static AsyncOperation LoadLevelAdditiveAsync(int index) { return SceneManager.LoadSceneAsync(index, LoadSceneMode.Additive); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return SceneManager.LoadSceneAsync(name, LoadSceneMode.Additive); }
-        public static bool UnloadLevel(string name) { return SceneManager.UnloadScene(name); }
 
         internal static void Reset() { quitRequested = false; lastOpenedURL = null; logMessageReceived = null; logMessageReceivedThreaded = null; }
     }
@@ -99,7 +88,6 @@ namespace UnityEngine
         // Stand-in switch: echo log lines to the console (on by default).
         public static bool echo = true;
         public static bool isDebugBuild { get { return true; } }
-        public static bool developerConsoleVisible { get; set; }
         static void Write(LogType type, object message, Object context)
         {
             var text = message == null ? "Null" : message.ToString();
@@ -109,15 +97,12 @@ namespace UnityEngine
         public static void Log(object message) { Write(LogType.Log, message, null); }
         public static void Log(object message, Object context) { Write(LogType.Log, message, context); }
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
-        public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args), context); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, context); }
         public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), context); }
         public static void LogError(object message) { Write(LogType.Error, message, null); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message, context); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { Write(LogType.Error, string.Format(format, args), context); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception, null); }
         public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception, context); }
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
@@ -129,13 +114,8 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
-        public static void ClearDeveloperConsole() { }
     }
 
-    public struct Resolution { public int width { get; set; } public int height { get; set; } public int refreshRate { get; set; } }
-    public sealed class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class Screen
     {
@@ -143,15 +123,6 @@ namespace UnityEngine
         public static int height { get; private set; } = 720;
         public static float dpi { get; set; } = 96f;
         public static bool fullScreen { get; set; }
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
-        public static bool showCursor { get; set; }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
         internal static void Reset() { width = 1280; height = 720; }
@@ -163,28 +134,18 @@ namespace UnityEngine
         public static string deviceModel { get { return "StandIn"; } }
         public static string deviceName { get { return Environment.MachineName; } }
         public static string deviceUniqueIdentifier { get; set; } = "standin-device-0001";
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
-        public static int systemMemorySize { get { return 4096; } }
-        public static int graphicsMemorySize { get { return 1024; } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static string processorType { get { return "cpu"; } }
-        public static string graphicsDeviceName { get { return "none"; } }
-        public static int maxTextureSize { get { return 4096; } }
-        public static bool supportsVibration { get { return false; } }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum IMECompositionMode { Auto, On, Off }
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
     }
 
     // Input the Player or a test sets: SetKey/SetMouseButton/mousePosition/touches/SetAxis; "Down"/"Up" hold for the next frame.
@@ -196,16 +157,11 @@ namespace UnityEngine
         static List<Touch> s_Touches = new List<Touch>();
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
-        public static Vector3 acceleration { get; set; }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool simulateMouseWithTouches { get; set; } = true;
         public static bool mousePresent { get { return true; } }
         public static bool touchSupported { get { return false; } }
         public static string inputString { get; set; } = "";
-        public static string compositionString { get { return ""; } }
-        public static Vector2 compositionCursorPos { get; set; }
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.LandscapeLeft; } }
         public static int touchCount { get { return s_Touches.Count; } }
         public static Touch[] touches { get { return s_Touches.ToArray(); } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
@@ -241,10 +197,4 @@ namespace UnityEngine
         internal static void Reset() { s_Pressed.Clear(); s_Released.Clear(); s_Axes.Clear(); s_Touches.Clear(); mousePosition = Vector3.zero; inputString = ""; }
     }
 
-    public static class Handheld
-    {
-        public static void Vibrate() { }
-        public static void StartActivityIndicator() { }
-        public static void StopActivityIndicator() { }
-    }
 }

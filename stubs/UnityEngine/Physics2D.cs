@@ -8,9 +8,6 @@ namespace UnityEngine
 {
     public enum ForceMode2D { Force, Impulse }
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode2D { None = 0, Discrete = 0, Continuous = 1 }
-    public enum RigidbodySleepMode2D { NeverSleep, StartAwake, StartAsleep }
     [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
     public sealed class Rigidbody2D : Component
@@ -20,18 +17,12 @@ namespace UnityEngine
         public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool simulated { get; set; } = true;
         public RigidbodyType2D bodyType { get; set; }
         public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
         public RigidbodyConstraints2D constraints { get; set; }
         public bool freezeRotation { get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; } set { constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; } }
         public bool fixedAngle { get { return freezeRotation; } set { freezeRotation = value; } }
-        public RigidbodyInterpolation2D interpolation { get; set; }
-        public CollisionDetectionMode2D collisionDetectionMode { get; set; }
-        public RigidbodySleepMode2D sleepMode { get; set; }
-        public bool useAutoMass { get; set; }
-        public Vector2 centerOfMass { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
         public Vector2 position { get { return transform.position; } set { var p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); } }
         public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0, 0, value); } }
@@ -41,21 +32,14 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic) velocity += force / Mathf.Max(mass, 1e-4f) * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime); }
         public void AddForceAtPosition(Vector2 force, Vector2 position) { AddForce(force); }
         public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode) { AddForce(force, mode); }
-        public void AddRelativeForce(Vector2 force) { AddForce(transform.TransformDirection(force)); }
-        public void AddRelativeForce(Vector2 force, ForceMode2D mode) { AddForce(transform.TransformDirection(force), mode); }
-        public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
-        public void AddTorque(float torque, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic && !freezeRotation) angularVelocity += torque / Mathf.Max(mass, 1e-4f) * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime) * Mathf.Rad2Deg; }
         bool m_Sleeping;
         public void Sleep() { m_Sleeping = true; }
         public void WakeUp() { m_Sleeping = false; }
         public bool IsSleeping() { return m_Sleeping; }
-        public bool IsAwake() { return !m_Sleeping; }
         public bool IsTouching(Collider2D collider) { return Physics2D.Touching(this, collider); }
         public bool IsTouchingLayers() { return IsTouchingLayers(-1); }
         public bool IsTouchingLayers(int layerMask) { return Physics2D.TouchingLayers(this, layerMask); }
         public bool OverlapPoint(Vector2 point) { return GetComponentsInChildren<Collider2D>().Any(c => c.OverlapPoint(point)); }
-        public Vector2 GetPoint(Vector2 point) { return transform.InverseTransformPoint(point); }
-        public Vector2 GetRelativePoint(Vector2 relativePoint) { return transform.TransformPoint(relativePoint); }
         internal void Integrate(float dt)
         {
             if (!simulated || bodyType == RigidbodyType2D.Static || m_Sleeping) return;
@@ -74,36 +58,29 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public bool usedByEffector { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
         public Bounds bounds { get { var r = WorldRect(); return new Bounds(new Vector3(r.center.x, r.center.y, transform.position.z), new Vector3(r.width, r.height, 0f)); } }
-        public int shapeCount { get { return 1; } }
-        internal virtual Vector2 Center { get { return transform.TransformPoint(offset); } }
+        internal Vector2 Center { get { return transform.TransformPoint(offset); } }
         internal abstract Rect WorldRect();
         internal virtual bool IsCircle { get { return false; } }
         internal virtual float WorldRadius { get { return 0f; } }
-        internal virtual Vector2[] Segments { get { return null; } }
         internal bool Live { get { return enabled && gameObject.activeInHierarchy && !m_Destroyed; } }
         public bool OverlapPoint(Vector2 point) { return Physics2D.Overlaps(this, point, point, 0f); }
         public bool IsTouching(Collider2D collider) { return Physics2D.Touching(this, collider); }
         public bool IsTouchingLayers() { return IsTouchingLayers(-1); }
         public bool IsTouchingLayers(int layerMask) { return Physics2D.TouchingLayers(this, layerMask); }
-        public int Raycast(Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity) { return 0; }
         static Rect FromPoints(IEnumerable<Vector2> pts) { float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue; foreach (var p in pts) { x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y); } return x0 > x1 ? new Rect() : Rect.MinMaxRect(x0, y0, x1, y1); }
         internal Rect Box(Vector2 size)
         {
             var h = size * 0.5f; var t = transform;
             return FromPoints(new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }.Select(p => (Vector2)t.TransformPoint(p + offset)));
         }
-        internal Rect Points(Vector2[] pts) { var t = transform; return FromPoints(pts.Select(p => (Vector2)t.TransformPoint(p + offset))); }
     }
 
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public float edgeRadius { get; set; }
-        public bool autoTiling { get; set; }
         internal override Rect WorldRect() { return Box(size); }
     }
     public sealed class CircleCollider2D : Collider2D
@@ -113,31 +90,6 @@ namespace UnityEngine
         internal override float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
         internal override Rect WorldRect() { var c = Center; var r = WorldRadius; return new Rect(c.x - r, c.y - r, 2 * r, 2 * r); }
     }
-    public sealed class CapsuleCollider2D : Collider2D
-    {
-        public Vector2 size { get; set; } = new Vector2(0.5f, 1f);
-        internal override Rect WorldRect() { return Box(size); }
-    }
-    public sealed class EdgeCollider2D : Collider2D
-    {
-        public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
-        public float edgeRadius { get; set; }
-        public int pointCount { get { return points.Length; } }
-        public int edgeCount { get { return Math.Max(0, points.Length - 1); } }
-        internal override Rect WorldRect() { return Points(points); }
-        internal override Vector2[] Segments { get { var t = transform; return points.Select(p => (Vector2)t.TransformPoint(p + offset)).ToArray(); } }
-    }
-    public sealed class PolygonCollider2D : Collider2D
-    {
-        readonly List<Vector2[]> m_Paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
-        public Vector2[] points { get { return m_Paths[0]; } set { m_Paths[0] = value; } }
-        public int pathCount { get { return m_Paths.Count; } set { while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]); while (m_Paths.Count > value && value > 0) m_Paths.RemoveAt(m_Paths.Count - 1); } }
-        public Vector2[] GetPath(int index) { return m_Paths[index]; }
-        public void SetPath(int index, Vector2[] points) { pathCount = Math.Max(pathCount, index + 1); m_Paths[index] = points; }
-        public int GetTotalPointCount() { return m_Paths.Sum(p => p.Length); }
-        internal override Rect WorldRect() { return Points(m_Paths.SelectMany(p => p).ToArray()); }
-    }
-
     public struct ContactPoint2D
     {
         public Vector2 point { get; internal set; }
@@ -177,10 +129,6 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
-        public static bool queriesStartInColliders { get; set; } = true;
-        public static bool raycastsHitTriggers { get { return queriesHitTriggers; } set { queriesHitTriggers = value; } }
-        public static int velocityIterations { get; set; } = 8;
-        public static int positionIterations { get; set; } = 3;
         static readonly int[] s_Ignore = new int[32];
         static readonly HashSet<long> s_IgnorePairs = new HashSet<long>();
         static Dictionary<long, bool> s_Contacts = new Dictionary<long, bool>();
@@ -289,23 +237,11 @@ namespace UnityEngine
         static bool Hit(Collider2D a, Collider2D b, float slop = 0f)
         {
             if (a.IsCircle && b.IsCircle) return ((Vector2)a.Center - b.Center).magnitude < a.WorldRadius + b.WorldRadius + slop;
-            if (a.Segments != null && b.Segments != null) return false;
-            if (a.Segments != null || b.Segments != null) { var e = a.Segments != null ? a : b; var o = e == a ? b : a; return SegmentsHit(e.Segments, o, slop); }
             if (a.IsCircle || b.IsCircle) { var c = a.IsCircle ? a : b; var o = c == a ? b : a; return CircleRect(c.Center, c.WorldRadius + slop, o.WorldRect()); }
             Rect ra = a.WorldRect(), rb = b.WorldRect();
             return ra.xMin < rb.xMax + slop && rb.xMin < ra.xMax + slop && ra.yMin < rb.yMax + slop && rb.yMin < ra.yMax + slop;
         }
         static bool CircleRect(Vector2 c, float r, Rect rect) { var q = new Vector2(Mathf.Clamp(c.x, rect.xMin, rect.xMax), Mathf.Clamp(c.y, rect.yMin, rect.yMax)); return (q - c).sqrMagnitude <= r * r; }
-        static bool SegmentsHit(Vector2[] pts, Collider2D o, float slop)
-        {
-            for (int i = 0; i + 1 < pts.Length; i++)
-            {
-                if (o.IsCircle) { if (SegDist(pts[i], pts[i + 1], o.Center) <= o.WorldRadius + slop) return true; }
-                else { var r = o.WorldRect(); r = Rect.MinMaxRect(r.xMin - slop, r.yMin - slop, r.xMax + slop, r.yMax + slop); float t; if (SegRect(pts[i], pts[i + 1], r, out t)) return true; }
-            }
-            return false;
-        }
-        static float SegDist(Vector2 a, Vector2 b, Vector2 p) { var ab = b - a; var t = ab.sqrMagnitude == 0f ? 0f : Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude); return (a + ab * t - p).magnitude; }
         static bool SegRect(Vector2 a, Vector2 b, Rect r, out float tHit)
         {
             float t0 = 0f, t1 = 1f; var d = b - a; tHit = 0f;
@@ -326,38 +262,20 @@ namespace UnityEngine
             var disc = B * B - 4 * A * C; if (disc < 0f) return false;
             var t = (-B - Mathf.Sqrt(disc)) / (2 * A); if (t < 0f || t > 1f) return false; tHit = t; return true;
         }
-        static bool SegSeg(Vector2 p, Vector2 p2, Vector2 q, Vector2 q2, out float t)
-        {
-            var r = p2 - p; var s = q2 - q; float den = r.x * s.y - r.y * s.x; t = 0f;
-            if (Math.Abs(den) < 1e-9f) return false;
-            var qp = q - p; t = (qp.x * s.y - qp.y * s.x) / den; var u = (qp.x * r.y - qp.y * r.x) / den;
-            return t >= 0f && t <= 1f && u >= 0f && u <= 1f;
-        }
         static bool Cast(Collider2D c, Vector2 a, Vector2 b, float radius, out float t)
         {
             t = 0f;
-            if (c.Segments != null) { var s = c.Segments; float best = float.MaxValue; for (int i = 0; i + 1 < s.Length; i++) { float u; if (SegSeg(a, b, s[i], s[i + 1], out u) && u < best) best = u; } t = best; return best <= 1f; }
             if (c.IsCircle) return SegCircle(a, b, c.Center, c.WorldRadius + radius, out t);
             var r = c.WorldRect(); return SegRect(a, b, Rect.MinMaxRect(r.xMin - radius, r.yMin - radius, r.xMax + radius, r.yMax + radius), out t);
         }
         internal static bool Overlaps(Collider2D c, Vector2 min, Vector2 max, float radius)
         {
-            if (radius > 0f) { if (c.IsCircle) return (min - (Vector2)c.Center).magnitude <= radius + c.WorldRadius; if (c.Segments != null) return SegmentsHit(c.Segments, new Probe(min, radius), 0f); return CircleRect(min, radius, c.WorldRect()); }
+            if (radius > 0f) return c.IsCircle ? (min - (Vector2)c.Center).magnitude <= radius + c.WorldRadius : CircleRect(min, radius, c.WorldRect());
             var area = Rect.MinMaxRect(min.x, min.y, max.x, max.y);
             if (c.IsCircle) return CircleRect(c.Center, c.WorldRadius, area);
             var r = c.WorldRect();
             return r.xMin <= area.xMax && area.xMin <= r.xMax && r.yMin <= area.yMax && area.yMin <= r.yMax;
         }
-        sealed class Probe : Collider2D
-        {
-            readonly Vector2 m_C; readonly float m_R;
-            internal Probe(Vector2 c, float r) { m_C = c; m_R = r; }
-            internal override bool IsCircle { get { return true; } }
-            internal override float WorldRadius { get { return m_R; } }
-            internal override Rect WorldRect() { return new Rect(m_C.x - m_R, m_C.y - m_R, 2 * m_R, 2 * m_R); }
-            internal override Vector2 Center { get { return m_C; } }
-        }
-
         static IEnumerable<Collider2D> Query(int mask, float minDepth, float maxDepth)
         {
             return All().Where(c => (mask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger) && c.transform.position.z >= minDepth && c.transform.position.z <= maxDepth);
@@ -379,26 +297,17 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), 0f, layerMask, minDepth, maxDepth).FirstOrDefault(); }
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), 0f, layerMask, minDepth, maxDepth); }
-        public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(RaycastAll(origin, direction, distance, layerMask, minDepth, maxDepth), results); }
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(start, end, 0f, layerMask, minDepth, maxDepth).FirstOrDefault(); }
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(start, end, 0f, layerMask, minDepth, maxDepth); }
-        public static int LinecastNonAlloc(Vector2 start, Vector2 end, RaycastHit2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(LinecastAll(start, end, layerMask, minDepth, maxDepth), results); }
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), radius, layerMask, minDepth, maxDepth).FirstOrDefault(); }
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), radius, layerMask, minDepth, maxDepth); }
-        public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(CircleCastAll(origin, radius, direction, distance, layerMask, minDepth, maxDepth), results); }
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CircleCast(origin, Mathf.Max(size.x, size.y) * 0.5f, direction, distance, layerMask, minDepth, maxDepth); }
+        public static int LinecastNonAlloc(Vector2 start, Vector2 end, RaycastHit2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(CastAll(start, end, 0f, layerMask, minDepth, maxDepth), results); }
+        public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(CastAll(origin, End(origin, direction, distance), radius, layerMask, minDepth, maxDepth), results); }
         static int Fill<T>(T[] src, T[] dst) { int n = Math.Min(src.Length, dst.Length); Array.Copy(src, dst, n); return n; }
 
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapPointAll(point, layerMask, minDepth, maxDepth).FirstOrDefault(); }
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Query(layerMask, minDepth, maxDepth).Where(c => Overlaps(c, point, point, 0f)).ToArray(); }
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth).FirstOrDefault(); }
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Query(layerMask, minDepth, maxDepth).Where(c => Overlaps(c, point, point, Mathf.Max(radius, 1e-6f))).ToArray(); }
-        public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth), results); }
         public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapAreaAll(pointA, pointB, layerMask, minDepth, maxDepth).FirstOrDefault(); }
         public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Query(layerMask, minDepth, maxDepth).Where(c => Overlaps(c, Vector2.Min(pointA, pointB), Vector2.Max(pointA, pointB), 0f)).ToArray(); }
-        public static int OverlapAreaNonAlloc(Vector2 pointA, Vector2 pointB, Collider2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(OverlapAreaAll(pointA, pointB, layerMask, minDepth, maxDepth), results); }
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapArea(point - size * 0.5f, point + size * 0.5f, layerMask, minDepth, maxDepth); }
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapAreaAll(point - size * 0.5f, point + size * 0.5f, layerMask, minDepth, maxDepth); }
         public static bool IsTouching(Collider2D a, Collider2D b) { return Touching(a, b); }
         public static bool IsTouchingLayers(Collider2D c, int layerMask = AllLayers) { return TouchingLayers(c, layerMask); }
     }
@@ -443,8 +352,6 @@ namespace UnityEngine
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
     }
     public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
-    public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
-    public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
