@@ -91,6 +91,8 @@ public class DataTableManager : DataTableManagerBasic
 		if (enumClassValue.ClassType == null)
 			return;
 
+		SetFileState (tableKind, ReadDataState.Loading);
+		try {
 		switch (tableKind) {
 		case EnumDataTables.String:
 			ProcessStringData (content);
@@ -114,6 +116,11 @@ public class DataTableManager : DataTableManagerBasic
         default:
 			LoadData (enumClassValue.ClassType, "ID", content);
 			break;
+		}
+		SetFileState (tableKind, ReadDataState.HaveLoad);
+		} catch (Exception e) {
+			CommonFunction.DebugError ("LoadIntoTable " + tableKind + ": " + e.Message);
+			LoadTableError (tableKind);
 		}
 	}
 
