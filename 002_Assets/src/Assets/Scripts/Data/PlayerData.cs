@@ -592,7 +592,7 @@ public class PlayerData
             {
                 PlayerPrefs.SetString(KEY_RELAYCHARACTER, _currentRelayCharacter.ID.ToString());
             }
-            SendValueChange(KEY_CURRENTCHARACTER, CurrentRelayCharacter);
+            SendValueChange(KEY_RELAYCHARACTER, CurrentRelayCharacter);
         }
     }
 
