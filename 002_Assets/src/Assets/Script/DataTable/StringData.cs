@@ -36,13 +36,13 @@ public class StringData
 	public string[] Text;
 
 	/// <summary>
-	/// 取得指定語系的文字，該語系沒有文字時用第一個語系。
+	/// 取得指定語系的文字，該語系沒有欄位時用第一個語系。
 	/// </summary>
 	public string GetText(int languageIndex)
 	{
 		if (Text == null || Text.Length == 0)
 			return string.Empty;
-		if (languageIndex >= 0 && languageIndex < Text.Length && !string.IsNullOrEmpty(Text[languageIndex]))
+		if (languageIndex >= 0 && languageIndex < Text.Length && Text[languageIndex] != null)
 			return Text[languageIndex];
 		return Text[0] ?? string.Empty;
 	}
