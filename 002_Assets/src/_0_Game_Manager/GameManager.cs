@@ -204,6 +204,7 @@ public class GameManager : UnitySingleton<GameManager>
 	public void FinishFileUpdate() {
 		ResourceCenter.ClearAll();
 		DataTableManager.Instance.ReloadAllData ();
+		InitLinkUrls ();
 		if (UnitySingleton<UIManager>.Instance.IsUIShow (UIType.Main))
 			UnitySingleton<UIManager>.Instance.ReflashUI (UIType.Main);
 		IsFileVersionChecked = true;
