@@ -8,14 +8,7 @@ public class NetworkManager : UnitySingleton<NetworkManager> {
 	// Use this for initialization
 	void Start () {
 
-        Cynelor.Treenet.ClientConfig cfg = new Cynelor.Treenet.ClientConfig()
-        {
-            Address = TreenetService.Instance.Address,
-            Port = TreenetService.Instance.Port,
-            BufferSize = TreenetService.Instance.BufferSize
-        };
-        TreenetService.Instance.Setup(cfg);
-
+        // ServerRequest.Start sets up TreenetService
         _largeCmd = new LargeCmd(100);
     }
 

@@ -85,6 +85,7 @@ public class ServerRequest : UnitySingleton<ServerRequest>, IConnectionObserver
 
         TreenetService.Instance.Setup(config);
         TreenetService.Instance.Register(this);
+        TreenetService.Instance.Register(new JsonResultDispatcher());
 
         NeedRetry = true;
         CanSendNext = true;

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// Reply to EnterLevel: the server took the AP and the ordered items' price; the run starts.
+public class PlayGameResult : IProcessJsonResult {
+    public void ProcessResult(JsonHelper jsonData) {
+        object errorText = jsonData["error"];
+        if (errorText != null) {
+            UnitySingleton<ServerRequest>.Instance.FinishEnterLevel();
+            UnitySingleton<DebugManager>.Instance.LogError(errorText.ToString());
+            return;
+        }
+        GameManager gm = UnitySingleton<GameManager>.Instance;
+        gm.UpdatePlayerData(new Dictionary<string, object> {
+            { "Ap", jsonData["Ap"] },
+            { "ApFullTime", jsonData["fulltime"] },
+            { "Jewel", jsonData["Jewel"] },
+            { "GoldCoin", jsonData["GoldCoin"] },
+        });
+        gm.ChangeToScene(gm.StartLevelName);
+    }
+}
