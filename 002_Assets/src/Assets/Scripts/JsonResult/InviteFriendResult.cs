@@ -80,7 +80,7 @@ public class InviteFriendResult : IProcessJsonResult {
                     string info = rewardName + " X " + rewardData.FriendGiftNumber;
 
                     RewardNotifyManager.Instance.Show(DataTableManager.GetString((ushort)5085),
-                        RewardNotifyUI.IconType.Gift, 0, rewardData.IconID, info);
+                        RewardNotifyUI.IconType.Gift, 0, rewardData.IconID, info, null);
                 }
             }
 
