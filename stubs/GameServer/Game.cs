@@ -18,7 +18,7 @@ namespace GameServer
     {
         public const int MaxAp = 5;
         public static readonly TimeSpan ApInterval = TimeSpan.FromMinutes(10);
-        public string Guid, Access, FbId = "", QuickId, Name;
+        public string Guid, Access, FbId = "", QuickId, Name, PlatformId;
         public long Jewel = 20, GoldCoin = 2000, GiftPoint, Exp, Score, DepositMoney;
         public int Ap = MaxAp, Level = 1, AdRewardCount, TreasureBoxCapacity = 10, LastCharacter = 1;
         public DateTime ApNext;
@@ -176,8 +176,9 @@ namespace GameServer
 
         void Login(JsonObject p, JsonObject r)
         {
-            string guid = Str(p, "guid");
-            var a = string.IsNullOrEmpty(guid) ? null : Find(guid);
+            string guid = Str(p, "guid"), uid = Str(p, "ljuid") ?? Str(p, "wpuid") ?? Str(p, "mguid");
+            var a = string.IsNullOrEmpty(uid) ? null : Accounts.Values.FirstOrDefault(o => o.PlatformId == uid);
+            a = a ?? (string.IsNullOrEmpty(guid) ? null : Find(guid));
             if (!string.IsNullOrEmpty(guid) && a == null)
             {
                 r["error"] = new JsonObject { ["errid"] = 5 };    // LoginError.GuidInvalid
@@ -188,6 +189,7 @@ namespace GameServer
             {
                 m_next++;
                 a = new Account { Guid = System.Guid.NewGuid().ToString("N"), QuickId = (100000 + m_next).ToString(), Name = "Guest" + m_next };
+                a.PlatformId = uid;
                 Accounts[a.Guid] = a;
             }
             a.Access = System.Guid.NewGuid().ToString("N");
