@@ -1,6 +1,7 @@
-// Stand-in for the SpeedRunning game server's rules (not rebuilt): one in-memory account per login; its own small price table.
+// Stand-in for the SpeedRunning game server's rules (not rebuilt): one in-memory account per login; prices from the game's tables.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -92,28 +93,67 @@ namespace GameServer
         }
     }
 
+    // The game's data tables (002_Assets/Resources/Json/<name>.json: arrays of rows)
+    public class Tables
+    {
+        readonly string m_dir;
+        readonly Dictionary<string, JsonObject[]> m_tables = new Dictionary<string, JsonObject[]>();
+
+        public Tables(string dir)
+        {
+            m_dir = dir ?? FindDir();
+        }
+
+        static string FindDir()
+        {
+            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+                {
+                    var path = Path.Combine(d.FullName, "002_Assets", "Resources", "Json");
+                    if (Directory.Exists(path)) return path;
+                }
+            throw new DirectoryNotFoundException("002_Assets/Resources/Json");
+        }
+
+        public JsonObject[] this[string name]
+        {
+            get
+            {
+                if (!m_tables.TryGetValue(name, out var rows))
+                    m_tables[name] = rows = JsonNode.Parse(File.ReadAllText(Path.Combine(m_dir, name + ".json"))).AsArray().OfType<JsonObject>().ToArray();
+                return rows;
+            }
+        }
+
+        public JsonObject Row(string table, long id, string key = "ID")
+        {
+            return this[table].FirstOrDefault(r => Num(r, key) == id);
+        }
+
+        public static long Num(JsonObject row, string key)
+        {
+            var n = row == null ? null : row[key];
+            return n == null ? 0 : (long)n.GetValue<double>();
+        }
+    }
+
     public class Game
     {
-        // store id -> kind, currency, price, goods, gift points (the server's own table)
-        public static readonly Dictionary<int, (string Kind, string Money, int Price, int Goods, int Gift)> Store = new Dictionary<int, (string, string, int, int, int)>
-        {
-            { 1, ("coin", "Jewel", 10, 1000, 10) }, { 2, ("coin", "Jewel", 50, 5500, 50) }, { 3, ("coin", "Jewel", 100, 12000, 100) },
-            { 4, ("ap", "Jewel", 5, 1, 0) }, { 5, ("ap", "Jewel", 20, 5, 0) },
-            { 7, ("jewel", "TWD", 30, 60, 0) }, { 8, ("jewel", "TWD", 150, 300, 0) }, { 9, ("jewel", "TWD", 300, 680, 0) },
-            { 17, ("skateboard", "GoldCoin", 3000, 5, 1) }, { 18, ("skateboard", "Jewel", 30, 10, 6) }, { 19, ("skateboard", "Jewel", 60, 10, 1) },
-            { 20, ("treasure", "GoldCoin", 2000, 10, 1) }, { 21, ("treasure", "Jewel", 20, 20, 11) }, { 22, ("treasure", "Jewel", 50, 20, 1) },
-            { 23, ("item", "GoldCoin", 300, 1, 0) }, { 24, ("item", "GoldCoin", 500, 2, 0) }, { 25, ("item", "GoldCoin", 1000, 3, 0) },
-        };
-        public const int GiftCost = 100, MaxLevel = 20, MaxTreasureLevel = 30, MaxAdRewards = 5;
-        // deposit reward id -> deposit needed, reward key, amount
-        static readonly Dictionary<int, (long Need, string Key, int Amount)> Deposit = new Dictionary<int, (long, string, int)>
-        {
-            { 1, (0, "GoldCoin", 1000) }, { 2, (100, "Jewel", 10) }, { 3, (500, "Characters", 2) },
-        };
-
+        public const int GiftCost = 100, MaxTreasureLevel = 30, MaxAdRewards = 5, MaxBonusLevel = 30;
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
+        readonly Tables m_tables;
         readonly Random m_random = new Random(1);
         int m_next;
+
+        public Game(string dataDir = null)
+        {
+            m_tables = new Tables(dataDir);
+        }
+
+        static long Num(JsonObject row, string key) { return Tables.Num(row, key); }
+
+        // the currency of a store row's moneyType (GameSetting.EnumMoneyType: 1 jewel, 2 coin)
+        static string Money(JsonObject row) { return Num(row, "moneyType") == 1 ? "Jewel" : "GoldCoin"; }
 
         public Account Find(string guidOrAccess)
         {
@@ -188,8 +228,7 @@ namespace GameServer
             if (isNew)
             {
                 m_next++;
-                a = new Account { Guid = System.Guid.NewGuid().ToString("N"), QuickId = (100000 + m_next).ToString(), Name = "Guest" + m_next };
-                a.PlatformId = uid;
+                a = new Account { Guid = System.Guid.NewGuid().ToString("N"), QuickId = (100000 + m_next).ToString(), Name = "Guest" + m_next, PlatformId = uid };
                 Accounts[a.Guid] = a;
             }
             a.Access = System.Guid.NewGuid().ToString("N");
@@ -217,22 +256,26 @@ namespace GameServer
                 case "buy": Buy(a, type, p, r); break;
                 case "strengthenattributes":
                     int kind = Int(p, "kind");
-                    if (kind > 2 || a.Bonus[kind] >= 30) { r["error"] = "max level"; break; }
-                    if (!Pay(a, "GoldCoin", 200 * (a.Bonus[kind] + 1), r)) break;
+                    if (kind > 2 || a.Bonus[kind] >= MaxBonusLevel) { r["error"] = "max level"; break; }
+                    var ability = m_tables.Row("AbilityLv_C", 1 + 500 * kind + a.Bonus[kind]);
+                    if (!Pay(a, "GoldCoin", Num(ability, "Goldcast"), r)) break;
                     r["kind"] = kind;
                     r["level"] = ++a.Bonus[kind];
                     break;
                 case "buyrandomeffectitem":
                     if (!Pay(a, "GoldCoin", a.Items[5] > 0 ? 600 : 1200, r)) break;
-                    a.Items[5] = m_random.Next(1, 5);
+                    var box = m_tables["Store_C"].First(s => Num(s, "RandomSkill_ID") != 0);
+                    var effects = m_tables["Random_Box_C"].Where(e => Num(e, "ID") == Num(box, "RandomSkill_ID")).ToArray();
+                    a.Items[5] = (int)Num(effects[m_random.Next(effects.Length)], "RandomSkillName");
                     r["newEffect"] = a.Items[5];
                     r["Items"] = a.ItemList();
                     break;
                 case "treasureslotunlock":
                     int slot = Int(p, "unlockslot");
-                    if (slot < 1 || slot > 3 || a.Slots[slot - 1] == 1) { r["error"] = "slot unlocked"; break; }
+                    var unlock = m_tables.Row("Unlock_C", slot);
+                    if (unlock == null || a.Slots[slot - 1] == 1) { r["error"] = "slot unlocked"; break; }
                     bool jewel = Int(p, "unlocktype") == 0;    // ButtonUnlockType.DiamondType
-                    if (!Pay(a, jewel ? "Jewel" : "GoldCoin", jewel ? 20 * slot : 4000 * slot, r)) break;
+                    if (!Pay(a, jewel ? "Jewel" : "GoldCoin", Num(unlock, jewel ? "UnlockDiamond" : "Unlockcost"), r)) break;
                     a.Slots[slot - 1] = 1;
                     r["unlockslot"] = slot;
                     r["result"] = true;
@@ -244,8 +287,8 @@ namespace GameServer
                     r["myrank"] = new JsonArray(MyRank(a)).ToJsonString();
                     break;
                 case "requestuserinfo":
-                    var t = Find(Str(p, "targetguid"));
-                    if (t == null || t.Guid != Str(p, "targetguid")) { r["error"] = "no such user"; break; }
+                    Account t;
+                    if (!Accounts.TryGetValue(Str(p, "targetguid") ?? "", out t)) { r["error"] = "no such user"; break; }
                     r["GUID"] = t.Guid; r["FBID"] = t.FbId; r["FBName"] = t.Name; r["AccountLevel"] = t.Level; r["QuickID"] = t.QuickId;
                     r["Rank"] = MyRank(t)["rank"].GetValue<int>();
                     r["FirstRankCount"] = t.Ranks[0]; r["SecondRankCount"] = t.Ranks[1]; r["ThirdRankCount"] = t.Ranks[2]; r["FourthRankCount"] = t.Ranks[3];
@@ -280,14 +323,7 @@ namespace GameServer
                     r["Jewel"] = ++a.Jewel;
                     r["ADRewardCount"] = ++a.AdRewardCount;
                     break;
-                case "depositreward":
-                    int id = Int(p, "rewardID");
-                    if (!Deposit.TryGetValue(id, out var d) || a.DepositGot.Contains(id)) { r["error"] = "no such reward"; break; }
-                    if (a.DepositMoney < d.Need) { r["error"] = "not enough deposit"; break; }
-                    a.DepositGot.Add(id);
-                    Give(a, d.Key, d.Amount, r);
-                    r["rewardID"] = id; r["rewardIsGot"] = true; r["rewardType"] = p["rewardType"]?.DeepClone();
-                    break;
+                case "depositreward": DepositReward(a, Int(p, "rewardID"), r); r["rewardType"] = p["rewardType"]?.DeepClone(); break;
                 case "goldenfinger":
                     int v = Int(p, "value");
                     switch (type)
@@ -310,8 +346,8 @@ namespace GameServer
                     r["cburl"] = "";
                     break;
                 case "upointqueryprice":
-                    r["productprice"] = new JsonArray(Store.Where(s => s.Value.Kind == "jewel")
-                        .Select(s => (JsonNode)new JsonObject { ["store_id"] = s.Key, ["price_ind"] = s.Value.Price }).ToArray()).ToJsonString();
+                    r["productprice"] = new JsonArray(m_tables["Store_C"].Where(s => Num(s, "StoreType") == 1)
+                        .Select(s => (JsonNode)new JsonObject { ["store_id"] = Num(s, "ID"), ["price_ind"] = Num(s, "CNYPrice") }).ToArray()).ToJsonString();
                     break;
                 case "upointcanceltransaction": break;
                 default: r["error"] = "unknown function " + fn; break;
@@ -324,10 +360,9 @@ namespace GameServer
             long coins = 0, jewels = 0;
             foreach (var n in p["useitems"] as JsonArray ?? new JsonArray())
             {
-                int id = n.GetValue<int>();
-                if (id == 0) continue;
-                if (!Store.TryGetValue(id, out var s) || s.Kind != "item") { r["error"] = "no such item " + id; return; }
-                if (s.Money == "Jewel") jewels += s.Price; else coins += s.Price;
+                var item = m_tables.Row("Store_C", n.GetValue<int>());
+                if (Num(item, "StoreType") != 5) continue;
+                if (Money(item) == "Jewel") jewels += Num(item, "DiamondPrice01"); else coins += Num(item, "DiamondPrice01");
             }
             if (a.GoldCoin < coins || a.Jewel < jewels) { r["error"] = "not enough money"; return; }
             a.GoldCoin -= coins;
@@ -346,42 +381,65 @@ namespace GameServer
                     a.Score = Math.Max(a.Score, Int(p, "score"));
                     a.GoldCoin += Int(p, "goldcoin");
                     a.Exp += Int(p, "exp");
-                    a.Level = (int)Math.Min(99, 1 + a.Exp / 1000);
+                    var levels = m_tables["LV_C"];
+                    a.Level = (int)Math.Min(levels.Count(l => Num(l, "PlayerExp") <= a.Exp), levels.Max(l => Num(l, "lv")));
                     int rank = Int(p, "rank");
                     if (rank >= 1 && rank <= 4) a.Ranks[rank - 1]++;
                     r["Score"] = a.Score; r["GoldCoin"] = a.GoldCoin; r["Exp"] = a.Exp; r["Level"] = a.Level;
                     r["FirstRank"] = a.Ranks[0]; r["SecondRank"] = a.Ranks[1]; r["ThirdRank"] = a.Ranks[2]; r["FourthRank"] = a.Ranks[3];
                     break;
-                case "levelupchar": LevelUp(a.Characters, Int(p, "charid"), 500, MaxLevel, a, "GoldCoin", "Characters", "levelupcharid", r); break;
-                case "levelupskateboard": LevelUp(a.SkateBoards, Int(p, "skateid"), 300, MaxLevel, a, "GoldCoin", "SkateBoards", "levelupskateboardid", r); break;
+                case "levelupchar": LevelUp(a, a.Characters, Int(p, "charid"), "Human_C", "HumanLevel{0:D2}Cost", "Characters", "levelupcharid", r); break;
+                case "levelupskateboard": LevelUp(a, a.SkateBoards, Int(p, "skateid"), "Skateboard_C", "SkateboardLevel{0:D2}Cost", "SkateBoards", "levelupskateboardid", r); break;
                 case "leveluptreasure":
+                    int id = Int(p, "treasureid");
+                    if (!a.Treasures.TryGetValue(id, out var level)) { r["error"] = "not owned"; break; }
+                    if (level >= MaxTreasureLevel) { r["error"] = "max level"; break; }
+                    var strong = m_tables["Strong_C"];
+                    var cost = m_tables.Row("Strong_C", Math.Min(level, strong.Length), "StrongLv");
+                    string grade = "CBAS".Substring((int)Num(m_tables.Row("Treasure_C", id), "TreasureRare") - 1, 1);
                     bool coin = Int(p, "treasureupgradetype") == 0;    // Treasure.UpgradeType.CoinUpgrade
-                    LevelUp(a.Treasures, Int(p, "treasureid"), coin ? 1000 : 5, MaxTreasureLevel, a, coin ? "GoldCoin" : "Jewel", "Treasures", "upgradetreasureid", r);
+                    if (!Pay(a, coin ? "GoldCoin" : "Jewel", Num(cost, grade + (coin ? "GoldCost" : "DiamondCost")), r)) break;
+                    a.Treasures[id] = level + 1;
+                    r["Treasures"] = Account.IdLevels(a.Treasures);
+                    r["upgradetreasureid"] = id;
                     break;
                 case "expandtreasurebox":
-                    if (!Pay(a, "Jewel", 10, r)) break;
-                    a.TreasureBoxCapacity += 5;
+                    var expand = m_tables.Row("Unlock_C", 4);
+                    if (a.TreasureBoxCapacity >= Num(expand, "UnlockBoxs")) { r["error"] = "treasure box at its largest"; break; }
+                    if (!Pay(a, "Jewel", Num(expand, "UnlockDiamond"), r)) break;
+                    a.TreasureBoxCapacity += (int)Num(expand, "UnlockTreasureBox");
                     r["TreasureBoxCapacity"] = a.TreasureBoxCapacity;
                     break;
                 case "selltreasure":
-                    int id = Int(p, "treasureid");
-                    if (!a.Treasures.TryGetValue(id, out var level)) { r["error"] = "no such treasure"; break; }
-                    a.Treasures.Remove(id);
-                    r["GoldCoin"] = a.GoldCoin += 200 * level;
+                    int sold = Int(p, "treasureid");
+                    if (!a.Treasures.TryGetValue(sold, out var soldLevel)) { r["error"] = "not owned"; break; }
+                    a.Treasures.Remove(sold);
+                    r["GoldCoin"] = a.GoldCoin += 200 * soldLevel;    // the server's own price
                     r["Treasures"] = Account.IdLevels(a.Treasures);
                     break;
                 default: r["error"] = "unknown type " + type; break;
             }
         }
 
-        static void LevelUp(SortedDictionary<int, int> owned, int id, int unit, int max, Account a, string money, string key, string idKey, JsonObject r)
+        // the cost of level L+1 is column L+1 of the row (Character/Skateboard NextCost)
+        void LevelUp(Account a, SortedDictionary<int, int> owned, int id, string table, string column, string key, string idKey, JsonObject r)
         {
             if (!owned.TryGetValue(id, out var level)) { r["error"] = "not owned"; return; }
-            if (level >= max) { r["error"] = "max level"; return; }
-            if (!Pay(a, money, unit * level, r)) return;
+            var row = m_tables.Row(table, id);
+            string next = string.Format(column, level + 1);
+            if (row == null || row[next] == null) { r["error"] = "max level"; return; }
+            if (!Pay(a, "GoldCoin", Num(row, next), r)) return;
             owned[id] = level + 1;
             r[key] = Account.IdLevels(owned);
             r[idKey] = id;
+        }
+
+        bool IsLocked(Account a, JsonObject human)
+        {
+            long need = Num(human, "HumanConditionsValue"), cond = Num(human, "HumanConditions");
+            long have = cond == 1 ? long.MaxValue : cond == 2 ? a.Score : cond == 4 ? a.Level : cond >= 5 && cond <= 7 ? a.Bonus[cond - 5]
+                : cond == 8 ? a.Characters.Count : cond == 9 ? a.SkateBoards.Count : cond == 10 ? a.Treasures.Count : 0;
+            return have < need;
         }
 
         void Buy(Account a, string type, JsonObject p, JsonObject r)
@@ -391,8 +449,10 @@ namespace GameServer
             {
                 case "character":
                     int id = Int(p, "character");
-                    if (id < 1 || a.Characters.ContainsKey(id)) { r["error"] = "owned"; return; }
-                    if (!Pay(a, "Jewel", 100, r)) return;
+                    var human = m_tables.Row("Human_C", id);
+                    if (human == null || a.Characters.ContainsKey(id)) { r["error"] = "no such character"; return; }
+                    bool locked = IsLocked(a, human);
+                    if (!Pay(a, locked ? "Jewel" : "GoldCoin", Num(human, locked ? "HumanDiamond" : "HumanGold"), r)) return;
                     a.Characters[id] = 1;
                     r["Characters"] = Account.IdLevels(a.Characters);
                     return;
@@ -400,11 +460,12 @@ namespace GameServer
                 case "treasure":
                     bool board = type == "skateboard";
                     int group = Int(p, "group");
-                    if (group < 1 || group > 3) { r["error"] = "no such group"; return; }
-                    var s = Store[(board ? 16 : 19) + group];
+                    var store = m_tables.Row("Store_C", (board ? 16 : 19) + group);    // the store rows the shop commands show
+                    if (group < 1 || group > 3 || store == null) { r["error"] = "no such group"; return; }
                     if (!board && a.Treasures.Count >= a.TreasureBoxCapacity) { r["error"] = "treasure box full"; return; }
-                    if (!Pay(a, s.Money, s.Price, r)) return;
-                    int got = m_random.Next(s.Gift, s.Goods + 1);    // ids Gift..Goods of the group
+                    if (!Pay(a, Money(store), Num(store, "DiamondPrice01"), r)) return;
+                    var rows = m_tables[board ? "Skateboard_C" : "Treasure_C"];
+                    int got = (int)Num(rows[m_random.Next(rows.Length)], "ID");
                     var owned = board ? a.SkateBoards : a.Treasures;
                     if (owned.ContainsKey(got))
                     {
@@ -421,29 +482,53 @@ namespace GameServer
                     return;
                 case "gift":
                     if (!Pay(a, "GiftPoint", GiftCost, r)) return;
-                    var gift = new[] { ("Ap", 1), ("GoldCoin", 300), ("Jewel", 1) }[m_random.Next(3)];
+                    var gift = new[] { ("Ap", 1L), ("GoldCoin", 300L), ("Jewel", 1L) }[m_random.Next(3)];
                     Give(a, gift.Item1, gift.Item2, r);
                     return;
                 case "coin":
                 case "ap":
-                    if (!Store.TryGetValue(Int(p, "storeid"), out var item) || item.Kind != type) { r["error"] = "no such item"; return; }
-                    if (!Pay(a, item.Money, item.Price, r)) return;
-                    a.GiftPoint += item.Gift;
+                    var item = m_tables.Row("Store_C", Int(p, "storeid"));
+                    if (Num(item, "StoreType") != (type == "coin" ? 2 : 3)) { r["error"] = "no such item"; return; }
+                    if (!Pay(a, "Jewel", Num(item, "DiamondPrice"), r)) return;
+                    a.GiftPoint += Num(item, "GiftPoints");
                     r["GiftPoint"] = a.GiftPoint;
-                    Give(a, type == "coin" ? "GoldCoin" : "Ap", item.Goods, r);
+                    Give(a, type == "coin" ? "GoldCoin" : "Ap", Num(item, "Goods"), r);
                     return;
                 default: r["error"] = "unknown type " + type; return;
             }
         }
 
-        static void Give(Account a, string key, int amount, JsonObject r)
+        // reward_C: reward_type 1 needs more deposit than reward_parameter, 2 at least as much; rewardN kinds 1 coin, 2 jewel, 3 character, 4 skateboard, 5 treasure
+        void DepositReward(Account a, int id, JsonObject r)
+        {
+            var row = m_tables.Row("reward_C", id);
+            if (row == null || a.DepositGot.Contains(id)) { r["error"] = "no such reward"; return; }
+            long need = Num(row, "reward_parameter");
+            if (Num(row, "reward_type") == 1 ? a.DepositMoney <= need : a.DepositMoney < need) { r["error"] = "not enough deposit"; return; }
+            a.DepositGot.Add(id);
+            for (int i = 1; i <= 3; i++)
+            {
+                long kind = Num(row, "reward" + i), serial = Num(row, "serial_number" + i), amount = Num(row, "Quantity" + i);
+                if (kind == 1) Give(a, "GoldCoin", amount, r);
+                else if (kind == 2) Give(a, "Jewel", amount, r);
+                else if (kind >= 3 && kind <= 5)
+                {
+                    var owned = kind == 3 ? a.Characters : kind == 4 ? a.SkateBoards : a.Treasures;
+                    if (!owned.ContainsKey((int)serial)) owned[(int)serial] = 1;
+                    r[kind == 3 ? "Characters" : kind == 4 ? "SkateBoards" : "Treasures"] = Account.IdLevels(owned);
+                }
+            }
+            r["rewardID"] = id;
+            r["rewardIsGot"] = true;
+        }
+
+        static void Give(Account a, string key, long amount, JsonObject r)
         {
             switch (key)
             {
                 case "GoldCoin": r[key] = a.GoldCoin += amount; break;
                 case "Jewel": r[key] = a.Jewel += amount; break;
-                case "Ap": r[key] = a.Ap += amount; r["ApFullTime"] = a.ApFullTime.ToString("o"); break;
-                case "Characters": a.Characters[amount] = a.Characters.TryGetValue(amount, out var l) ? l : 1; r[key] = Account.IdLevels(a.Characters); break;
+                case "Ap": r[key] = a.Ap += (int)amount; r["ApFullTime"] = a.ApFullTime.ToString("o"); break;
             }
         }
 

@@ -13,17 +13,19 @@ namespace GameServer
         const ushort CmdJSon = 6;    // CmdTypeC.JSon
         const byte KeyValue = 1;     // PacketType.KeyValue
         readonly TcpListener m_listener;
-        public readonly Game Game = new Game();
+        public readonly Game Game;
         public int Port { get; private set; }
 
-        public Server(int port)
+        // dataDir: the game's tables (default: 002_Assets/Resources/Json above this program or the current folder)
+        public Server(int port, string dataDir = null)
         {
             m_listener = new TcpListener(IPAddress.Loopback, port);
+            Game = new Game(dataDir);
         }
 
         public static void Main(string[] args)
         {
-            var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 7350);
+            var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 7350, args.Length > 1 ? args[1] : null);
             server.Start();
             Console.WriteLine("GameServer on 127.0.0.1:" + server.Port);
             Thread.Sleep(Timeout.Infinite);
