@@ -1,0 +1,212 @@
+using System;
+using System.Diagnostics;
+using System.Text.Json.Nodes;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Network
+{
+    // ServerRequest commands as the game calls them, through TreenetService and the reply dispatch, against the GameServer stand-in.
+    [Collection("Engine")]
+    public class ServerRequestTests : IDisposable
+    {
+        readonly GameServer.Server m_server = new GameServer.Server(0);
+        readonly GameManager m_game;
+        readonly ServerRequest m_request;
+        readonly YesNoUI m_yesNo;
+        readonly SceneManager_OLD m_scenes;
+
+        public ServerRequestTests()
+        {
+            EngineHost.Reset();
+            m_server.Start();
+            DataTableManager.Instance.LoadTable();
+            var root = new GameObject("Game");
+            root.SetActive(false);
+            root.AddComponent<DebugManager>();
+            root.AddComponent<TreenetService>().Port = m_server.Port;
+            m_request = root.AddComponent<ServerRequest>();
+            m_game = root.AddComponent<GameManager>();
+            root.AddComponent<UIManager>();
+            m_scenes = root.AddComponent<SceneManager_OLD>();
+            m_scenes.enabled = false;
+            m_yesNo = Add<YesNoUI>(root, "YesNo");
+            m_yesNo.TextLabel = Add<UILabel>(m_yesNo.gameObject, "Text");
+            m_yesNo.YesOnlyButton = Button(m_yesNo.gameObject);
+            m_yesNo.YesButton = Button(m_yesNo.gameObject);
+            m_yesNo.NoButton = Button(m_yesNo.gameObject);
+            root.AddComponent<SharedMsgUI>().YesNoGameObject = m_yesNo.gameObject;
+            root.SetActive(true);
+            EngineHost.Step();
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            m_server.Stop();
+        }
+
+        static T Add<T>(GameObject parent, string name) where T : Component
+        {
+            var g = new GameObject(name);
+            g.transform.SetParent(parent.transform, false);
+            return g.AddComponent<T>();
+        }
+
+        static UIButton Button(GameObject parent)
+        {
+            var button = Add<UIButton>(parent, "Button");
+            Add<UILabel>(button.gameObject, "Label");
+            return button;
+        }
+
+        // A returning player's account on the server, ready for GuestLogin.
+        GameServer.Account Account()
+        {
+            var reply = JsonNode.Parse(m_server.Game.Handle("{\"function\":\"login\",\"param\":{}}"));
+            var guid = (string)JsonNode.Parse((string)reply["param"]["user"])["Guid"];
+            PlayerPrefs.SetString("token-guest", guid);
+            PlayerPrefs.SetInt("tutorial_done", 1);
+            return m_server.Game.Accounts[guid];
+        }
+
+        // Runs frames until the command is sent and its reply handled.
+        void Call(Action command)
+        {
+            command();
+            Until(() => !m_request.CanSendNext);
+            Until(() => m_request.CanSendNext);
+        }
+
+        static void Until(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < 10, "no reply");
+                EngineHost.Step();
+                Thread.Sleep(1);
+            }
+        }
+
+        void Login()
+        {
+            Call(() => m_request.GuestLogin());
+        }
+
+        [Fact]
+        public void GuestLoginLoadsTheAccountAndOpensTheStartScreen()
+        {
+            var account = Account();
+            Login();
+            Assert.Equal(account.Guid, m_game.PlayerGUID);
+            Assert.Equal(account.Access, m_game.PlayerAccessToken);
+            Assert.Equal(2000u, m_game.Money);
+            Assert.Equal("StartScreen", m_scenes.CurrentSceneName);
+        }
+
+        [Fact]
+        public void BuyingCoinsPaysJewelsAndShowsInPlayerData()
+        {
+            Account();
+            Login();
+            Call(() => m_request.BuyCoin(6));
+            Assert.Equal(10u, m_game.Diamond);
+            Assert.Equal(3000u, m_game.Money);
+        }
+
+        [Fact]
+        public void PurchaseWithoutTheMoneyIsRefused()
+        {
+            Account();
+            Login();
+            Call(() => m_request.BuyCoin(7));
+            Assert.Equal(20u, m_game.Diamond);
+            Assert.Equal(2000u, m_game.Money);
+        }
+
+        [Fact]
+        public void CharacterLevelUpPaysTheNextLevelsCost()
+        {
+            Account();
+            Login();
+            Call(() => m_request.LevelUpCharacter(1));
+            Assert.Equal(2, m_game.GetCharacter(1).Level);
+            Assert.Equal(1000u, m_game.Money);
+        }
+
+        [Fact]
+        public void ReceivingAllMailTakesTheHeartsAndEmptiesTheMailBox()
+        {
+            Account().MailBox.Add(new GameServer.Mail { Sender = "fb-friend", Valid = DateTime.UtcNow.AddDays(1) });
+            Login();
+            Assert.Single(m_game.MailBox);
+            Call(() => m_request.ReceiveAllMail());
+            Assert.Equal(6, m_game.Ap);
+            Assert.Empty(m_game.MailBox);
+        }
+
+        [Fact]
+        public void RankingQueryGivesMyRank()
+        {
+            Account().Score = 10;
+            Account();
+            Login();
+            Call(() => m_request.QueryRankingData());
+            Assert.Equal(2L, m_game.MyRankAndScore["rank"]);
+        }
+
+        [Fact]
+        public void DepositRewardIsGivenOnce()
+        {
+            Account().DepositMoney = 200;
+            Login();
+            Call(() => m_request.GetDepositReward(1, false));
+            Assert.Equal(7000u, m_game.Money);
+            Assert.Equal(30u, m_game.Diamond);
+            Call(() => m_request.GetDepositReward(1, false));
+            Assert.Equal(7000u, m_game.Money);
+        }
+
+        [Fact]
+        public void EnteringALevelTakesAHeartAndStartsTheRun()
+        {
+            Account();
+            Login();
+            Call(() => m_request.EnterLevel());
+            Assert.Equal(4, m_game.Ap);
+            Assert.Equal(m_game.StartLevelName, m_scenes.CurrentSceneName);
+        }
+
+        [Fact]
+        public void UnknownAccountShowsTheLoginError()
+        {
+            PlayerPrefs.SetString("token-guest", "no-such-guid");
+            Login();
+            Until(() => m_yesNo.gameObject.activeSelf);
+            Assert.Equal(StringIdConst.PreDefinedMsgs[StringData.LanguageSettingIndex][5], m_yesNo.TextLabel.text);
+        }
+
+        [Fact]
+        public void ExpiredTokenShowsTheSystemMessage()
+        {
+            var account = Account();
+            Login();
+            account.Access = "elsewhere";
+            Call(() => m_request.BuyCoin(6));
+            Until(() => m_yesNo.gameObject.activeSelf);
+            Assert.Equal(StringIdConst.PreDefinedMsgs[StringData.LanguageSettingIndex][3], m_yesNo.TextLabel.text);
+            Assert.Equal(20u, m_game.Diamond);
+        }
+
+        [Fact]
+        public void IapReceiptIsNotPaid()
+        {
+            Account();
+            Login();
+            Call(() => m_request.BuyIap("receipt", "signature"));
+            Assert.Equal(20u, m_game.Diamond);
+        }
+    }
+}
