@@ -48,7 +48,7 @@ namespace Cynelor.Treenet {
         }
 
         public void Send(IPacket packet) {
-            var frame = ((Packet)packet).ToBytes();
+            var frame = Packet.ToBytes(packet);
             try {
                 lock (m_sendLock) {
                     m_stream.Write(frame, 0, frame.Length);

@@ -25,13 +25,13 @@ namespace Cynelor.Treenet {
             return new Packet(PacketType.KeyValue, Convert.ToUInt16(cmd.Protocol), body);
         }
 
-        public byte[] ToBytes() {
-            var frame = new byte[HeaderSize + Body.Length];
-            Array.Copy(BitConverter.GetBytes(Body.Length), 0, frame, 0, 4);
-            frame[4] = (byte)Flags;
-            frame[5] = (byte)Type;
-            Array.Copy(BitConverter.GetBytes(Cmd), 0, frame, 6, 2);
-            Array.Copy(Body, 0, frame, HeaderSize, Body.Length);
+        public static byte[] ToBytes(IPacket packet) {
+            var frame = new byte[HeaderSize + packet.Body.Length];
+            Array.Copy(BitConverter.GetBytes(packet.Body.Length), 0, frame, 0, 4);
+            frame[4] = (byte)packet.Flags;
+            frame[5] = (byte)packet.Type;
+            Array.Copy(BitConverter.GetBytes(packet.Cmd), 0, frame, 6, 2);
+            Array.Copy(packet.Body, 0, frame, HeaderSize, packet.Body.Length);
             return frame;
         }
 
