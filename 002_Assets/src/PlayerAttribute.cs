@@ -489,8 +489,8 @@ public class PlayerAttribute
 		}
 		this.RemoveBuff(buffs);
 		this.UpdateBuff(LastingTypes.CharacterLife, 1f);
-		this.UpdateBuffTrigger(BuffTriggerTypes.CharaAssisted, 1f);
-		this.UpdateBuffTrigger(BuffTriggerTypes.CharaUnassisted, 1f);
+		this.UpdateBuffTrigger(BuffTriggerTypes.TriggerRelay, 1f);
+		this.UpdateBuffTrigger(BuffTriggerTypes.Relay, 1f);
 		this.currentCharacter = character;
 		this.CharaCastEffect = new string[]
 		{
@@ -606,7 +606,7 @@ public class PlayerAttribute
 			{
 				if (buffEffect2.EffectType == BuffEffectTypes.TimeBomb)
 				{
-					this.AddBuff(new BuffEffect(buffEffect2.Source, BuffEffectTypes.TimeBombExplosionEnd, buffEffect2.Override, buffEffect2.EffectValue1, buffEffect2.EffectValue2, LastingTypes.Instance, 0f));
+					this.AddBuff(new BuffEffect(buffEffect2.Source, BuffEffectTypes.TimeBombExplosion, buffEffect2.Override, buffEffect2.EffectValue1, buffEffect2.EffectValue2, LastingTypes.Instance, 0f));
 				}
 			}
 			this.RemoveBuff(list);
@@ -761,8 +761,8 @@ public class PlayerAttribute
 				switch (effectType)
 				{
 				case BuffEffectTypes.Sprint:
-					this.UpdateBuffTrigger(BuffTriggerTypes.Sprinting, 1f);
-					this.UpdateBuffTrigger(BuffTriggerTypes.IsSprinting, true);
+					this.UpdateBuffTrigger(BuffTriggerTypes.TriggerSprint, 1f);
+					this.UpdateBuffTrigger(BuffTriggerTypes.Sprint, true);
 					break;
 				case BuffEffectTypes.Enlarge:
 					break;
@@ -771,14 +771,14 @@ public class PlayerAttribute
 					{
 						if (effectType == BuffEffectTypes.Transform)
 						{
-							this.UpdateBuffTrigger(BuffTriggerTypes.Transforming, 1f);
-							this.UpdateBuffTrigger(BuffTriggerTypes.IsTransforming, true);
+							this.UpdateBuffTrigger(BuffTriggerTypes.TriggerTransform, 1f);
+							this.UpdateBuffTrigger(BuffTriggerTypes.Transform, true);
 						}
 					}
 					else
 					{
-						this.UpdateBuffTrigger(BuffTriggerTypes.Magneting, 1f);
-						this.UpdateBuffTrigger(BuffTriggerTypes.IsMagneting, true);
+						this.UpdateBuffTrigger(BuffTriggerTypes.TriggerMegnet, 1f);
+						this.UpdateBuffTrigger(BuffTriggerTypes.Megnet, true);
 					}
 					break;
 				}
@@ -891,7 +891,7 @@ public class PlayerAttribute
 					switch (effectType)
 					{
 					case BuffEffectTypes.Sprint:
-						this.UpdateBuffTrigger(BuffTriggerTypes.IsSprinting, false);
+						this.UpdateBuffTrigger(BuffTriggerTypes.Sprint, false);
 						break;
 					case BuffEffectTypes.Enlarge:
 						break;
@@ -900,12 +900,12 @@ public class PlayerAttribute
 						{
 							if (effectType == BuffEffectTypes.Transform)
 							{
-								this.UpdateBuffTrigger(BuffTriggerTypes.IsTransforming, false);
+								this.UpdateBuffTrigger(BuffTriggerTypes.Transform, false);
 							}
 						}
 						else
 						{
-							this.UpdateBuffTrigger(BuffTriggerTypes.IsMagneting, false);
+							this.UpdateBuffTrigger(BuffTriggerTypes.Megnet, false);
 						}
 						break;
 					}

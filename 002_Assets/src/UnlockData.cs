@@ -17,3 +17,9 @@ public class UnlockData {
     {
     }  
 }
+
+// UnlockData.UnlockConditions
+public enum Unlock_Conditions : byte {
+    User_level = 1,
+    Rank_level = 2,
+}

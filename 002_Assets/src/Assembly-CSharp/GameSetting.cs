@@ -58,4 +58,10 @@ public static class GameSetting
     /// ＊這個額度不會改變，故無法由外部系統變更。若有需求，和遊戲企劃溝通使是否要改版本。
     /// </summary>
     public static uint GainedCoinLimitPerGame = 27720;
+
+    // StoreData.moneyType
+    public enum EnumMoneyType { Jewel = 1, Coin = 2 }
+    // 商店的購買群組 (送給伺服器的 group id)
+    public enum EnumSkateboardGroup { Skateboard = 1, Longboard = 2, RandomSkateboard = 3 }
+    public enum EnumTreasureGroup { Small = 4, Medium = 5, Large = 6 }
 }

@@ -67,7 +67,7 @@ public class GameObjectPoolManager<T> : MonoBehaviour where T: GameObjectPoolMan
 	/// <param name="name">物件名稱。</param>
 	/// <param name="position">初始化位置。</param>
 	/// <param name="parent">.</param>
-	public GameObject SpawnGameObject(string name, Vector3 position, Transform parent) {
+	public GameObject SpawnGameObject(string name, Vector3 position, Transform parent = null) {
 		
 		try {
 			GameObject go;

@@ -79,6 +79,7 @@ public enum BuffEffectTypes : byte {
     CommonHPCost, //HPCostBuff 一般
 
     TimeBombExplosion, //炸彈障礙物
+    AreaDamageRange, //範圍傷害 參數2:爆炸半徑
 }
 
 public enum BuffTriggerTypes : byte
@@ -120,6 +121,7 @@ public enum EffectTargetTypes : byte
 }
 
 public enum HumanConditionType : ushort {
+    Default = 0, // 未定義的條件
     None = 1, // 沒條件
     Score = 2, // 通過分數 1:number
     FriendNum = 3, // 朋友人數 1:number
@@ -133,4 +135,10 @@ public enum HumanConditionType : ushort {
     FullCharacterNum = 11, // 滿組升x星人物卡張數 1:number
     FullSkateboardNum = 12, // 滿組升x星滑板卡張數 1:number
     FullTreasureNum = 13, // 滿組升x星道具卡張數 1:number
+}
+
+// 程式內部加的 buff，沿用 BuffEffectTypes 的效果
+public enum CustomBuff : uint {
+    EnragedRevive = (uint)BuffEffectTypes.ReviveTimes, // 無限重生
+    RevivePlayer = (uint)BuffEffectTypes.ReviveHP, // 重生體力
 }

@@ -9,6 +9,7 @@ public enum DurationTypes {
     Speed,
     Time,
     SpeedSynced,
+    Forward,
 }
 
 public enum EmitShapeTypes {
@@ -21,6 +22,7 @@ public enum EmitShapeTypes {
 }
 
 public enum HitTypes {
+    Normal,
     SingleHit,
     MultiHit,
 }

@@ -323,7 +323,7 @@ public class LevelControl : MonoBehaviour
 		if(GameManager.Instance.GetItemUsing(0)) {
 			mainAttribute.AddBuff(new BuffEffect(
 				null, 
-				BuffEffectTypes.PlayerMaxHP,
+				BuffEffectTypes.AttributeBonus,
 				false, 
 				1,  // ActionRate
 				GameSetting.HPBonusItemValue,   // Value
@@ -333,7 +333,7 @@ public class LevelControl : MonoBehaviour
 		if(GameManager.Instance.GetItemUsing(1)) {
 			mainAttribute.AddBuff(new BuffEffect(
 				null, 
-				BuffEffectTypes.CoinBonusRate,
+				BuffEffectTypes.CoinBonus,
 				false, 
 				2,  // ActionRate
 				GameSetting.TimeBonusItemValue,   // Value
@@ -343,7 +343,7 @@ public class LevelControl : MonoBehaviour
 		if(GameManager.Instance.GetItemUsing(2)) {
 			mainAttribute.AddBuff(new BuffEffect(
 				null, 
-				BuffEffectTypes.EXPBonusRate,
+				BuffEffectTypes.EXPBonus,
 				false, 
 				2,  // ActionRate
 				GameSetting.EXPBonusItemValue,   // Value
@@ -352,7 +352,7 @@ public class LevelControl : MonoBehaviour
 		}
 		mainAttribute.AddBuff(new BuffEffect(
 				null, 
-				BuffEffectTypes.PlayerMaxHP,
+				BuffEffectTypes.AttributeBonus,
 				false, 
 				1,  // ActionRate
 				abilityHP.AbilityValue01,   // Value
@@ -360,7 +360,7 @@ public class LevelControl : MonoBehaviour
 				0));
 		mainAttribute.AddBuff(new BuffEffect(
 				null, 
-				BuffEffectTypes.PlayerMaxHPRate,
+				BuffEffectTypes.MaxHPIncreaseRate,
 				false, 
 				currentLVData.PlayerLvHp,  // ActionRate
 				0,   // Value

@@ -29,7 +29,7 @@ public class RewardNotifyManager : MonoBehaviour
         }
     }
 
-    public void Show(string title, RewardNotifyUI.IconType iconType, int treasureRare, string iconName, string msg, EventDelegate.Callback yesCallback)
+    public void Show(string title, RewardNotifyUI.IconType iconType, int treasureRare, string iconName, string msg, EventDelegate.Callback yesCallback = null)
     {
         if (mNotifyUI.gameObject.activeInHierarchy)
         {

@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 
 public class HUDManager : MonoBehaviour {
+	public enum GeneralUITypeEnum { Damaged, Normal, Strengthen }
+
 	static HUDManager instance;
 	
 	public NumberDisplayEffect[] SourceDMGTextObject = new NumberDisplayEffect[0];
@@ -140,6 +142,11 @@ public class HUDManager : MonoBehaviour {
 		{
 			instance.ShowValue_Instance(kindIndex, value, screenPosition);
 		}
+	}
+
+	public static void ShowValue(GeneralUITypeEnum type, int value, Vector3 screenPosition)
+	{
+		ShowValue((int)type, value, screenPosition);
 	}
 
 	public static void ShowHealValue(int value, Vector3 screenPosition)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.Button_Commands;
-using Assets.Scripts.Trigger_Events;
 
 public class RandomBox : Collectable
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTableEnums;
 using SpeedRunning.Config;
 
 public class Coin : Collectable

@@ -1,4 +1,3 @@
-using DataTableEnums;
 using SpeedRunning.Config;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using SpeedRunning.Schema.Json.LoginResponseSchema;
+using static SpeedRunning.Schema.Json.LoginResponseSchema;
 using System;
 using MiniJSON;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using System;
-using SpeedRunning.Schema.Json.SystemResponseSchema;
+using static SpeedRunning.Schema.Json.SystemResponseSchema;
 using UnityEngine;
 
 public class SystemResult : IProcessJsonResult {

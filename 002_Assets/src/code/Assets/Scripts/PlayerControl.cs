@@ -710,16 +710,16 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
         PlatformerCharacter2D.MoveTypes jumpType = character.Move(1f, slide, jump);
         switch (jumpType) {
             case PlatformerCharacter2D.MoveTypes.Jump: //jump
-                Attribute.UpdateBuffTrigger(BuffTriggerTypes.Jump, 1);
+                Attribute.UpdateBuffTrigger(BuffTriggerTypes.TriggerJump, 1);
                 break;
             case PlatformerCharacter2D.MoveTypes.DoubleJump: //double jump
-                Attribute.UpdateBuffTrigger(BuffTriggerTypes.MakeDoubleJump, 1);
-                Attribute.UpdateBuffTrigger(BuffTriggerTypes.MakeDoubleJumpEn, true);
+                Attribute.UpdateBuffTrigger(BuffTriggerTypes.TriggerDoubleJump, 1);
+                Attribute.UpdateBuffTrigger(BuffTriggerTypes.DoubleJump, true);
                 break;
         }
         if (jumpType == PlatformerCharacter2D.MoveTypes.Slide) {
             Attribute.UpdateBuffTrigger(BuffTriggerTypes.Slide, true);
-            Attribute.UpdateBuffTrigger(BuffTriggerTypes.SlideTime, Time.deltaTime);
+            Attribute.UpdateBuffTrigger(BuffTriggerTypes.TriggerSlide, Time.deltaTime);
         }
         else {
             Attribute.UpdateBuffTrigger(BuffTriggerTypes.Slide, false);
@@ -1083,7 +1083,7 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
         if (dis > min) {
             return;
         }
-        Attribute.UpdateBuffTrigger(BuffTriggerTypes.Bumped, 1);
+        Attribute.UpdateBuffTrigger(BuffTriggerTypes.HitObstacle, 1);
         if (Attribute.HasBuff(BuffEffectTypes.ObstacleInvincible)) {
             return;
         }
@@ -1095,7 +1095,7 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
                 Attribute.CharaLV, (uint)Attribute.Def);
         }
         BumpedResultType result = Attribute.Bumped(ref realCostValue);
-        if (result == BumpedResultType.TakeDamage) {
+        if (result == BumpedResultType.Damage) {
             //使用護盾
             if (Attribute.CurrentShield > 0) {
                 Attribute.CurrentShield -= realCostValue;
@@ -1170,7 +1170,7 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
         if (HasEnlarge) {
             UnitySingleton<GameManager>.Instance.MainLevelControl.LevelCamera.Shake();
         }
-        Attribute.UpdateBuffTrigger(BuffTriggerTypes.MakeDoubleJumpEn, false);
+        Attribute.UpdateBuffTrigger(BuffTriggerTypes.DoubleJump, false);
     }
     public void PetAttack(int attackType) {
         if (UnitySingleton<GameManager>.Instance.MainLevelControl.Enemy == null) {
@@ -1739,7 +1739,7 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
 
     public void GainENBoost(float baseValue, Energyboost.ValueTypes type) {
         switch (type) {
-            case Energyboost.ValueTypes.Const:
+            case Energyboost.ValueTypes.Value:
                 HP += (baseValue + Attribute.HPRestoreBonus) * (1 + Attribute.HPRestoreBonusRate);
                 break;
             case Energyboost.ValueTypes.Percentage:

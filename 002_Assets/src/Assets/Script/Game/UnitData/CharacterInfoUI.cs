@@ -194,7 +194,7 @@ public class CharacterInfoUI : MonoBehaviour
             }
 
             var btnPurpose = LevelUpButton.GetComponent<BtnPurposeDataHolder>();
-            btnPurpose.Purpose = isMaxLevel ? BtnPurposeType.Null : BtnPurposeType.LevelUpCharacter;
+            btnPurpose.Purpose = isMaxLevel ? BtnPurposeType.Empty : BtnPurposeType.LevelUpCharacter;
         }
         else
         {

@@ -287,7 +287,7 @@ public class ResourceCenter : MonoBehaviour
         return string.Empty;
     }
 
-    public static void LoadAsync(string resourceName, Action<string, int, Object> callBack)
+    public static void LoadAsync(string resourceName, Action<string, int, Object> callBack = null)
     {
         LoadAsync(resourceName, callBack, 0);
     }

@@ -103,13 +103,13 @@ public class TreasureUI : MonoBehaviour
 
         switch (unlockDataCenter.UnlockConditions)
         {
-            case (ushort)Unlock_Conditions.User_level:
+            case (byte)Unlock_Conditions.User_level:
                 if (UnitySingleton<GameManager>.Instance.Level > unlockDataCenter.Unlockvalue)
                 {
                     isNormalCondition = true;
                 }
                 break;
-            case (ushort)Unlock_Conditions.Rank_level:
+            case (byte)Unlock_Conditions.Rank_level:
                 List<RankData> rankData = UnitySingleton<GameManager>.Instance.GetRankData();
                 if (rankData.Count -1 > unlockDataCenter.Unlockvalue)
                 {
@@ -134,13 +134,13 @@ public class TreasureUI : MonoBehaviour
 
         switch (unlockDataRight.UnlockConditions)
         {
-            case (ushort)Unlock_Conditions.User_level:
+            case (byte)Unlock_Conditions.User_level:
                 if (UnitySingleton<GameManager>.Instance.Level > unlockDataRight.Unlockvalue)
                 {
                     isNormalCondition = true;
                 }
                 break;
-            case (ushort)Unlock_Conditions.Rank_level:
+            case (byte)Unlock_Conditions.Rank_level:
                 List<RankData> rankData = UnitySingleton<GameManager>.Instance.GetRankData();
                 if (rankData.Count - 1 > unlockDataRight.Unlockvalue)
                 {

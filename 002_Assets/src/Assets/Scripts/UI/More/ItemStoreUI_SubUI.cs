@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Common.Resource;
 using Ixdedor;
-using Cynelor.TransformCache;
 
 public class ItemStoreUI_SubUI : MonoBehaviour {
 

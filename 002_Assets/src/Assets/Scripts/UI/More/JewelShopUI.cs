@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using LowLevel;
 using Object = UnityEngine.Object;
 using Cynelor.Store;
 

@@ -120,7 +120,7 @@ public class PetInfoUI : MonoBehaviour
         BtnPurposeDataHolder component = LevelUpButton.GetComponent<BtnPurposeDataHolder>();
         if (component != null)
         {
-            component.Purpose = isFull ? BtnPurposeType.Na : BtnPurposeType.SkateBoardLevelUp;
+            component.Purpose = isFull ? BtnPurposeType.Empty : BtnPurposeType.LevelUpPet;
         }
 
         SkillData[] skillDataArray = new SkillData[]

@@ -317,9 +317,9 @@ public class MultiplayerManager : MonoBehaviour
             QuerySize = 10,
             RoomName = actualRoomName,
             RoomNameRegex = string.Empty,
-            RoomNameMatchType = StringMatchType.Equals,
+            RoomNameMatchType = StringMatchType.Exact,
             CurrentPlayerNumber = (int)MaxPlayersPerRoom,
-            CurrentPlayerNumberOperator=RelationalOperator.LessThan,
+            CurrentPlayerNumberOperator=RelationalOperator.LT,
             MaxPlayerNumber = (int)MaxPlayersPerRoom
         });
         while (UnityEngine.Time.realtimeSinceStartup < timeOut &&
@@ -1278,10 +1278,10 @@ public class MultiplayerManager : MonoBehaviour
         {
             switch (e.EventType)
             {
-                case RoomMemberEventType.Entered:
+                case RoomMemberEventType.Joined:
                     networkActionQueue.Add(() => { OnPlayerConnected(e.PlayerId); });
                     break;
-                case RoomMemberEventType.Leaved:
+                case RoomMemberEventType.Left:
                     networkActionQueue.Add(() => { OnPlayerDisconnected(e.PlayerId); });
                     break;
             }

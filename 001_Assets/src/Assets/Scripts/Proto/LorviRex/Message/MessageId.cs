@@ -26,6 +26,7 @@ namespace Cynelor.LorviRex.Messages {
 		ChangeRoomSettings,
 		RoomSettingsChanged,
 		RoomMemberInfoChanged,
+		MasterClientSwitched,
 
 		RequestToJoinRoom = 512,
 		RespondJoinRoomRequest,

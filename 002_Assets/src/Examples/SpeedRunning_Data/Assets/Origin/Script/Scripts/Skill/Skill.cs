@@ -78,7 +78,7 @@ public class Skill
 			lt = LastingTypes.CharacterLife;
 		if (IsFollowEffect && SkillMoveType != 5 && SkillMoveType != 7 && !string.IsNullOrEmpty(SkillGameObject))
         {
-            var effect = new BuffEffect(this, BuffEffectTypes.FollowEffect, SkillGameObject, isOverride, SkillMoveTypevalue01, SkillMoveTypevalue02, lt, SkillDuration);
+            var effect = new BuffEffect(this, BuffEffectTypes.CreateFollowSkillObject, SkillGameObject, isOverride, SkillMoveTypevalue01, SkillMoveTypevalue02, lt, SkillDuration);
             effect.DestroyObstacle = DestroyObstacle;
 			buffs.Add(effect);
 		}
@@ -124,7 +124,7 @@ public class Skill
 			lt = LastingTypes.CharacterLife;
 		if (IsFollowEffect && !string.IsNullOrEmpty(SkillGameObject))
 		{
-			return new BuffEffect(this, BuffEffectTypes.FollowEffect, SkillGameObject, isOverride, SkillMoveTypevalue01, SkillMoveTypevalue02, lt, SkillDuration)
+			return new BuffEffect(this, BuffEffectTypes.CreateFollowSkillObject, SkillGameObject, isOverride, SkillMoveTypevalue01, SkillMoveTypevalue02, lt, SkillDuration)
 			{
 				DestroyObstacle = DestroyObstacle
 			};
