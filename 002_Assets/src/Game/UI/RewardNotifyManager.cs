@@ -29,7 +29,7 @@ public class RewardNotifyManager : MonoBehaviour
         }
     }
 
-    public void Show(string title, RewardNotifyUI.IconType iconType, int treasureRare, string iconName, string msg, EventDelegate.Callback yesCallback = null)
+    public void Show(string title, RewardNotifyUI.IconType iconType, int treasureRare, string iconName, string msg, EventDelegate.Callback yesCallback)
     {
         if (mNotifyUI.gameObject.activeInHierarchy)
         {
