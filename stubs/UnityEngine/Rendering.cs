@@ -126,6 +126,7 @@ namespace UnityEngine
         public Avatar avatar { get; set; }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
+        public int layerCount { get { return 1; } }
         public bool logWarnings { get; set; } = true;
         public string currentStateName { get { return NameOf(m_State); } }
         T Get<T>(int id) { object v; return m_Params.TryGetValue(id, out v) && v is T ? (T)v : default(T); }

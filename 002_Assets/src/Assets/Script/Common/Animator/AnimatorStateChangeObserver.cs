@@ -24,9 +24,9 @@ public class AnimatorStateChangeObserver : MonoBehaviour
         for (int i = 0; i < m_lastStates.Length; i++)
         {
             AnimatorStateInfo info = m_animator.GetCurrentAnimatorStateInfo(i);
-            if (info.nameHash != m_lastStates[i])
+            if (info.fullPathHash != m_lastStates[i])
             {
-                m_lastStates[i] = info.nameHash;
+                m_lastStates[i] = info.fullPathHash;
                 m_onStateChange(i, info);
             }
         }

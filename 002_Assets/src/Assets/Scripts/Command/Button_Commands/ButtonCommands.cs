@@ -1,20 +1,20 @@
+public class EmptyClickCmd : ICommand
+{
+    public void Do()
+    {
+    }
+}
+
+public class StartRun : ICommand
+{
+    public void Do()
+    {
+        UnitySingleton<GameManager>.Instance.EnterRunScene();
+    }
+}
+
 namespace Assets.Scripts.Button_Commands
 {
-    public class EmptyClickCmd : ICommand
-    {
-        public void Do()
-        {
-        }
-    }
-
-    public class StartRun : ICommand
-    {
-        public void Do()
-        {
-            UnitySingleton<GameManager>.Instance.EnterRunScene();
-        }
-    }
-
     /// 功能尚未開放
     public class Constructing : ICommand
     {
