@@ -19,6 +19,7 @@ public class GameManager : UnitySingleton<GameManager>
 	public string StartLevelName = "Difficulty_Starting_point";
 	public string EndLevelName = "Difficulty_Starting_desti";
 	public string TutorialLevelName = "Guide00";
+	public string FileServerUrl = "http://203.0.113.10/GameFiles/com.cynelor.speedrunning/android/";
 	public bool KeyboardEnabled = false;
 	public bool IsBindingAccountToFB;
 	private List<string> m_invitedFriendNames = new List<string>();
@@ -120,7 +121,7 @@ public class GameManager : UnitySingleton<GameManager>
 		DontDestroyOnLoad(gameObject);
 
 		ChangeToScene ("LoginScreen");
-		ResourceCenter.InitialInstance ("http://203.0.113.10/GameFiles/com.cynelor.speedrunning/android/");
+		ResourceCenter.InitialInstance (FileServerUrl);
 		m_playerData = new PlayerData ();
 		m_invitedFriendNames = new List<string> ();
 		RefreshInvitedFriendNames ();

@@ -16,7 +16,7 @@ public class BtnPurposeDispatch : MonoBehaviour
 
     private void FindAllButtons()
     {
-        var btns = FindObjectsOfType<UIButton>();
+        var btns = GetComponentsInChildren<UIButton>(true);
 
         foreach (var btn in btns)
         {

@@ -34,7 +34,7 @@ public class ResourceCenter : MonoBehaviour
     public static string LocalGameFilePath =
         Path.Combine(Application.persistentDataPath, "GameFile");
 
-    public static readonly string AssetbundleUrl = DefaultUpdateURL;
+    public static string AssetbundleUrl { get { return DefaultUpdateURL; } }
 
     private static ResourceCenter instance;
 

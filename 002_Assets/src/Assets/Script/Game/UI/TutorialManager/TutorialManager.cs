@@ -57,7 +57,7 @@ public class TutorialManager : UnitySingleton<TutorialManager>
     }
 
     [SerializeField]
-    private string TutorialLevelName = "level_guide_1_1";
+    private string TutorialLevelName = "Guide00";
 
     [SerializeField]
     private string JumpButtonTransformPath;

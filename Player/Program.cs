@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace SpeedRunning.Player
+{
+    // The Player's options: the scene-serialized addresses of this machine, the PlayerPrefs folder, pacing.
+    public class PlayerOptions
+    {
+        public string GameHost = "127.0.0.1";
+        public int GamePort = 7350;
+        public string LobbyHost = "127.0.0.1";
+        public int LobbyPort = 3343;
+        public string FileServer = "http://127.0.0.1:8080/";
+        public string Prefs;
+        public bool Fast;
+
+        public static PlayerOptions Parse(string[] args)
+        {
+            var o = new PlayerOptions();
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                string v = args[i + 1];
+                switch (args[i])
+                {
+                    case "--game": o.GamePort = Port(v, ref o.GameHost); break;
+                    case "--lobby": o.LobbyPort = Port(v, ref o.LobbyHost); break;
+                    case "--files": o.FileServer = v; break;
+                    case "--prefs": o.Prefs = v; break;
+                    case "--fast": o.Fast = v == "1" || v == "true"; break;
+                    default: throw new ArgumentException("unknown option " + args[i]);
+                }
+            }
+            return o;
+        }
+
+        static int Port(string v, ref string host)
+        {
+            int colon = v.LastIndexOf(':');
+            if (colon > 0) host = v.Substring(0, colon);
+            return int.Parse(v.Substring(colon + 1));
+        }
+    }
+
+    // The Unity player: loads the first scene, runs frames at the fixed step, and reads typed lines:
+    // click <object> | type <object> <text> | wait <seconds> | show | quit
+    public class Player
+    {
+        readonly PlayerOptions m_options;
+        readonly TextWriter m_out;
+        readonly List<string> m_log = new List<string>();
+
+        public Player(PlayerOptions options, TextWriter output)
+        {
+            m_options = options;
+            m_out = output;
+        }
+
+        public static int Main(string[] args)
+        {
+            var player = new Player(PlayerOptions.Parse(args), Console.Out);
+            player.Start();
+            player.Run(Console.In);
+            return 0;
+        }
+
+        public void Start()
+        {
+            EngineHost.Reset();
+            if (m_options.Prefs != null)
+            {
+                Directory.CreateDirectory(m_options.Prefs);
+                PlayerPrefs.Folder = m_options.Prefs;
+            }
+            EngineHost.Paced = !m_options.Fast;
+            Application.logMessageReceivedThreaded += (msg, stack, type) =>
+            {
+                lock (m_log) m_log.Add((type == LogType.Log ? "" : type + ": ") + msg);
+            };
+            SceneTable.Register(m_options);
+            SceneManager.LoadScene(SceneTable.FirstScene);
+            EngineHost.Step();
+        }
+
+        // Frames run between lines; with --fast they run only in "wait", so a script plays the same each time.
+        public void Run(TextReader input)
+        {
+            var lines = new BlockingCollection<string>();
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = input.ReadLine()) != null) lines.Add(line);
+                lines.CompleteAdding();
+            }) { IsBackground = true };
+            reader.Start();
+            while (!Application.quitRequested)
+            {
+                string line;
+                if (m_options.Fast)
+                {
+                    if (!lines.TryTake(out line, Timeout.Infinite)) break;
+                }
+                else if (!lines.TryTake(out line))
+                {
+                    if (lines.IsCompleted) break;
+                    EngineHost.Step();
+                    continue;
+                }
+                if (!Execute(line)) break;
+            }
+            Quit();
+        }
+
+        public bool Execute(string line)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return true;
+            switch (parts[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    EngineHost.Run(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f);
+                    break;
+                case "show":
+                    m_out.Write(Show());
+                    break;
+                case "click":
+                {
+                    var go = parts.Length > 1 ? Find(line.Trim().Substring(6).Trim()) : null;
+                    if (go == null) m_out.WriteLine("no active object " + (parts.Length > 1 ? line.Trim().Substring(6) : ""));
+                    else UICamera.Click(go);
+                    break;
+                }
+                case "type":
+                {
+                    var go = parts.Length > 1 ? Find(parts[1]) : null;
+                    var input = go == null ? null : go.GetComponentInChildren<UIInput>();
+                    if (input == null) m_out.WriteLine("no active input " + (parts.Length > 1 ? parts[1] : ""));
+                    else input.value = parts.Length > 2 ? parts[2] : string.Empty;
+                    break;
+                }
+                default:
+                    m_out.WriteLine("commands: click <object> | type <object> <text> | wait <seconds> | show | quit");
+                    break;
+            }
+            m_out.Flush();
+            return true;
+        }
+
+        public void Quit()
+        {
+            Application.Quit();
+            EngineHost.Reset();
+        }
+
+        // An active object by name, or by the end of its path ("MainUI/StartButton").
+        public static GameObject Find(string path)
+        {
+            var names = path.Split('/');
+            foreach (var t in Object.FindObjectsOfType<Transform>())
+            {
+                var at = t;
+                int i = names.Length - 1;
+                while (i >= 0 && at != null && at.name == names[i]) { at = at.parent; i--; }
+                if (i < 0) return t.gameObject;
+            }
+            return null;
+        }
+
+        // The active screens with their labels, the open dialogs, and the log since the last show.
+        public string Show()
+        {
+            var w = new StringWriter();
+            var ui = UnitySingleton<UIManager>.Instance;
+            var containers = ui == null ? new MonoBehaviour[0] : new MonoBehaviour[] { ui.CommonUIContainer, ui.LobbyUIContainer, ui.LevelUIContainer };
+            w.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+            foreach (var c in containers.Where(c => c != null))
+                foreach (Transform screen in c.transform)
+                    if (screen.gameObject.activeInHierarchy && screen.GetComponentInChildren<UILabel>() != null) Widgets(w, "screen", screen);
+            if (SharedMsgUI.Instance != null)
+                foreach (Transform dialog in SharedMsgUI.Instance.transform)
+                    if (dialog.gameObject.activeInHierarchy) Widgets(w, "dialog", dialog);
+            lock (m_log)
+            {
+                foreach (var l in m_log) w.WriteLine("log: " + l);
+                m_log.Clear();
+            }
+            return w.ToString();
+        }
+
+        static void Widgets(StringWriter w, string kind, Transform root)
+        {
+            w.WriteLine(kind + " " + root.name);
+            foreach (var t in root.GetComponentsInChildren<Transform>())
+            {
+                var label = t.GetComponent<UILabel>();
+                bool button = t.GetComponent<UIButton>() != null, input = t.GetComponent<UIInput>() != null;
+                if (button || input || (label != null && !string.IsNullOrEmpty(label.text)))
+                    w.WriteLine("  " + (button ? "[" + t.name + "]" : input ? "<" + t.name + ">" : t.name) + (label != null ? " " + label.text : ""));
+            }
+        }
+    }
+}
