@@ -90,8 +90,10 @@ public class LoginResult : IProcessJsonResult {
             if (isnew || tutorialdone == 0) {
                 if (!SkipTutorial)
                     UnitySingleton<TutorialManager>.Instance.StartTutorial();
-                else
+                else {
                     UnitySingleton<TutorialManager>.Instance.SkipTutorial();
+                    UnitySingleton<GameManager>.Instance.ChangeToScene("StartScreen");
+                }
             } else {
                 UnitySingleton<GameManager>.Instance.ChangeToScene("StartScreen");
             }
