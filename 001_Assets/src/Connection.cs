@@ -86,6 +86,25 @@ namespace Cynelor.LorviRex.Client.Networking
         }
 
         /// <summary>
+        /// 지정된 원격 단말에 연결하고, 연결이 맺어지거나 실패할 때까지 기다립니다.
+        /// </summary>
+        /// <param name="remoteEndPoint">원격 단말 정보</param>
+        /// <returns>연결 상태</returns>
+        public bool Connect(EndPoint remoteEndPoint)
+        {
+            this.RemoteEndPoint = remoteEndPoint;
+            this.clientSession = new AsyncTcpSession { Proxy = new SocketConnector() };
+            this.clientSession.ReceiveBufferSize = this.ReceiveBufferSize;
+            this.clientSession.Connected += this.ClientSession_OnConnected;
+            this.clientSession.DataReceived += this.ClientSession_OnDataReceived;
+            this.clientSession.Closed += this.ClientSession_OnClosed;
+            this.clientSession.Error += this.ClientSession_OnError;
+            this.clientSession.Connect(remoteEndPoint);
+            this.connectEvent.WaitOne();
+            return this.IsConnected;
+        }
+
+        /// <summary>
         /// 이 단말로 데이터를 전송합니다.
         /// </summary>
         /// <param name="segment">정해진 범위의 버퍼</param>

@@ -40,6 +40,7 @@ namespace SuperSocket.ClientEngine
         public void BeginConnect(EndPoint remoteEndPoint)
         {
             m_session = new AsyncTcpSession();
+            m_session.Proxy = new SocketConnector();
             m_session.Connected += (s, e) => { if (Connected != null) Connected(this, e); };
             m_session.Closed += (s, e) => { if (Closed != null) Closed(this, e); };
             m_session.Error += (s, e) => OnError(e);

@@ -13,7 +13,7 @@ namespace Cynelor.LorviRex.MessageProxies
 
     public MessageId MessageId
     {
-      get { return MessageId.LeaveRoom; }
+      get { return MessageId.KickOutMember; }
     }
 
     public ResultCode ResultCode { get; set; }

@@ -28,7 +28,7 @@ namespace Cynelor.LorviRex.MessageProxies
     public void Deserialize(ArraySegment<byte> buffer)
     {
       var byteBuffer = buffer.ToByteBuffer();
-      var requestContainer = RequestToJoinRoomRequest.GetRootAsRequestToJoinRoomRequest(byteBuffer);
+      var requestContainer = LeaveRoomRequest.GetRootAsLeaveRoomRequest(byteBuffer);
     }
   }
 }

@@ -13,7 +13,7 @@ namespace Cynelor.LorviRex.MessageProxies
 
     public MessageId MessageId
     {
-      get { return MessageId.CreateRoom; }
+      get { return MessageId.RequestToJoinRoom; }
     }
 
     /// <summary>

@@ -105,6 +105,7 @@ namespace Cynelor.LorviRex.Client {
             client.RegisterMessageHandler(MessageId.InviteJoinRoom, Proto_0514_InviteJoinRoom);
             client.RegisterMessageHandler(MessageId.ReplyJoinRoomInvitation, Proto_0515_ReplyJoinRoomInvitation);
             client.RegisterMessageHandler(MessageId.LeaveRoom, Proto_0516_LeaveRoom);
+            client.RegisterMessageHandler(MessageId.KickOutMember, Proto_0517_KickOutMember);
             client.RegisterMessageHandler(MessageId.FetchRoomList, Proto_0520_FetchRoomList);
         }
 
@@ -123,10 +124,11 @@ namespace Cynelor.LorviRex.Client {
             var player = playerRepository.LocalPlayer;
             if (player == null) {
                 player = new Models.Player(roomRepository);
-                playerRepository.InsertOrUpdatePlayer(player);
             }
             player.PlayerId = response.PlayerId;
             player.PlayerAccessToken = response.PlayerAccessToken;
+            playerRepository.InsertOrUpdatePlayer(player);
+            playerRepository.LocalPlayerId = player.PlayerId;
         }
 
         #endregion
@@ -195,8 +197,8 @@ namespace Cynelor.LorviRex.Client {
                     DisplayName = memberInfo.DisplayName,
                     CurrentRoomId = room.RoomId,
                 };
-                room.InsertMember(player.PlayerId);
                 playerRepository.InsertOrUpdatePlayer(player);
+                room.InsertMember(player.PlayerId);
             }
         }
 
@@ -306,8 +308,8 @@ namespace Cynelor.LorviRex.Client {
                     DisplayName = memberInfo.DisplayName,
                     CurrentRoomId = room.RoomId,
                 };
-                room.InsertMember(player.PlayerId);
                 playerRepository.InsertOrUpdatePlayer(player);
+                room.InsertMember(player.PlayerId);
             }
         }
 
@@ -330,6 +332,13 @@ namespace Cynelor.LorviRex.Client {
             var currentRoomId = playerRepository.LocalPlayer.CurrentRoomId;
             playerRepository.LocalPlayer.CurrentRoomId = 0;
             roomRepository.DeleteRoomByRoomId(currentRoomId);
+        }
+
+        private void Proto_0517_KickOutMember(Message message) {
+            // Deserialize the response.
+            var response = new KickOutMemberResponseProxy();
+            response.Deserialize(message.Body);
+            if (((LobbyResult)response.ResultCode) != LobbyResult.Success) return;
         }
 
         private void Proto_0520_FetchRoomList(Message message) {
@@ -362,7 +371,10 @@ namespace Cynelor.LorviRex.Client {
         /// Asynchronously starts to connect to the server.
         /// </summary>
         public void BeginConnect(string ipAddress, int port) {
-            IPAddress address = IPAddress.Parse(ipAddress);
+            IPAddress address;
+            if (!IPAddress.TryParse(ipAddress, out address)) {
+                address = Dns.GetHostAddresses(ipAddress).First(a => a.AddressFamily == AddressFamily.InterNetwork);
+            }
             BeginConnect(new IPEndPoint(address, port));
         }
 

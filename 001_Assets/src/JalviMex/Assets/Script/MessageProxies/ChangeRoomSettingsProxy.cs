@@ -107,7 +107,7 @@ namespace Cynelor.LorviRex.MessageProxies
 
 			RoomSettingsChangedResponse.StartRoomSettingsChangedResponse(builder);
 			RoomSettingsChangedResponse.AddRoomSettings(builder, roomSettingsInfo);
-			ChangeRoomSettingsResponse.AddResult(builder, ResultCode);
+			RoomSettingsChangedResponse.AddResult(builder, ResultCode);
 			var response = RoomSettingsChangedResponse.EndRoomSettingsChangedResponse(builder);
 			builder.Finish(response.Value);
 

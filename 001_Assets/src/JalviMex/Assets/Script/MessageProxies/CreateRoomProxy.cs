@@ -106,7 +106,7 @@ namespace Cynelor.LorviRex.MessageProxies
 			CreateRoomResponse.StartCreateRoomResponse(builder);
 			CreateRoomResponse.AddMembers(builder, membersOffset);
 			CreateRoomResponse.AddRoomSettings(builder, roomSettingsInfo);
-			CreateRoomResponse.AddResult(builder, Messages.ResultCode.Success);
+			CreateRoomResponse.AddResult(builder, ResultCode);
 			var response = CreateRoomResponse.EndCreateRoomResponse(builder);
 			builder.Finish(response.Value);
 

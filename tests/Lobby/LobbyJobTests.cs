@@ -1,0 +1,245 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Cynelor.LorviRex.Client;
+using Cynelor.LorviRex.Client.Core;
+using Cynelor.LorviRex.Client.Networking;
+using Cynelor.LorviRex.MessageProxies;
+using Cynelor.LorviRex.Messages;
+using Cynelor.LorviRex.Proto;
+using LorviRexServer;
+using Xunit;
+
+namespace Tests.Lobby
+{
+    public class LobbyJobTests : IDisposable
+    {
+        private readonly LobbyServer server = new LobbyServer(0);
+        private readonly List<LobbyClientHost> clients = new List<LobbyClientHost>();
+
+        private LobbyClientHost Client(string name, string host = "127.0.0.1")
+        {
+            var client = new LobbyClientHost(server, name, host);
+            clients.Add(client);
+            return client;
+        }
+
+        // The server goes first, so that no push races a client's own Close.
+        public void Dispose()
+        {
+            server.Dispose();
+            foreach (var client in clients) SpinWait.SpinUntil(() => !client.Lobby.IsConnected, 5000);
+        }
+
+        [Fact]
+        public void L1_ConnectsByHostNameAndRegistersTempPlayers()
+        {
+            var a = Client("ann", "localhost");
+            var b = Client("bob");
+            Assert.True(a.Id > 0);
+            Assert.NotEqual(a.Id, b.Id);
+            Assert.False(string.IsNullOrEmpty(a.Lobby.LocalPlayer.PlayerAccessToken));
+        }
+
+        [Fact]
+        public void L2_FetchRoomListFiltersAndFindRoomPicksTheMatch()
+        {
+            var a = Client("ann");
+            var b = Client("bob");
+            var c = Client("cid");
+            a.CreateRoom("other", "", 4);
+            c.CreateRoom("race-1", "race-1", 2);
+            b.Request(new FetchRoomListRequestProxy {
+                GameName = "SpeedRunning2", GameVersion = "1.0", QuerySize = 10, RoomName = "race-1", RoomNameRegex = string.Empty,
+                RoomNameMatchType = StringMatchType.Exact, CurrentPlayerNumber = 2, CurrentPlayerNumberOperator = RelationalOperator.LT, MaxPlayerNumber = 2,
+            });
+            Assert.Equal(c.Room.RoomId, b.Lobby.FindRoom());
+        }
+
+        [Fact]
+        public void L3_CreateRoomMakesTheLocalPlayerItsCreatorMember()
+        {
+            var a = Client("ann");
+            a.CreateRoom("race", "pw", 4);
+            Assert.Equal("race", a.Room.RoomName);
+            Assert.Equal(4, a.Room.MaxPlayerNumber);
+            Assert.Equal(1, a.Room.CurrentMemberCount);
+            Assert.Same(a.Lobby.LocalPlayer, a.Room.CreatorPlayer);
+        }
+
+        [Fact]
+        public void L4_JoinRoomWithItsPassword()
+        {
+            var a = Client("ann");
+            var b = Client("bob");
+            a.CreateRoom("race", "pw", 4);
+            b.Join(a.Room.RoomId, "pw");
+            Assert.Equal(a.Room.RoomId, b.Room.RoomId);
+            Assert.Equal(2, b.Room.CurrentMemberCount);
+            Assert.Equal("ann", b.Room.CreatorPlayer.DisplayName);
+            Assert.Same(b.Lobby.LocalPlayer, b.Room.FindMemberByPlayerId(b.Id));
+        }
+
+        [Fact]
+        public void L5_CreatorChangesSettingsAndMembersSeeThem()
+        {
+            var a = Client("ann");
+            var b = Client("bob");
+            a.CreateRoom("race", "pw", 4);
+            b.Join(a.Room.RoomId, "pw");
+            a.Request(new ChangeRoomSettingsRequestProxy { RoomName = "locked", RoomPassword = "secret", MaxPlayerNumber = 2 });
+            b.Await(MessageId.RoomSettingsChanged);
+            Assert.Equal("locked", b.Room.RoomName);
+            Assert.Equal(2, b.Room.MaxPlayerNumber);
+            Assert.True(b.Room.IsMemberFull);
+        }
+
+        [Fact]
+        public void L6_L7_MembersSeeJoinAndLeave()
+        {
+            var a = Client("ann");
+            var b = Client("bob");
+            a.CreateRoom("race", "pw", 4);
+            b.Join(a.Room.RoomId, "pw");
+            var joined = a.NextMemberEvent();
+            Assert.Equal(RoomMemberEventType.Joined, joined.EventType);
+            Assert.Equal(b.Id, joined.PlayerId);
+            Assert.Equal("bob", a.Room.FindMemberByPlayerId(b.Id).DisplayName);
+
+            b.Request(new LeaveRoomRequestProxy());
+            Assert.Null(b.Room);
+            var left = a.NextMemberEvent();
+            Assert.Equal(RoomMemberEventType.Left, left.EventType);
+            Assert.Equal(b.Id, left.PlayerId);
+            Assert.Equal(1, a.Room.CurrentMemberCount);
+        }
+
+        [Fact]
+        public void L8_CreatorKicksAMember()
+        {
+            var a = Client("ann");
+            var b = Client("bob");
+            a.CreateRoom("race", "pw", 4);
+            b.Join(a.Room.RoomId, "pw");
+            a.NextMemberEvent();
+            a.Request(new KickOutMemberRequestProxy { PlayerId = b.Id });
+            b.Await(MessageId.LeaveRoom);
+            Assert.Null(b.Room);
+            Assert.Equal(RoomMemberEventType.Left, a.NextMemberEvent().EventType);
+            Assert.Equal(1, a.Room.CurrentMemberCount);
+        }
+
+        [Fact]
+        public void L9_L10_ForwardAndBroadcastsReachTheirPlayers()
+        {
+            var a = Client("ann");
+            var b = Client("bob");
+            var c = Client("cid");
+            a.CreateRoom("race", "pw", 4);
+            b.Join(a.Room.RoomId, "pw");
+            c.CreateRoom("elsewhere", "", 4, "OtherGame");
+
+            a.Lobby.Request(new ForwardMessageRequestProxy { TargetPlayerId = b.Id, Data = LobbyClientHost.Bytes("hi") });
+            Assert.Equal("forward hi", b.NextReceived());
+            b.Lobby.Request(new BroadcastRoomRequestProxy { Data = LobbyClientHost.Bytes("go") });
+            Assert.Equal("room go", a.NextReceived());
+            Assert.Equal("room go", b.NextReceived());
+            a.Lobby.Request(new BroadcastGameRequestProxy { GameName = "SpeedRunning2", Data = LobbyClientHost.Bytes("g") });
+            a.Lobby.Request(new BroadcastServerRequestProxy { Data = LobbyClientHost.Bytes("s") });
+            Assert.Equal("game g", b.NextReceived());
+            Assert.Equal("server s", b.NextReceived());
+            Assert.Equal("server s", c.NextReceived());
+        }
+
+        [Fact]
+        public void L11_PassToMessagesArriveAsTheirPassingMessage()
+        {
+            var a = Client("ann");
+            var b = Client("bob");
+            a.CreateRoom("race", "pw", 4);
+            b.Join(a.Room.RoomId, "pw");
+            var body = new OnForwardMessageResponseProxy { Data = LobbyClientHost.Bytes("p") }.Serialize();
+            a.Lobby.Request(new PassToPlayerRequestProxy { TargetPlayerId = b.Id, PassingMessageId = MessageId.OnForwardMessage, MessageBody = body });
+            Assert.Equal("forward p", b.NextReceived());
+            a.Lobby.Request(new PassToRoomMembersRequestProxy { PassingMessageId = MessageId.OnForwardMessage, MessageBody = body });
+            a.Lobby.Request(new PassToGamePlayersRequestProxy { GameName = "SpeedRunning2", PassingMessageId = MessageId.OnForwardMessage, MessageBody = body });
+            a.Lobby.Request(new PassToServerPlayersRequestProxy { PassingMessageId = MessageId.OnForwardMessage, MessageBody = body });
+            for (var i = 0; i < 3; i++) Assert.Equal("forward p", b.NextReceived());
+        }
+
+        [Fact]
+        public void L12_RawConnectionSendsAProtoAndReceivesTheReply()
+        {
+            var data = new BlockingCollection<byte[]>();
+            using (var connection = new Connection())
+            {
+                connection.DataReceived += (s, e) => data.Add(new ArraySegment<byte>(e.Data, e.Offset, e.Length).ToArray());
+                Assert.True(connection.Connect(new IPEndPoint(IPAddress.Loopback, server.Port)));
+                connection.Send(new RegisterTempPlayerRequestProxy { Username = "raw", Password = "raw", DisplayName = "raw" });
+
+                byte[] frame;
+                Assert.True(data.TryTake(out frame, 5000));
+                int consumed;
+                var package = new LobbyReceiveFilter().Filter(new ArraySegment<byte>(frame), out consumed);
+                var reply = new RegisterTempPlayerResponseProxy();
+                reply.Deserialize(package.Body.Body);
+                Assert.Equal(MessageId.RegisterTempPlayer, (MessageId)package.Key.MessageId);
+                Assert.True(reply.PlayerId > 0);
+            }
+        }
+
+        [Fact]
+        public void JoinIsRefusedForAWrongPasswordAndAFullRoom()
+        {
+            var a = Client("ann");
+            var b = Client("bob");
+            var c = Client("cid");
+            a.CreateRoom("race", "pw", 2);
+            b.Join(a.Room.RoomId, "wrong");
+            Assert.Null(b.Room);
+            b.Join(a.Room.RoomId, "pw");
+            c.Join(a.Room.RoomId, "pw");
+            Assert.Null(c.Room);
+            a.NextMemberEvent();
+            Assert.Equal(2, a.Room.CurrentMemberCount);
+        }
+
+        [Fact]
+        public void KickByANonCreatorIsRefused()
+        {
+            var a = Client("ann");
+            var b = Client("bob");
+            a.CreateRoom("race", "pw", 4);
+            b.Join(a.Room.RoomId, "pw");
+            b.Request(new KickOutMemberRequestProxy { PlayerId = a.Id });
+            a.Request(new FetchRoomListRequestProxy { RoomName = "race" });
+            Assert.NotNull(a.Room);
+            Assert.NotNull(b.Room);
+            Assert.Equal(2, a.Room.CurrentMemberCount);
+        }
+
+        [Fact]
+        public void AFrameWithABadBodyLengthClosesTheClient()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var closed = new ManualResetEventSlim();
+            var lobby = new LobbySystem();
+            lobby.Closed += (s, e) => closed.Set();
+            lobby.BeginConnect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            using (var peer = listener.AcceptTcpClient())
+            {
+                var frame = Message.Create((int)MessageId.RegisterTempPlayer, new byte[4]).Pack().ToArray();
+                frame[4] = frame[5] = frame[6] = frame[7] = 0xFF;
+                peer.GetStream().Write(frame, 0, frame.Length);
+                Assert.True(closed.Wait(5000));
+                Assert.False(lobby.IsConnected);
+                Assert.Null(lobby.LocalPlayer);
+            }
+            listener.Stop();
+        }
+    }
+}
