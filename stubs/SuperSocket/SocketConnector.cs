@@ -1,5 +1,5 @@
-// Stand-in for the connect step of SuperSocket.ClientEngine.Core 0.9.0, whose own connect now and then never reports a connect that
-// finished at once: connects the socket on a pool thread and hands it to the session through the package's IProxyConnector hook.
+// Stand-in for the connect step of SuperSocket.ClientEngine.Core 0.9.0, whose own connect on .NET 10 now and then (about 1 in 25 on
+// loopback) never completes: connects the socket on a pool thread and hands it to the session through the package's IProxyConnector hook.
 using System;
 using System.Net;
 using System.Net.Sockets;
