@@ -95,6 +95,7 @@ namespace UnityEngine
         public float GetFloat(string name) { return Get(name, 0f); }
         public float GetFloat(int id) { return GetFloat(Shader.IdName(id)); }
         public void SetVector(string name, Vector4 v) { m_Props[name] = v; }
+        public void SetMatrix(string name, Matrix4x4 m) { m_Props[name] = m; }
         public void SetTexture(string name, Texture t) { m_Props[name] = t; }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
     }
@@ -156,6 +157,9 @@ namespace UnityEngine
         internal byte[] m_Data;
         public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle { m_Data = binary }; }
         public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { m_Data = File.ReadAllBytes(path), name = Path.GetFileNameWithoutExtension(path) } : null; }
+        public Object mainAsset { get { return null; } }
+        public Object[] LoadAllAssets() { return new Object[0]; }
+        public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
         public bool Contains(string name) { return Resources.Load(name) != null; }
         public Object LoadAsset(string name) { return Resources.Load(name); }
         public Object LoadAsset(string name, Type type) { return Resources.Load(name, type); }

@@ -183,6 +183,7 @@ namespace UnityEngine
         public Vector3 MultiplyPoint(Vector3 p) { var v = this * new Vector4(p.x, p.y, p.z, 1f); return v.w == 0f ? (Vector3)v : new Vector3(v.x / v.w, v.y / v.w, v.z / v.w); }
         public Vector3 MultiplyVector(Vector3 p) { return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z, m10 * p.x + m11 * p.y + m12 * p.z, m20 * p.x + m21 * p.y + m22 * p.z); }
         public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
+        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
         public static Matrix4x4 Scale(Vector3 s) { var m = identity; m.m00 = s.x; m.m11 = s.y; m.m22 = s.z; return m; }
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
@@ -364,6 +365,8 @@ namespace UnityEngine
         public static float value { get { return (float)s_Rng.NextDouble(); } }
         public static float Range(float min, float max) { return min + (float)s_Rng.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : s_Rng.Next(min, max); }
+        public static Vector3 insideUnitSphere { get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f || v.sqrMagnitude < 1e-6f); return v; } }
+        public static Vector3 onUnitSphere { get { return insideUnitSphere.normalized; } }
         public static Vector2 insideUnitCircle { get { var a = Range(0f, Mathf.PI * 2f); var r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
     }
 

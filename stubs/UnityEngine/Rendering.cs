@@ -108,6 +108,7 @@ namespace UnityEngine
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash || name.EndsWith("." + Animator.NameOf(m_Hash)); }
         public int fullPathHash { get { return m_Hash; } }
         public int shortNameHash { get { return m_Hash; } }
+        public int nameHash { get { return m_Hash; } }
         public float normalizedTime { get { return m_Time; } }
         public float length { get { return Animator.stateLength; } }
         public bool loop { get { return true; } }
