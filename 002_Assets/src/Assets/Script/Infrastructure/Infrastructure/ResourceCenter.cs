@@ -34,7 +34,7 @@ public class ResourceCenter : MonoBehaviour
     public static string LocalGameFilePath =
         Path.Combine(Application.persistentDataPath, "GameFile");
 
-    public static readonly string AssetbundleUrl = DefaultUpdateURL;
+    public static string AssetbundleUrl { get { return DefaultUpdateURL; } }
 
     private static ResourceCenter instance;
 
@@ -287,7 +287,7 @@ public class ResourceCenter : MonoBehaviour
         return string.Empty;
     }
 
-    public static void LoadAsync(string resourceName, Action<string, int, Object> callBack)
+    public static void LoadAsync(string resourceName, Action<string, int, Object> callBack = null)
     {
         LoadAsync(resourceName, callBack, 0);
     }
