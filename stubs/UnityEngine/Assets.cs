@@ -104,11 +104,12 @@ namespace UnityEngine
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
+        public Color[] colors { get; set; } = new Color[0];
         public Color32[] colors32 { get; set; } = new Color32[0];
         public int[] triangles { get; set; } = new int[0];
         public int vertexCount { get { return vertices.Length; } }
         public Bounds bounds { get; set; }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors32 = new Color32[0]; }
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; }
         public void RecalculateBounds() { if (vertices.Length == 0) { bounds = new Bounds(); return; } var b = new Bounds(vertices[0], Vector3.zero); foreach (var v in vertices) b.Encapsulate(v); bounds = b; }
     }
 
@@ -160,6 +161,7 @@ namespace UnityEngine
         public Object mainAsset { get { return null; } }
         public Object[] LoadAllAssets() { return new Object[0]; }
         public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
+        public Object[] LoadAllAssets(Type type) { return new Object[0]; }
         public bool Contains(string name) { return Resources.Load(name) != null; }
         public Object LoadAsset(string name) { return Resources.Load(name); }
         public Object LoadAsset(string name, Type type) { return Resources.Load(name, type); }
