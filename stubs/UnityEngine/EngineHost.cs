@@ -79,8 +79,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in s_Objects.ToArray()) if (g.transform.parent == null) g.DestroyNow();
-            s_Objects.Clear(); s_ObjectSet.Clear(); s_Behaviours.Clear(); s_BehaviourSet.Clear();
+            foreach (var g in AllObjects()) if (g.transform.parent == null && !g.m_Destroyed) { try { g.DestroyNow(); } catch (Exception e) { Debug.LogException(e); } }
+            lock (s_ObjectSet) { s_Objects.Clear(); s_ObjectSet.Clear(); }
+            s_Behaviours.Clear(); s_BehaviourSet.Clear();
             s_DestroyQueue.Clear(); s_Routines.Clear(); s_Timers.Clear();
             lock (s_MainThread) s_MainThread.Clear();
             Time.Reset(); Scenes.Reset(); Resources.Reset(); PlayerPrefs.Reset(); Physics2D.Reset(); Input.Reset();
@@ -90,9 +91,9 @@ namespace UnityEngine
 
         static void Safe(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
 
-        internal static void Register(GameObject g) { if (s_ObjectSet.Add(g)) s_Objects.Add(g); }
-        internal static void Unregister(GameObject g) { if (s_ObjectSet.Remove(g)) s_Objects.Remove(g); }
-        internal static IEnumerable<GameObject> AllObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToArray(); }
+        internal static void Register(GameObject g) { lock (s_ObjectSet) if (s_ObjectSet.Add(g)) s_Objects.Add(g); }
+        internal static void Unregister(GameObject g) { lock (s_ObjectSet) if (s_ObjectSet.Remove(g)) s_Objects.Remove(g); }
+        internal static IEnumerable<GameObject> AllObjects() { lock (s_ObjectSet) return s_Objects.Where(g => !g.m_Destroyed).ToArray(); }
         internal static void MarkAsset(GameObject g, bool asset)
         {
             g.m_IsAsset = asset;

@@ -104,7 +104,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) list.Add(go);
                 foreach (var c in go.m_Components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) list.Add(c);
+                    if (type.IsInstanceOfType(c)) list.Add(c);
             }
             return list.ToArray();
         }
