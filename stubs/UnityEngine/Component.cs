@@ -38,7 +38,7 @@ namespace UnityEngine
                 else OnAwakeInternal();
             }
             var b = this as Behaviour;
-            if (b != null && b.enabled && !m_Destroyed && m_GameObject.activeInHierarchy) { Messages.Call(this, "OnEnable"); EngineHost.Track(b); }
+            if (b != null && b.enabled && !b.m_Live && !m_Destroyed && m_GameObject.activeInHierarchy) { b.m_Live = true; Messages.Call(this, "OnEnable"); EngineHost.Track(b); }
         }
         internal virtual void OnAwakeInternal() { }
 
@@ -81,7 +81,7 @@ namespace UnityEngine
         {
             if (m_Destroyed || this is Transform) return;
             var b = this as Behaviour;
-            if (b != null && m_Awoken && b.enabled && m_GameObject.activeInHierarchy) Messages.Call(this, "OnDisable");
+            if (b != null && b.m_Live) { b.m_Live = false; Messages.Call(this, "OnDisable"); }
             if (m_Awoken) Messages.Call(this, "OnDestroy");
             if (this is MonoBehaviour) EngineHost.StopCoroutines((MonoBehaviour)this, null);
             m_Destroyed = true;
@@ -92,7 +92,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         bool m_Enabled = true;
-        internal bool m_Started;
+        internal bool m_Started, m_Live;
         public bool enabled
         {
             get { return m_Enabled; }
@@ -101,8 +101,8 @@ namespace UnityEngine
                 if (m_Enabled == value) return;
                 m_Enabled = value;
                 if (!m_Awoken || m_Destroyed || m_GameObject == null || !m_GameObject.activeInHierarchy) return;
-                if (value) { Messages.Call(this, "OnEnable"); EngineHost.Track(this); }
-                else Messages.Call(this, "OnDisable");
+                if (value && !m_Live) { m_Live = true; Messages.Call(this, "OnEnable"); EngineHost.Track(this); }
+                else if (!value && m_Live) { m_Live = false; Messages.Call(this, "OnDisable"); }
             }
         }
         public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }

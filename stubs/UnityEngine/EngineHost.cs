@@ -238,7 +238,6 @@ namespace UnityEngine
                 if (t.m_Action != null) { s_Timers.Remove(t); Safe(t.m_Action); continue; }
                 if (!t.m_Owner) { s_Timers.Remove(t); continue; }
                 if (t.m_Rate > 0f) t.m_Due += t.m_Rate; else s_Timers.Remove(t);
-                if (!t.m_Owner.isActiveAndEnabled && t.m_Rate > 0f) continue;
                 var m = Messages.Find(t.m_Owner.GetType(), t.m_Method, 0);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + t.m_Owner.GetType().Name + "." + t.m_Method + " couldn't be called."); continue; }
                 Messages.Invoke(t.m_Owner, m, null);

@@ -52,7 +52,8 @@ namespace UnityEngine
             foreach (var c in m_Components.ToArray())
             {
                 var b = c as Behaviour;
-                if (b == null || !b.m_Awoken || !b.enabled) continue;
+                if (b == null || !b.m_Live) continue;
+                b.m_Live = false;
                 Messages.Call(c, "OnDisable");
                 if (c is MonoBehaviour) EngineHost.StopCoroutines((MonoBehaviour)c, null);
             }

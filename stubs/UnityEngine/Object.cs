@@ -154,7 +154,7 @@ namespace UnityEngine
             var list = new List<FieldInfo>();
             for (var bt = t; bt != null && bt != typeof(Object) && bt != typeof(object); bt = bt.BaseType)
                 foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && bt.Assembly != typeof(Object).Assembly)
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && bt.Assembly != typeof(Object).Assembly)
                         list.Add(f);
             return s_Fields[t] = list.ToArray();
         }
@@ -167,7 +167,7 @@ namespace UnityEngine
             {
                 for (var bt = src.GetType(); bt != typeof(Component) && bt != typeof(Behaviour) && bt != typeof(Object) && bt != null; bt = bt.BaseType)
                     foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(dst, Copy(f.GetValue(src), map, 0));
+                        if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly) f.SetValue(dst, Copy(f.GetValue(src), map, 0));
                 return;
             }
             foreach (var f in SerializedFields(src.GetType()))
@@ -193,10 +193,10 @@ namespace UnityEngine
                 foreach (var e in (IList)v) l.Add(Copy(e, map, depth + 1));
                 return l;
             }
-            if (t.IsValueType || !t.IsSerializable || t.GetConstructor(Type.EmptyTypes) == null) return v;
+            if (t.IsValueType || !t.IsDefined(typeof(SerializableAttribute), false) || t.GetConstructor(Type.EmptyTypes) == null) return v;
             var c = Activator.CreateInstance(t);
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsNotSerialized) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
+                if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
             return c;
         }
     }
