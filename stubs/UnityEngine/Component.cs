@@ -236,7 +236,7 @@ namespace UnityEngine
                     try { f.SetValue(c, Activator.CreateInstance(ft)); } catch { }
             }
         }
-        static Type Concrete(Type t)
+        internal static Type Concrete(Type t)
         {
             if (!t.IsAbstract) return t;
             if (t == typeof(Renderer)) return typeof(SpriteRenderer);
