@@ -1,5 +1,6 @@
 // Unity stand-in (not the engine): Component, Behaviour, MonoBehaviour (coroutines, Invoke, messages by reflection).
-// On Awake a null serialized Component/GameObject field gets a blank child named after the field (as a blank prefab would).
+// On Awake a null serialized Component/GameObject field gets a blank child named after the field (as a blank prefab would)
+// for components from a scene build, a prefab or host code; AddComponent from a script during frames leaves nulls, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ namespace UnityEngine
     {
         internal GameObject m_GameObject;
         internal bool m_Awoken;
+        internal bool m_Fill;   // from a scene, a prefab or the host: null references get blanks on Awake
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
         public override string name { get { return m_GameObject == null ? base.name : m_GameObject.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
@@ -208,7 +210,7 @@ namespace UnityEngine
         internal static int s_Depth;
         internal static void Fill(Component c)
         {
-            if (s_Depth > 2) return;
+            if (s_Depth > 2 || !c.m_Fill) return;
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
                 var v = f.GetValue(c);

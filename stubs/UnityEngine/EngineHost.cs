@@ -28,7 +28,15 @@ namespace UnityEngine
         // Runs an action on the frame loop (at the start of the next Step); safe from any thread.
         public static void Post(Action a) { lock (s_MainThread) s_MainThread.Add(a); }
 
+        internal static bool s_InStep;
         public static void Step()
+        {
+            bool outer = !s_InStep;
+            s_InStep = true;
+            try { Frame(); } finally { if (outer) s_InStep = false; }
+        }
+
+        static void Frame()
         {
             float dt = Time.fixedDeltaTime;
             if (Paced)

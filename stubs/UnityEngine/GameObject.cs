@@ -95,6 +95,7 @@ namespace UnityEngine
                     if (rt != null && rt != componentType && GetComponent(rt) == null && Blanks.Concrete(rt) != null) AddComponent(Blanks.Concrete(rt));
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
+            c.m_Fill = m_IsAsset || Scenes.s_Building || !EngineHost.s_InStep || Blanks.s_Depth > 0;
             m_Components.Add(c);
             if (activeInHierarchy) c.Wake();
             return c;

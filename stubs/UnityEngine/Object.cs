@@ -123,7 +123,7 @@ namespace UnityEngine
             {
                 if (c is Transform) continue;
                 var nc = (Component)Activator.CreateInstance(c.GetType(), true);
-                nc.m_GameObject = go; nc.name = go.name;
+                nc.m_GameObject = go; nc.name = go.name; nc.m_Fill = c.m_Fill;
                 go.m_Components.Add(nc);
                 map[c] = nc;
             }

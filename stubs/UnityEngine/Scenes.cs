@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly List<Pending> s_Pending = new List<Pending>();
         class Pending { internal int m_Index; internal string m_Name; internal LoadSceneMode m_Mode; internal AsyncOperation m_Op; }
         internal static Scene Current, Active, DontDestroyScene;
+        internal static bool s_Building;
 
         static Scenes() { Reset(); }
         internal static void Reset()
@@ -73,9 +74,10 @@ namespace UnityEngine
             var prev = Current;
             Current = scene;
             if (p.m_Mode == LoadSceneMode.Single) Active = scene;
+            s_Building = true;
             try { if (p.m_Index >= 0) s_Table[p.m_Index].Value(); }
             catch (Exception e) { Debug.LogException(e); }
-            finally { Current = p.m_Mode == LoadSceneMode.Single ? scene : prev; }
+            finally { s_Building = false; Current = p.m_Mode == LoadSceneMode.Single ? scene : prev; }
             Get(scene).m_Loaded = true;
             foreach (var g in EngineHost.AllObjects().ToArray())
                 foreach (var c in g.m_Components.ToArray())
