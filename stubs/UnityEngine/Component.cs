@@ -13,12 +13,12 @@ namespace UnityEngine
     {
         internal GameObject m_GameObject;
         internal bool m_Awoken;
-        internal bool m_Fill;   // from a scene, a prefab or the host: null references get blanks on Awake
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
         public override string name { get { return m_GameObject == null ? base.name : m_GameObject.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
+        internal bool m_Fill;   // from a scene, a prefab or the host: null references get blanks on Awake
 
         public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
         public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }

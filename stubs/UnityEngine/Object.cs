@@ -123,8 +123,9 @@ namespace UnityEngine
             {
                 if (c is Transform) continue;
                 var nc = (Component)Activator.CreateInstance(c.GetType(), true);
-                nc.m_GameObject = go; nc.name = go.name; nc.m_Fill = c.m_Fill;
+                nc.m_GameObject = go; nc.name = go.name;
                 go.m_Components.Add(nc);
+                nc.m_Fill = c.m_Fill;
                 map[c] = nc;
             }
             foreach (Transform child in src.transform.m_Children.ToArray())
