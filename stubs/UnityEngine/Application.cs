@@ -1,5 +1,6 @@
 // Unity stand-in (not the engine): Application, Debug, Screen, SystemInfo, Input (values the Player/tests set), Gizmos/GUI (draw nothing).
 // Application.dataPath: the folder holding SpeedRunning.sln (walked up from the current dir, then the app's dir); settable.
+// persistentDataPath: settable; by default a per-process temp folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,7 +28,7 @@ namespace UnityEngine
             return Directory.GetCurrentDirectory();
         }
         static string s_Persistent;
-        public static string persistentDataPath { get { if (s_Persistent == null) { s_Persistent = Path.Combine(Path.GetTempPath(), "unity-standin-data"); Directory.CreateDirectory(s_Persistent); } return s_Persistent; } set { s_Persistent = value; } }
+        public static string persistentDataPath { get { if (s_Persistent == null) { s_Persistent = Path.Combine(Path.GetTempPath(), "unity-standin-data-" + Environment.ProcessId); Directory.CreateDirectory(s_Persistent); } return s_Persistent; } set { s_Persistent = value; } }
         public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
