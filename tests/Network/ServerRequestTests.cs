@@ -31,13 +31,9 @@ namespace Tests.Network
             root.AddComponent<UIManager>();
             m_scenes = root.AddComponent<SceneManager_OLD>();
             m_scenes.enabled = false;
-            m_yesNo = Add<YesNoUI>(root, "YesNo");
-            m_yesNo.TextLabel = Add<UILabel>(m_yesNo.gameObject, "Text");
-            m_yesNo.YesOnlyButton = Button(m_yesNo.gameObject);
-            m_yesNo.YesButton = Button(m_yesNo.gameObject);
-            m_yesNo.NoButton = Button(m_yesNo.gameObject);
-            root.AddComponent<SharedMsgUI>().YesNoGameObject = m_yesNo.gameObject;
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/SharedMsgUI"), root.transform);
             root.SetActive(true);
+            m_yesNo = SharedMsgUI.Instance.YesNoGameObject.GetComponent<YesNoUI>();
             EngineHost.Step();
         }
 
@@ -45,20 +41,6 @@ namespace Tests.Network
         {
             EngineHost.Reset();
             m_server.Stop();
-        }
-
-        static T Add<T>(GameObject parent, string name) where T : Component
-        {
-            var g = new GameObject(name);
-            g.transform.SetParent(parent.transform, false);
-            return g.AddComponent<T>();
-        }
-
-        static UIButton Button(GameObject parent)
-        {
-            var button = Add<UIButton>(parent, "Button");
-            Add<UILabel>(button.gameObject, "Label");
-            return button;
         }
 
         // A returning player's account on the server, ready for GuestLogin.
