@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 
 namespace SpeedRunning.Player
@@ -19,7 +20,7 @@ namespace SpeedRunning.Player
         public int LobbyPort = 3343;
         public string FileServer = "http://127.0.0.1:8080/";
         public string Prefs;
-        public bool Fast;
+        public bool Script;
 
         public static PlayerOptions Parse(string[] args)
         {
@@ -33,7 +34,7 @@ namespace SpeedRunning.Player
                     case "--lobby": o.LobbyPort = Port(v, ref o.LobbyHost); break;
                     case "--files": o.FileServer = v; break;
                     case "--prefs": o.Prefs = v; break;
-                    case "--fast": o.Fast = v == "1" || v == "true"; break;
+                    case "--script": o.Script = v == "1" || v == "true"; break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
             }
@@ -78,7 +79,7 @@ namespace SpeedRunning.Player
                 Directory.CreateDirectory(m_options.Prefs);
                 PlayerPrefs.Folder = m_options.Prefs;
             }
-            EngineHost.Paced = !m_options.Fast;
+            EngineHost.Paced = true;
             Application.logMessageReceivedThreaded += (msg, stack, type) =>
             {
                 lock (m_log) m_log.Add((type == LogType.Log ? "" : type + ": ") + msg);
@@ -88,7 +89,7 @@ namespace SpeedRunning.Player
             EngineHost.Step();
         }
 
-        // Frames run between lines; with --fast they run only in "wait", so a script plays the same each time.
+        // Frames run by the clock between lines; with --script they run only in "wait", so a script plays the same each time.
         public void Run(TextReader input)
         {
             var lines = new BlockingCollection<string>();
@@ -102,7 +103,7 @@ namespace SpeedRunning.Player
             while (!Application.quitRequested)
             {
                 string line;
-                if (m_options.Fast)
+                if (m_options.Script)
                 {
                     if (!lines.TryTake(out line, Timeout.Infinite)) break;
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 
 namespace SpeedRunning.Player
@@ -14,9 +15,9 @@ namespace SpeedRunning.Player
         public static void Register(PlayerOptions o)
         {
             SceneManager.Register(FirstScene, () => GameStart(o));
-            SceneManager.Register("loginscreen", () => Activate(Obj("LoginScreenControl", null, typeof(LoginScreenControl))));
-            SceneManager.Register("startscreen", () => Activate(Obj("StartScreenControl", null, typeof(StartScreenControl))));
-            SceneManager.Register("releaseresource", () => Activate(Obj("ReleaseResourceControl", null, typeof(ReleaseResourceControl))));
+            SceneManager.Register("loginscreen", () => new GameObject("LoginScreenControl", typeof(LoginScreenControl)));
+            SceneManager.Register("startscreen", () => new GameObject("StartScreenControl", typeof(StartScreenControl)));
+            SceneManager.Register("releaseresource", () => new GameObject("ReleaseResourceControl", typeof(ReleaseResourceControl)));
             SceneManager.Register("commonui", () => CommonUI(Prefab("UI/CommonUI")));
             SceneManager.Register("lobbyui", () => Prefab("UI/LobbyUI"));
             SceneManager.Register("levelui", () => Prefab("UI/LevelUI"));
@@ -34,28 +35,22 @@ namespace SpeedRunning.Player
         }
 
         // The first scene: GameManager with the managers that live as long as it does, and UIManager.
+        // Both roots are inactive in their files, so the addresses are set before anything wakes, as a scene load does.
         static void GameStart(PlayerOptions o)
         {
-            var gm = Obj("GameManager", null, typeof(GameManager));
+            var gm = Prefab("Scenes/GameManager");
             gm.GetComponent<GameManager>().FileServerUrl = o.FileServer;
-            foreach (var t in new[] { typeof(SceneManager_OLD), typeof(ServerRequest), typeof(DebugManager), typeof(FBManager), typeof(LevelManager),
-                typeof(TutorialManager), typeof(GameSettingsManager), typeof(CollectablesManager), typeof(EffectManager), typeof(FloorManager) })
-                Obj(t.Name, gm.transform, t);
-            var treenet = Obj("TreenetService", gm.transform, typeof(TreenetService)).GetComponent<TreenetService>();
+            var treenet = gm.GetComponentInChildren<TreenetService>(true);
             treenet.Address = o.GameHost;
             treenet.Port = o.GamePort;
-            var lobby = Obj("MultiplayerManager", gm.transform, typeof(MultiplayerManager)).GetComponent<MultiplayerManager>();
+            var lobby = gm.GetComponentInChildren<MultiplayerManager>(true);
             lobby.LobbyServerIP = o.LobbyHost;
             lobby.LobbyServerPort = o.LobbyPort;
-            Obj("AudioController", gm.transform, typeof(AudioSource), typeof(AudioController));
             Object.Instantiate(Resources.Load<GameObject>("UI/SharedMsgUI"), gm.transform).name = "SharedMsgUI";
-
-            var ui = Obj("UIManager", null, typeof(UIManager));
-            var fader = Obj("BlackFader", ui.transform, typeof(MeshFilter), typeof(MeshRenderer), typeof(BlackFader)).GetComponent<BlackFader>();
-            ui.GetComponent<UIManager>().BlackFader = fader;
-            Obj("BackgroundManager", gm.transform, typeof(BackgroundManager)).GetComponent<BackgroundManager>().BlackFader = fader;
-            Activate(gm);
-            Activate(ui);
+            var ui = Prefab("Scenes/UIManager");
+            gm.GetComponentInChildren<BackgroundManager>(true).BlackFader = ui.GetComponent<UIManager>().BlackFader;
+            gm.SetActive(true);
+            ui.SetActive(true);
         }
 
         // The references in event lists and arrays, which a prefab file can't name.
@@ -77,25 +72,6 @@ namespace SpeedRunning.Player
             var go = Object.Instantiate(asset);
             go.name = asset.name;
             return go;
-        }
-
-        static GameObject Obj(string name, Transform parent, params Type[] components)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            if (parent != null)
-            {
-                go.transform.SetParent(parent, false);
-                go.SetActive(true);
-            }
-            foreach (var t in components) go.AddComponent(t);
-            return go;
-        }
-
-        static GameObject Activate(GameObject root)
-        {
-            root.SetActive(true);
-            return root;
         }
     }
 }

@@ -12,6 +12,7 @@ namespace UnityEngine
     {
         internal GameObject m_GameObject;
         internal bool m_Awoken;
+        internal HashSet<string> m_KeptNull;    // fields a prefab file sets to null: not blank-filled
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
         public override string name { get { return m_GameObject == null ? base.name : m_GameObject.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
@@ -211,6 +212,7 @@ namespace UnityEngine
             if (s_Depth > 2) return;
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
+                if (c.m_KeptNull != null && c.m_KeptNull.Contains(f.Name)) continue;
                 var v = f.GetValue(c);
                 var ft = f.FieldType;
                 if (v is Object && (Object)v != null) continue;

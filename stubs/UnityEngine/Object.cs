@@ -123,6 +123,7 @@ namespace UnityEngine
             {
                 if (c is Transform) continue;
                 var nc = (Component)Activator.CreateInstance(c.GetType(), true);
+                nc.m_KeptNull = c.m_KeptNull;
                 nc.m_GameObject = go; nc.name = go.name;
                 go.m_Components.Add(nc);
                 map[c] = nc;

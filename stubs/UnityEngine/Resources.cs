@@ -1,7 +1,8 @@
 // Unity stand-in (not the engine): Resources.Load from every folder named Resources below Application.dataPath (skips bin/obj/.git).
 // A file "<path>.<ext>" gives a TextAsset; "<path>.prefab.json" a prefab built from JSON (an inactive template; Instantiate copies it);
 // any other asked type gives a blank placeholder named after the path. Prefab JSON: {"name","active","tag","layer",
-// "components":[{"type":"UILabel","fields":{"text":"Hi","target":"#Child/Path"}}],"children":[...]}; "#a/b" names an object in the prefab.
+// "components":[{"type":"UILabel","fields":{"text":"Hi","target":"#Child/Path"}}],"children":[...]}; "#a/b" names an object in the prefab;
+// a null value keeps an engine-object field null (no blank child), as an empty slot in a scene does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -156,6 +157,7 @@ namespace UnityEngine
             if (fi == null && pi == null) { Debug.LogError("Prefab " + c.name + ": " + c.GetType().Name + " has no member " + name); return; }
             var type = fi != null ? fi.FieldType : pi.PropertyType;
             Action<object> set = x => { if (fi != null) fi.SetValue(c, x); else pi.SetValue(c, x); };
+            if (value.ValueKind == JsonValueKind.Null && typeof(Object).IsAssignableFrom(type)) (c.m_KeptNull ?? (c.m_KeptNull = new HashSet<string>())).Add(name);
             if (value.ValueKind == JsonValueKind.String && value.GetString().StartsWith("#") && typeof(Object).IsAssignableFrom(type))
             {
                 var path = value.GetString().Substring(1); var self = c.transform;
