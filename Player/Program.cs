@@ -80,6 +80,7 @@ namespace SpeedRunning.Player
                 PlayerPrefs.Folder = m_options.Prefs;
             }
             EngineHost.Paced = true;
+            Debug.echo = false;
             Application.logMessageReceivedThreaded += (msg, stack, type) =>
             {
                 lock (m_log) m_log.Add((type == LogType.Log ? "" : type + ": ") + msg);
@@ -159,6 +160,7 @@ namespace SpeedRunning.Player
         {
             Application.Quit();
             EngineHost.Reset();
+            Debug.echo = true;
         }
 
         // An active object by name, or by the end of its path ("MainUI/StartButton").
