@@ -186,7 +186,7 @@ namespace SpeedRunning.Player
             w.WriteLine("scene: " + SceneManager.GetActiveScene().name);
             foreach (var c in containers.Where(c => c != null))
                 foreach (Transform screen in c.transform)
-                    if (screen.gameObject.activeInHierarchy && screen.GetComponentInChildren<UILabel>() != null) Widgets(w, "screen", screen);
+                    if (screen.gameObject.activeInHierarchy && screen.GetComponent<Camera>() == null) Widgets(w, "screen", screen);
             if (SharedMsgUI.Instance != null)
                 foreach (Transform dialog in SharedMsgUI.Instance.transform)
                     if (dialog.gameObject.activeInHierarchy) Widgets(w, "dialog", dialog);

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
@@ -18,7 +17,7 @@ namespace SpeedRunning.Player
             SceneManager.Register("loginscreen", () => new GameObject("LoginScreenControl", typeof(LoginScreenControl)));
             SceneManager.Register("startscreen", () => new GameObject("StartScreenControl", typeof(StartScreenControl)));
             SceneManager.Register("releaseresource", () => new GameObject("ReleaseResourceControl", typeof(ReleaseResourceControl)));
-            SceneManager.Register("commonui", () => CommonUI(Prefab("UI/CommonUI")));
+            SceneManager.Register("commonui", () => Prefab("UI/CommonUI"));
             SceneManager.Register("lobbyui", () => Prefab("UI/LobbyUI"));
             SceneManager.Register("levelui", () => Prefab("UI/LevelUI"));
             foreach (var level in LevelScenes())
@@ -51,17 +50,6 @@ namespace SpeedRunning.Player
             gm.GetComponentInChildren<BackgroundManager>(true).BlackFader = ui.GetComponent<UIManager>().BlackFader;
             gm.SetActive(true);
             ui.SetActive(true);
-        }
-
-        // The references in event lists and arrays, which a prefab file can't name.
-        static void CommonUI(GameObject root)
-        {
-            var login = root.transform.Find("LoginUI").GetComponent<LoginUI>();
-            login.GuestLoginButton.onClick.Add(new EventDelegate(login, "GuestLoginOnClick"));
-            login.FBLoginButton.onClick.Add(new EventDelegate(login, "FacebookLoginOnClick"));
-            var main = root.transform.Find("MainUI").GetComponent<MainUI>();
-            typeof(MainUI).GetField("Items", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(main, root.transform.Find("MainUI/Items").GetComponentsInChildren<ItemSelection>(true));
         }
 
         // A scene's objects kept as a prefab file (the fields are set before Awake, as a scene load does).

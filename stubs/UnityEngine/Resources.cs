@@ -2,6 +2,7 @@
 // A file "<path>.<ext>" gives a TextAsset; "<path>.prefab.json" a prefab built from JSON (an inactive template; Instantiate copies it);
 // any other asked type gives a blank placeholder named after the path. Prefab JSON: {"name","active","tag","layer",
 // "components":[{"type":"UILabel","fields":{"text":"Hi","target":"#Child/Path"}}],"children":[...]}; "#a/b" names an object in the prefab;
+// "#" works in arrays and nested objects too ({"mTarget":"#LoginUI","mMethodName":"GuestLoginOnClick"} in an onClick list);
 // a null value keeps an engine-object field null (no blank child), as an empty slot in a scene does.
 using System;
 using System.Collections.Generic;
@@ -176,6 +177,14 @@ namespace UnityEngine
             return t.gameObject.GetComponent(type);
         }
 
+        // "#a/b" inside an array or a nested object (an EventDelegate's target) is resolved once the prefab is built.
+        static bool IsRef(JsonElement x, Type t) { return x.ValueKind == JsonValueKind.String && x.GetString().StartsWith("#") && typeof(Object).IsAssignableFrom(t); }
+        static void Defer(List<JsonElement> elems, Type et, List<KeyValuePair<Action<GameObject>, int>> refs, Action<int, object> set)
+        {
+            for (int i = 0; i < elems.Count; i++)
+                if (IsRef(elems[i], et)) { int k = i; var path = elems[i].GetString().Substring(1); refs.Add(new KeyValuePair<Action<GameObject>, int>(root => set(k, Ref(root, path, et)), 0)); }
+        }
+
         static object Convert(JsonElement v, Type t, Component c, List<KeyValuePair<Action<GameObject>, int>> refs)
         {
             if (v.ValueKind == JsonValueKind.Null) return null;
@@ -197,9 +206,10 @@ namespace UnityEngine
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
             {
                 var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                var items = v.EnumerateArray().Select(x => Convert(x, et, c, refs)).ToList();
-                if (t.IsArray) { var arr = Array.CreateInstance(et, items.Count); for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i); return arr; }
-                var list = (System.Collections.IList)Activator.CreateInstance(t); foreach (var i in items) list.Add(i); return list;
+                var elems = v.EnumerateArray().ToList();
+                var items = elems.Select(x => IsRef(x, et) ? null : Convert(x, et, c, refs)).ToList();
+                if (t.IsArray) { var arr = Array.CreateInstance(et, items.Count); for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i); Defer(elems, et, refs, (i, x) => arr.SetValue(x, i)); return arr; }
+                var list = (System.Collections.IList)Activator.CreateInstance(t); foreach (var i in items) list.Add(i); Defer(elems, et, refs, (i, x) => list[i] = x); return list;
             }
             if (typeof(Object).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.String)
             {
@@ -212,7 +222,8 @@ namespace UnityEngine
                 foreach (var p in v.EnumerateObject())
                 {
                     var f = t.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    if (f != null) f.SetValue(o, Convert(p.Value, f.FieldType, c, refs));
+                    if (f != null && IsRef(p.Value, f.FieldType)) { var path = p.Value.GetString().Substring(1); refs.Add(new KeyValuePair<Action<GameObject>, int>(root => f.SetValue(o, Ref(root, path, f.FieldType)), 0)); }
+                    else if (f != null) f.SetValue(o, Convert(p.Value, f.FieldType, c, refs));
                     else { var pr = t.GetProperty(p.Name); if (pr != null && pr.CanWrite) pr.SetValue(o, Convert(p.Value, pr.PropertyType, c, refs)); }
                 }
                 return o;
