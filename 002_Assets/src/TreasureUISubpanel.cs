@@ -61,7 +61,7 @@ public class TreasureUISubpanel : MonoBehaviour
         ShowTreasureIcon(false);
         ShowTreasureDescription(false);
 
-        UnlockButton.SetButtonUnlockType(cost, TreasureSlotUnlockButton.ButtonUnlockType.DiamondType);
+        UnlockButton.SetButtonUnlockType(cost, TreasureSlotUnlockButton.ButtonUnlockType.CoinType);
     }
 
     public void Unlock()

@@ -266,7 +266,7 @@ namespace Assets.Scripts.Button_Commands
                         contentInsert = string.Format(DataTableManager.GetString((ushort)5394), _unlockCost);
                         break;
                 }
-                SharedMsgUI.Instance.ShowMsg(contentInsert, content, title, UnlockIt);
+                SharedMsgUI.Instance.ShowMsg(contentInsert, content, title, UnlockIt, null);
             }
             else
             {

@@ -272,8 +272,8 @@ public class AudioController : MonoBehaviour
 
             while (BGMStack.Count > 0)
             {
-                AudioClipInfo i = BGMStack[0];
-                BGMStack.RemoveAt(0);
+                AudioClipInfo i = BGMStack[BGMStack.Count - 1];
+                BGMStack.RemoveAt(BGMStack.Count - 1);
 
                 if (i.clip.IsAlive)
                 {
@@ -283,6 +283,7 @@ public class AudioController : MonoBehaviour
                     else
                         BGMSource.time = i.lastTime;
                     BGMSource.Play();
+                    break;
                 }
             }
         }

@@ -15,7 +15,7 @@ public class IapValidateResult : IProcessJsonResult {
             var code = Convert.ToString(ErrorJson["errorid"]);
             Debug.Log(string.Format("<color=cyan>{0}</color> platform got error <color=red>{1}</color>", platform, code));
             SharedMsgUI.Instance.Closed();
-            SharedMsgUI.Instance.ShowMsg(code, DataTableManager.GetString(YesNoOption.Yes));
+            SharedMsgUI.Instance.ShowMsg(code, DataTableManager.GetString(YesNoOption.Yes), null);
         } else {
             SharedMsgUI.Instance.ShowMsg(DataTableManager.GetString((ushort)5309), 2.0f);
 
@@ -33,7 +33,7 @@ public class IapValidateResult : IProcessJsonResult {
                 if (giftItemData != null) {
                     string info = string.Format(DataTableManager.GetString(IapGiftStringId),
                         DataTableManager.GetString(giftItemData.TreasureNAME), shop.GiftitemNumber);
-                    SharedMsgUI.Instance.ShowMsg(info, DataTableManager.GetString((ushort)5068));
+                    SharedMsgUI.Instance.ShowMsg(info, DataTableManager.GetString((ushort)5068), null);
                 }
             }
             var orderID = Convert.ToString(jsonData["orderID"]);

@@ -17,7 +17,7 @@ public class ReceiveAllMailResult : IProcessJsonResult {
                 {"MailSendMark", Json.Deserialize(jsonData["sendmark"] as string)},
             });
 
-            SharedMsgUI.Instance.ShowMsg(DataTableManager.GetString((ushort)5228), "OK");
+            SharedMsgUI.Instance.ShowMsg(DataTableManager.GetString((ushort)5228), "OK", null);
 
             UnitySingleton<UIManager>.Instance.ReflashUI(UIType.MailBox);
             UnitySingleton<UIManager>.Instance.ReflashUI(UIType.Main);

@@ -35,7 +35,7 @@ namespace Assets.Scripts.Button_Commands
             UnitySingleton<ServerRequest>.Instance.GetResponse();
             string content = DataTableManager.GetString(5220);
             string title = DataTableManager.GetString(YesNoOption.Yes);
-            SharedMsgUI.Instance.ShowMsg(content, title);
+            SharedMsgUI.Instance.ShowMsg(content, title, null);
         }
 
         /// <summary>

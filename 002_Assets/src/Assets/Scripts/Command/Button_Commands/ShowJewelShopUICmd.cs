@@ -13,6 +13,12 @@ public class ShowJewelShopUICmd : ICommand
 
     public void Do()
     {
+        if (!UnitySingleton<GameManager>.Instance.IsBillingSupported)
+        {
+            billingNotSupport();
+            return;
+        }
+        new OpenCloseUICmd(true, UIType.PaymentPlatformSelectUI).Do();
     }
 
     private void billingNotSupport()
@@ -22,6 +28,6 @@ public class ShowJewelShopUICmd : ICommand
         string sharedMsgUiTitle = DataTableManager.GetString((ushort)5068);
         SharedMsgUI.Instance.ShowMsg(
             "Please set up Google Play account before purchasing Diamonds!",
-            sharedMsgUiTitle);
+            sharedMsgUiTitle, null);
     }
 }
