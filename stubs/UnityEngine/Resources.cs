@@ -47,6 +47,14 @@ namespace UnityEngine
             return s_Index = idx;
         }
 
+        internal static string PrefabText(string path)
+        {
+            List<string> files; Index().TryGetValue(path, out files);
+            var f = files == null ? null : files.FirstOrDefault(x => x.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase));
+            if (f == null) throw new FileNotFoundException("no prefab file Resources/" + path);
+            return File.ReadAllText(f);
+        }
+
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type systemTypeInstance)
@@ -120,7 +128,9 @@ namespace UnityEngine
         static GameObject Node(JsonElement e, Transform parent, string fallback, List<KeyValuePair<Action<GameObject>, int>> refs)
         {
             JsonElement v;
-            var go = Template(e.TryGetProperty("name", out v) ? v.GetString() : fallback);
+            // {"prefab":"UI/Screens/X"}: that prefab file's objects nested here ("#" inside it names its own objects)
+            var go = e.TryGetProperty("prefab", out v) ? Build(Resources.PrefabText(v.GetString()), fallback) : Template(fallback);
+            if (e.TryGetProperty("name", out v)) go.name = v.GetString();
             if (parent != null) { go.transform.m_Parent = parent; parent.m_Children.Add(go.transform); }
             if (e.TryGetProperty("active", out v)) go.m_Active = v.GetBoolean();
             if (e.TryGetProperty("tag", out v)) go.tag = v.GetString();
