@@ -186,6 +186,7 @@ namespace UnityEngine
         internal static bool Send(GameObject go, string name, object arg)
         {
             bool any = false;
+            if (!go.activeInHierarchy) return false;
             foreach (var c in go.m_Components.ToArray())
                 if (!c.m_Destroyed) any |= Call(c, name, arg);
             return any;
