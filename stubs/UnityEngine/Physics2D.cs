@@ -73,8 +73,8 @@ namespace UnityEngine
         static Rect FromPoints(IEnumerable<Vector2> pts) { float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue; foreach (var p in pts) { x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y); } return x0 > x1 ? new Rect() : Rect.MinMaxRect(x0, y0, x1, y1); }
         internal Rect Box(Vector2 size)
         {
-            var h = size * 0.5f; var t = transform;
-            return FromPoints(new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }.Select(p => (Vector2)t.TransformPoint(p + offset)));
+            var h = size * 0.5f; var m = transform.localToWorldMatrix; var o = offset;
+            return FromPoints(new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }.Select(p => (Vector2)m.MultiplyPoint3x4(p + o)));
         }
     }
 
@@ -150,41 +150,49 @@ namespace UnityEngine
         static List<Collider2D> All() { return Object.FindObjectsOfType<Collider2D>().ToList(); }
 
         // One fixed step: move bodies, push dynamic bodies out of solid colliders, then send the enter/stay/exit messages.
+        struct Shape { internal Rect r; internal bool circle; internal Vector2 c; internal float rad; internal Rigidbody2D body; }
+        static Shape ShapeOf(Collider2D c, Rigidbody2D body)
+        {
+            var s = new Shape { r = c.WorldRect(), circle = c.IsCircle, body = body };
+            if (s.circle) { s.c = c.Center; s.rad = c.WorldRadius; }
+            return s;
+        }
+
         internal static void Simulate(float dt)
         {
             var bodies = Object.FindObjectsOfType<Rigidbody2D>();
             if (bodies.Length == 0 && s_Contacts.Count == 0) return;
             foreach (var b in bodies) b.Integrate(dt);
             var cols = All();
-            foreach (var b in bodies)
+            var shapes = cols.Select(c => ShapeOf(c, c.attachedRigidbody)).ToArray();
+            for (int i = 0; i < cols.Count; i++)
             {
-                if (b.bodyType != RigidbodyType2D.Dynamic || !b.simulated) continue;
-                foreach (var c in b.GetComponentsInChildren<Collider2D>())
+                var b = shapes[i].body;
+                if ((object)b == null || b.bodyType != RigidbodyType2D.Dynamic || !b.simulated || cols[i].isTrigger) continue;
+                for (int j = 0; j < cols.Count; j++)
                 {
-                    if (c.isTrigger || c.attachedRigidbody != b) continue;
-                    foreach (var o in cols)
-                    {
-                        if (o.isTrigger || o.attachedRigidbody == b || !CanCollide(c, o)) continue;
-                        Rect a = c.WorldRect(), r = o.WorldRect();
-                        if (!Hit(c, o)) continue;
-                        float dx1 = r.xMax - a.xMin, dx2 = a.xMax - r.xMin, dy1 = r.yMax - a.yMin, dy2 = a.yMax - r.yMin;
-                        float mx = Math.Min(dx1, dx2), my = Math.Min(dy1, dy2);
-                        var v = b.velocity; var p = b.position;
-                        if (my <= mx) { if (dy1 < dy2) { p.y += dy1; if (v.y < 0f) v.y = 0f; } else { p.y -= dy2; if (v.y > 0f) v.y = 0f; } }
-                        else { if (dx1 < dx2) { p.x += dx1; if (v.x < 0f) v.x = 0f; } else { p.x -= dx2; if (v.x > 0f) v.x = 0f; } }
-                        b.position = p; b.velocity = v;
-                    }
+                    if (j == i || (object)shapes[j].body == b || cols[j].isTrigger || !CanCollide(cols[i], cols[j])) continue;
+                    if (!Hit(shapes[i], shapes[j], 0f)) continue;
+                    Rect a = shapes[i].r, r = shapes[j].r;
+                    float dx1 = r.xMax - a.xMin, dx2 = a.xMax - r.xMin, dy1 = r.yMax - a.yMin, dy2 = a.yMax - r.yMin;
+                    float mx = Math.Min(dx1, dx2), my = Math.Min(dy1, dy2);
+                    var v = b.velocity; var p = b.position;
+                    if (my <= mx) { if (dy1 < dy2) { p.y += dy1; if (v.y < 0f) v.y = 0f; } else { p.y -= dy2; if (v.y > 0f) v.y = 0f; } }
+                    else { if (dx1 < dx2) { p.x += dx1; if (v.x < 0f) v.x = 0f; } else { p.x -= dx2; if (v.x > 0f) v.x = 0f; } }
+                    b.position = p; b.velocity = v;
+                    for (int k = 0; k < cols.Count; k++) if ((object)shapes[k].body == b) shapes[k] = ShapeOf(cols[k], b);
                 }
             }
             var now = new Dictionary<long, bool>();
             for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count; j++)
+                for (int j = 0; j < cols.Count; j++)
                 {
+                    var ra = shapes[i].body; var rc = shapes[j].body;
+                    if ((object)ra == null || j == i || ((object)rc != null && j < i) || (object)ra == rc) continue;
                     Collider2D a = cols[i], c = cols[j];
-                    var ra = a.attachedRigidbody; var rc = c.attachedRigidbody;
-                    if ((ra == null && rc == null) || (ra != null && ra == rc) || !CanCollide(a, c)) continue;
+                    if (!CanCollide(a, c)) continue;
                     bool trig = a.isTrigger || c.isTrigger;
-                    if (!Hit(a, c, trig ? 0f : 0.01f)) continue;
+                    if (!Hit(shapes[i], shapes[j], trig ? 0f : 0.01f)) continue;
                     var k = Key(a, c); now[k] = trig; s_Pair[k] = new[] { a, c };
                     Send(a, c, trig, s_Contacts.ContainsKey(k) ? "Stay" : "Enter");
                 }
@@ -234,12 +242,11 @@ namespace UnityEngine
         static bool Owns(Component a, Collider2D c) { return c == a || (a is Rigidbody2D && c && c.attachedRigidbody == a); }
 
         // ---- shape tests ----
-        static bool Hit(Collider2D a, Collider2D b, float slop = 0f)
+        static bool Hit(Shape a, Shape b, float slop)
         {
-            if (a.IsCircle && b.IsCircle) return ((Vector2)a.Center - b.Center).magnitude < a.WorldRadius + b.WorldRadius + slop;
-            if (a.IsCircle || b.IsCircle) { var c = a.IsCircle ? a : b; var o = c == a ? b : a; return CircleRect(c.Center, c.WorldRadius + slop, o.WorldRect()); }
-            Rect ra = a.WorldRect(), rb = b.WorldRect();
-            return ra.xMin < rb.xMax + slop && rb.xMin < ra.xMax + slop && ra.yMin < rb.yMax + slop && rb.yMin < ra.yMax + slop;
+            if (a.circle && b.circle) return (a.c - b.c).magnitude < a.rad + b.rad + slop;
+            if (a.circle || b.circle) { var c = a.circle ? a : b; var o = a.circle ? b : a; return CircleRect(c.c, c.rad + slop, o.r); }
+            return a.r.xMin < b.r.xMax + slop && b.r.xMin < a.r.xMax + slop && a.r.yMin < b.r.yMax + slop && b.r.yMin < a.r.yMax + slop;
         }
         static bool CircleRect(Vector2 c, float r, Rect rect) { var q = new Vector2(Mathf.Clamp(c.x, rect.xMin, rect.xMax), Mathf.Clamp(c.y, rect.yMin, rect.yMax)); return (q - c).sqrMagnitude <= r * r; }
         static bool SegRect(Vector2 a, Vector2 b, Rect r, out float tHit)
