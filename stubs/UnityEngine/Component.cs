@@ -142,16 +142,16 @@ namespace UnityEngine
     // Calls Unity's message methods by name (any visibility); a message returning IEnumerator runs as a coroutine.
     internal static class Messages
     {
-        static readonly Dictionary<string, MethodInfo> s_Cache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Cache = new Dictionary<(Type, string, int), MethodInfo>();
         internal static MethodInfo Find(Type t, string name, int args)
         {
-            var key = t.FullName + ":" + name + ":" + args;
+            var key = (t, name, args);
             MethodInfo m;
-            if (s_Cache.TryGetValue(key, out m)) return m;
+            lock (s_Cache) if (s_Cache.TryGetValue(key, out m)) return m;
             for (var bt = t; bt != null && m == null && bt != typeof(MonoBehaviour); bt = bt.BaseType)
                 m = bt.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args && !x.IsGenericMethodDefinition);
-            return s_Cache[key] = m;
+            lock (s_Cache) return s_Cache[key] = m;
         }
         internal static void CallAsset(Object o, string name)
         {
