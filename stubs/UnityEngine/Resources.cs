@@ -1,7 +1,8 @@
 // Unity stand-in (not the engine): Resources.Load from every folder named Resources below Application.dataPath (skips bin/obj/.git).
 // A file "<path>.<ext>" gives a TextAsset; "<path>.prefab.json" a prefab built from JSON (an inactive template; Instantiate copies it);
-// any other asked type gives a blank placeholder named after the path. Prefab JSON: {"name","active","tag","layer",
-// "components":[{"type":"UILabel","fields":{"text":"Hi","target":"#Child/Path"}}],"children":[...]}; "#a/b" names an object in the prefab;
+// any other asked type gives a blank placeholder named after the path. Prefab JSON: {"name","active","tag","layer","position","scale",
+// "components":[{"type":"UILabel","enabled":true,"fields":{"text":"Hi","target":"#Child/Path"}}],"children":[...]}; "#a/b" names an
+// object in the prefab ("#" the root); a string for an asset field loads it by Resources path; vectors and colours are number arrays;
 // "#" works in arrays and nested objects too ({"mTarget":"#LoginUI","mMethodName":"GuestLoginOnClick"} in an onClick list);
 // a null value keeps an engine-object field null (no blank child), as an empty slot in a scene does.
 using System;
