@@ -1,5 +1,6 @@
 // Unity stand-in (not the engine): the frame loop the Player and tests drive, plus Time, coroutines and Invoke.
-// EngineHost.Step() runs one frame of Time.fixedDeltaTime; Run(seconds) steps; Reset() destroys everything and clears the stand-in's state.
+// EngineHost.Step() runs one frame of Time.fixedDeltaTime; Run(seconds)/RunUntil(cond, max) step; Reset() destroys everything and clears
+// the stand-in's state; Paced follows the wall clock; Post(action) runs an action (e.g. a host's tap) inside the next frame, from any thread.
 using System;
 using System.Collections;
 using System.Collections.Generic;
