@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 
 namespace SpeedRunning.Player
@@ -134,7 +135,8 @@ namespace SpeedRunning.Player
                 case "click":
                 {
                     var go = parts.Length > 1 ? Find(line.Trim().Substring(6).Trim()) : null;
-                    if (go == null) m_out.WriteLine("no active object " + (parts.Length > 1 ? line.Trim().Substring(6) : ""));
+                    if (go == null && parts.Length > 1 && GUI.shown.Contains("[" + line.Trim().Substring(6).Trim() + "]")) GUI.Click(line.Trim().Substring(6).Trim());
+                    else if (go == null) m_out.WriteLine("no active object " + (parts.Length > 1 ? line.Trim().Substring(6) : ""));
                     else UICamera.Click(go);
                     break;
                 }
@@ -147,7 +149,9 @@ namespace SpeedRunning.Player
                     break;
                 }
                 default:
-                    m_out.WriteLine("commands: click <object> | type <object> <text> | wait <seconds> | show | quit");
+                    if (!ToolCommands.Execute(line, m_out))
+                        m_out.WriteLine("commands: click <object> | type <object> <text> | wait <seconds> | show | quit | " +
+                            "key|hold|release <KeyCode> | point <x> <y> | axis <name> <value> | set <object> <member> <value> | call <object> <method> [args] | load <scene>");
                     break;
             }
             m_out.Flush();
@@ -187,6 +191,7 @@ namespace SpeedRunning.Player
             if (SharedMsgUI.Instance != null)
                 foreach (Transform dialog in SharedMsgUI.Instance.transform)
                     if (dialog.gameObject.activeInHierarchy) Widgets(w, "dialog", dialog);
+            foreach (var t in GUI.shown) w.WriteLine("gui: " + t);
             lock (m_log)
             {
                 foreach (var l in m_log) w.WriteLine("log: " + l);

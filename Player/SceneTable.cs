@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 
 namespace SpeedRunning.Player
@@ -20,6 +21,8 @@ namespace SpeedRunning.Player
             SceneManager.Register("commonui", () => CommonUI(Prefab("UI/CommonUI")));
             SceneManager.Register("lobbyui", () => Prefab("UI/LobbyUI"));
             SceneManager.Register("levelui", () => Prefab("UI/LevelUI"));
+            foreach (var tool in new[] { "LevelEditor", "CrashTest", "DebugTools", "PlayerControlTester", "GoldenFinger" })
+                SceneManager.Register(tool.ToLower(), () => ToolCommands.Buttons(Prefab("Scenes/" + tool)));
             foreach (var level in LevelScenes())
                 SceneManager.Register(level.ToLower(), () => Prefab("Levels/LevelDesign"));
         }

@@ -92,7 +92,7 @@ namespace UnityEngine
         {
             var text = message == null ? "Null" : message.ToString();
             if (echo) { var w = type == LogType.Log ? Console.Out : Console.Error; lock (w) w.WriteLine((type == LogType.Log ? "" : "[" + type + "] ") + text); }
-            Application.RaiseLog(text, "", type);
+            Application.RaiseLog(text, message is Exception ? ((Exception)message).StackTrace ?? "" : "", type);
         }
         public static void Log(object message) { Write(LogType.Log, message, null); }
         public static void Log(object message, Object context) { Write(LogType.Log, message, context); }

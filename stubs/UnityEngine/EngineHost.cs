@@ -59,6 +59,7 @@ namespace UnityEngine
             RunRoutines(Wait.Frame);
             RunTimers();
             ForEachEnabled("LateUpdate");
+            GUI.Pass(() => ForEachEnabled("OnGUI"));
             RunRoutines(Wait.EndOfFrame);
             FlushDestroy();
         }
@@ -84,7 +85,7 @@ namespace UnityEngine
             s_DestroyQueue.Clear(); s_Routines.Clear(); s_Timers.Clear();
             lock (s_MainThread) s_MainThread.Clear();
             Time.Reset(); Scenes.Reset(); Resources.Reset(); PlayerPrefs.Reset(); Physics2D.Reset(); Input.Reset();
-            Application.Reset(); Screen.Reset(); Blanks.s_Depth = 0;
+            Application.Reset(); Screen.Reset(); GUI.Reset(); Blanks.s_Depth = 0;
             s_PacedStart = s_Clock.Elapsed.TotalSeconds;
         }
 

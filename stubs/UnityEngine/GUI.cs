@@ -1,4 +1,5 @@
-// Unity stand-in (not the engine): immediate-mode GUI as the scripts call it; OnGUI is never called, controls answer "not clicked".
+// Unity stand-in (not the engine): immediate-mode GUI as the scripts call it. OnGUI runs once a frame; the texts it draws are kept
+// in GUI.shown (buttons as "[text]", fields as "<text>"); GUI.Click(text) makes the next pass's button of that text answer true.
 using System;
 
 namespace UnityEngine
@@ -21,15 +22,23 @@ namespace UnityEngine
 
     public static class GUI
     {
+        static readonly System.Collections.Generic.List<string> s_Pass = new System.Collections.Generic.List<string>();
+        static string s_Click;
+        public static string[] shown { get; private set; } = new string[0];
+        public static void Click(string text) { s_Click = text; }
+        internal static void Pass(Action onGUI) { s_Pass.Clear(); onGUI(); shown = s_Pass.ToArray(); }
+        internal static void Reset() { s_Click = null; shown = new string[0]; }
+        internal static string Show(string text) { s_Pass.Add(text); return text; }
+        internal static bool Press(string text) { Show("[" + text + "]"); if (text != s_Click) return false; s_Click = null; return true; }
         public static Color color { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
         public static int depth { get; set; }
-        public static void Label(Rect position, string text) { }
-        public static void Box(Rect position, string text) { }
-        public static bool Button(Rect position, string text) { return false; }
-        public static string TextField(Rect position, string text) { return text; }
-        public static string TextField(Rect position, string text, int maxLength) { return text; }
-        public static string TextArea(Rect position, string text) { return text; }
+        public static void Label(Rect position, string text) { Show(text); }
+        public static void Box(Rect position, string text) { Show(text); }
+        public static bool Button(Rect position, string text) { return Press(text); }
+        public static string TextField(Rect position, string text) { Show("<" + text + ">"); return text; }
+        public static string TextField(Rect position, string text, int maxLength) { return TextField(position, text); }
+        public static string TextArea(Rect position, string text) { return Show(text); }
         public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue) { return value; }
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
         public static void DrawTexture(Rect position, Texture image) { }
@@ -39,10 +48,10 @@ namespace UnityEngine
     {
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Box(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+        public static void Label(string text, params GUILayoutOption[] options) { GUI.Show(text); }
+        public static void Box(string text, params GUILayoutOption[] options) { GUI.Show(text); }
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Press(text); }
+        public static string TextField(string text, params GUILayoutOption[] options) { GUI.Show("<" + text + ">"); return text; }
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
         public static void Space(float pixels) { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }

@@ -17,7 +17,8 @@ namespace UnityEngine
     {
         static Dictionary<string, List<string>> s_Index;
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
-        internal static void Reset() { s_Index = null; s_Loaded.Clear(); }
+        internal static readonly Dictionary<Object, string> s_Paths = new Dictionary<Object, string>();
+        internal static void Reset() { s_Index = null; s_Loaded.Clear(); s_Paths.Clear(); }
 
         static Dictionary<string, List<string>> Index()
         {
@@ -68,7 +69,7 @@ namespace UnityEngine
             else if (type == typeof(Texture2D) || type == typeof(Texture)) { var t = new Texture2D(); if (text != null) t.LoadImage(File.ReadAllBytes(text)); o = t; }
             else if (type == typeof(TextAsset)) return null;
             else o = Blank(type, path);
-            if (o != null) { if (string.IsNullOrEmpty(o.name)) o.name = Path.GetFileName(path); s_Loaded[key] = o; }
+            if (o != null) { if (string.IsNullOrEmpty(o.name)) o.name = Path.GetFileName(path); s_Loaded[key] = o; s_Paths[o] = path; }
             return o;
         }
 

@@ -455,6 +455,7 @@ public class LevelEditorControl : MonoBehaviour
 			string key = layerStr + pos.x.ToString() + pos.y.ToString();
 			if( prefabKeepTrack.ContainsKey( key ) && prefabKeepTrack[key] != null )
 			{
+				prefabKeepTrack[ key ].GetComponent<EditorPrefabInfo>().IsBeingDestroyed();
 				Destroy( prefabKeepTrack[ key ] );
 
 				List<Dictionary<string, object>> temp = new List<Dictionary<string, object>>();
@@ -740,7 +741,7 @@ public class LevelEditorControl : MonoBehaviour
 	}
 
 	private string getAssetPath( GameObject go ){
-		return string.Empty;
+		return UnityEditor.AssetDatabase.GetAssetPath( go );
 	}
 
 	void OnPostRender () 

@@ -453,6 +453,9 @@ public class ResourceCenter : MonoBehaviour
 
     public static void StartUpdate()
     {
+        LoadFileList();
+        ResourceUpdater.AddFinishAction(instance.UpdateFinished);
+        ResourceUpdater.UpdateFile(AssetbundleUrl, _fileInfoData);
     }
 
 

@@ -284,18 +284,15 @@ public class ResourceUpdater : MonoBehaviour {
       CommonFunction.DebugError("ResourceLoader.WorkingProcess. " + ex.Message);
     }
 
-    while (!process.IsDone)
+    while (process.WWWComponent != null && !process.IsDone)
     {
-      if (process.WWWComponent != null)
-      {
-        yield return null;
-      }
+      yield return null;
     }
 
     if (process.GetErrorType != WWWErrorType.None)
     {
       CommonFunction.DebugMsg(string.Format(" {0} 下載失敗 , Error {1}  ,  略過處理 ", process.Info.FileName, process.GetErrorType));
-      CommonFunction.DebugMsg(process.WWWComponent.error);
+      if (process.WWWComponent != null) CommonFunction.DebugMsg(process.WWWComponent.error);
     }
     else
     {
@@ -352,6 +349,7 @@ public class ResourceUpdater : MonoBehaviour {
     FileListInfoGenerator.FileInfoData fileInfoData;
 
     var noExtName = Path.GetFileNameWithoutExtension(info.FileName);
+    foreach (var f in _newFileList.Values) if (f.RelatedPath.Replace("\\", "/").TrimStart('/') == info.FileName) noExtName = f.Name;
     if (_newFileList.TryGetValue(noExtName, out fileInfoData) == true)
     {
       this.UpdateFileNames.Remove(noExtName);
@@ -423,6 +421,7 @@ public class ResourceUpdater : MonoBehaviour {
         }
       }
 
+      UpdateFileNames.RemoveWhere(n => !_newFileList.ContainsKey(n));
       // 下載檔案
       FileListInfoGenerator.FileInfoData _fileInfoData;
       foreach (var fileName in UpdateFileNames)
