@@ -100,12 +100,12 @@ namespace Tests.Tools
         }
 
         // Loads a scene of the Player's scene table, as the Player does with its first scene.
-        void Open(string scene, string files = "http://127.0.0.1:1/")
+        void Open(string scene, PlayerOptions options = null)
         {
             EngineHost.Reset();
             PlayerPrefs.Folder = m_data;
             Application.logMessageReceived += (m, s, t) => m_log.Add(t + " " + m + " " + s);
-            SceneTable.Register(new PlayerOptions { FileServer = files, Prefs = m_data });
+            SceneTable.Register(options ?? new PlayerOptions { FileServer = "http://127.0.0.1:1/" });
             SceneManager.LoadScene(scene);
             m_player = new Player(new PlayerOptions(), m_out);
             EngineHost.Run(0.1f);
@@ -122,7 +122,7 @@ namespace Tests.Tools
         // UIManager shows the count and progress, and GameManager goes on.
         void Update(FileServer server, Func<bool> each = null)
         {
-            Open(SceneTable.FirstScene, server.Url);
+            Open(SceneTable.FirstScene, new PlayerOptions { FileServer = server.Url });
             EngineHost.Paced = true;
             UnitySingleton<GameManager>.Instance.StartCheckUpdate(2);
             Assert.True(EngineHost.RunUntil(() => { if (each != null) each(); return UnitySingleton<GameManager>.Instance.IsFileVersionChecked; }, 20f));
@@ -251,6 +251,23 @@ namespace Tests.Tools
             Do("click Close", "wait 0.1");
             Assert.DoesNotContain("[Close]", GUI.shown);
             Assert.Contains(m_log, l => l.Contains("TriggerEnter"));
+        }
+
+        [Fact]
+        public void GoldenFinger_SetsTheAccountsValues()
+        {
+            var server = new GameServer.Server(0);
+            server.Start();
+            try
+            {
+                Open(SceneTable.FirstScene, new PlayerOptions { GamePort = server.Port });
+                EngineHost.Paced = true;
+                Do("wait 2", "click GuestLoginButton");
+                Assert.True(EngineHost.RunUntil(() => !string.IsNullOrEmpty(GameManager.Instance.PlayerGUID), 10f), string.Join("\n", m_log.Take(40)));
+                Do("load goldenfinger", "wait 0.1", "type GoldCoinInput 12345", "click SetGoldCoin");
+                Assert.True(EngineHost.RunUntil(() => GameManager.Instance.Money == 12345, 10f));
+            }
+            finally { server.Stop(); }
         }
 
         [Fact]
