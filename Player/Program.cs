@@ -20,7 +20,7 @@ namespace SpeedRunning.Player
         public int LobbyPort = 3343;
         public string FileServer = "http://127.0.0.1:8080/";
         public string Prefs;
-        public bool Fast;
+        public bool Script;
 
         public static PlayerOptions Parse(string[] args)
         {
@@ -34,7 +34,7 @@ namespace SpeedRunning.Player
                     case "--lobby": o.LobbyPort = Port(v, ref o.LobbyHost); break;
                     case "--files": o.FileServer = v; break;
                     case "--prefs": o.Prefs = v; break;
-                    case "--fast": o.Fast = v == "1" || v == "true"; break;
+                    case "--script": o.Script = v == "1" || v == "true"; break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
             }
@@ -79,7 +79,8 @@ namespace SpeedRunning.Player
                 Directory.CreateDirectory(m_options.Prefs);
                 PlayerPrefs.Folder = m_options.Prefs;
             }
-            EngineHost.Paced = !m_options.Fast;
+            EngineHost.Paced = true;
+            Debug.echo = false;
             Application.logMessageReceivedThreaded += (msg, stack, type) =>
             {
                 lock (m_log) m_log.Add((type == LogType.Log ? "" : type + ": ") + msg);
@@ -89,7 +90,7 @@ namespace SpeedRunning.Player
             EngineHost.Step();
         }
 
-        // Frames run between lines; with --fast they run only in "wait", so a script plays the same each time.
+        // Frames run by the clock between lines; with --script they run only in "wait", so a script plays the same each time.
         public void Run(TextReader input)
         {
             var lines = new BlockingCollection<string>();
@@ -103,7 +104,7 @@ namespace SpeedRunning.Player
             while (!Application.quitRequested)
             {
                 string line;
-                if (m_options.Fast)
+                if (m_options.Script)
                 {
                     if (!lines.TryTake(out line, Timeout.Infinite)) break;
                 }
@@ -162,6 +163,7 @@ namespace SpeedRunning.Player
         {
             Application.Quit();
             EngineHost.Reset();
+            Debug.echo = true;
         }
 
         // An active object by name, or by the end of its path ("MainUI/StartButton").
@@ -187,7 +189,7 @@ namespace SpeedRunning.Player
             w.WriteLine("scene: " + SceneManager.GetActiveScene().name);
             foreach (var c in containers.Where(c => c != null))
                 foreach (Transform screen in c.transform)
-                    if (screen.gameObject.activeInHierarchy && screen.GetComponentInChildren<UILabel>() != null) Widgets(w, "screen", screen);
+                    if (screen.gameObject.activeInHierarchy && screen.GetComponent<Camera>() == null) Widgets(w, "screen", screen);
             if (SharedMsgUI.Instance != null)
                 foreach (Transform dialog in SharedMsgUI.Instance.transform)
                     if (dialog.gameObject.activeInHierarchy) Widgets(w, "dialog", dialog);

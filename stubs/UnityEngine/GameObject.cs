@@ -52,7 +52,8 @@ namespace UnityEngine
             foreach (var c in m_Components.ToArray())
             {
                 var b = c as Behaviour;
-                if (b == null || !b.m_Awoken || !b.enabled) continue;
+                if (b == null || !b.m_Live) continue;
+                b.m_Live = false;
                 Messages.Call(c, "OnDisable");
                 if (c is MonoBehaviour) EngineHost.StopCoroutines((MonoBehaviour)c, null);
             }
@@ -89,12 +90,13 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             if (componentType == typeof(Transform)) return m_Transform;
-            var c = (Component)Activator.CreateInstance(componentType, true);
-            c.m_GameObject = this;
-            m_Components.Add(c);
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (rt != null && GetComponent(rt) == null && !rt.IsAbstract) AddComponent(rt);
+                    if (rt != null && rt != componentType && GetComponent(rt) == null && Blanks.Concrete(rt) != null) AddComponent(Blanks.Concrete(rt));
+            var c = (Component)Activator.CreateInstance(componentType, true);
+            c.m_GameObject = this;
+            c.m_Fill = m_IsAsset || Scenes.s_Building || !EngineHost.s_InStep || Blanks.s_Depth > 0;
+            m_Components.Add(c);
             if (activeInHierarchy) c.Wake();
             return c;
         }

@@ -104,7 +104,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) list.Add(go);
                 foreach (var c in go.m_Components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) list.Add(c);
+                    if (type.IsInstanceOfType(c)) list.Add(c);
             }
             return list.ToArray();
         }
@@ -123,8 +123,10 @@ namespace UnityEngine
             {
                 if (c is Transform) continue;
                 var nc = (Component)Activator.CreateInstance(c.GetType(), true);
+                nc.m_KeptNull = c.m_KeptNull;
                 nc.m_GameObject = go; nc.name = go.name;
                 go.m_Components.Add(nc);
+                nc.m_Fill = c.m_Fill;
                 map[c] = nc;
             }
             foreach (Transform child in src.transform.m_Children.ToArray())
@@ -154,7 +156,7 @@ namespace UnityEngine
             var list = new List<FieldInfo>();
             for (var bt = t; bt != null && bt != typeof(Object) && bt != typeof(object); bt = bt.BaseType)
                 foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && bt.Assembly != typeof(Object).Assembly)
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && bt.Assembly != typeof(Object).Assembly)
                         list.Add(f);
             return s_Fields[t] = list.ToArray();
         }
@@ -167,7 +169,7 @@ namespace UnityEngine
             {
                 for (var bt = src.GetType(); bt != typeof(Component) && bt != typeof(Behaviour) && bt != typeof(Object) && bt != null; bt = bt.BaseType)
                     foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(dst, Copy(f.GetValue(src), map, 0));
+                        if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly) f.SetValue(dst, Copy(f.GetValue(src), map, 0));
                 return;
             }
             foreach (var f in SerializedFields(src.GetType()))
@@ -193,10 +195,10 @@ namespace UnityEngine
                 foreach (var e in (IList)v) l.Add(Copy(e, map, depth + 1));
                 return l;
             }
-            if (t.IsValueType || !t.IsSerializable || t.GetConstructor(Type.EmptyTypes) == null) return v;
+            if (t.IsValueType || !t.IsDefined(typeof(SerializableAttribute), false) || t.GetConstructor(Type.EmptyTypes) == null) return v;
             var c = Activator.CreateInstance(t);
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsNotSerialized) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
+                if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
             return c;
         }
     }

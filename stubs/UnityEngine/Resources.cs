@@ -1,7 +1,10 @@
 // Unity stand-in (not the engine): Resources.Load from every folder named Resources below Application.dataPath (skips bin/obj/.git).
 // A file "<path>.<ext>" gives a TextAsset; "<path>.prefab.json" a prefab built from JSON (an inactive template; Instantiate copies it);
-// any other asked type gives a blank placeholder named after the path. Prefab JSON: {"name","active","tag","layer",
-// "components":[{"type":"UILabel","fields":{"text":"Hi","target":"#Child/Path"}}],"children":[...]}; "#a/b" names an object in the prefab.
+// any other asked type gives a blank placeholder named after the path. Prefab JSON: {"name","active","tag","layer","position","scale",
+// "components":[{"type":"UILabel","enabled":true,"fields":{"text":"Hi","target":"#Child/Path"}}],"children":[...]}; "#a/b" names an
+// object in the prefab ("#" the root); a string for an asset field loads it by Resources path; vectors and colours are number arrays;
+// "#" works in arrays and nested objects too ({"mTarget":"#LoginUI","mMethodName":"GuestLoginOnClick"} in an onClick list);
+// a null value keeps an engine-object field null (no blank child), as an empty slot in a scene does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,6 +49,14 @@ namespace UnityEngine
                 }
             }
             return s_Index = idx;
+        }
+
+        internal static string PrefabText(string path)
+        {
+            List<string> files; Index().TryGetValue(path, out files);
+            var f = files == null ? null : files.FirstOrDefault(x => x.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase));
+            if (f == null) throw new FileNotFoundException("no prefab file Resources/" + path);
+            return File.ReadAllText(f);
         }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -121,7 +132,9 @@ namespace UnityEngine
         static GameObject Node(JsonElement e, Transform parent, string fallback, List<KeyValuePair<Action<GameObject>, int>> refs)
         {
             JsonElement v;
-            var go = Template(e.TryGetProperty("name", out v) ? v.GetString() : fallback);
+            // {"prefab":"UI/Screens/X"}: that prefab file's objects nested here ("#" inside it names its own objects)
+            var go = e.TryGetProperty("prefab", out v) ? Build(Resources.PrefabText(v.GetString()), fallback) : Template(fallback);
+            if (e.TryGetProperty("name", out v)) go.name = v.GetString();
             if (parent != null) { go.transform.m_Parent = parent; parent.m_Children.Add(go.transform); }
             if (e.TryGetProperty("active", out v)) go.m_Active = v.GetBoolean();
             if (e.TryGetProperty("tag", out v)) go.tag = v.GetString();
@@ -157,6 +170,7 @@ namespace UnityEngine
             if (fi == null && pi == null) { Debug.LogError("Prefab " + c.name + ": " + c.GetType().Name + " has no member " + name); return; }
             var type = fi != null ? fi.FieldType : pi.PropertyType;
             Action<object> set = x => { if (fi != null) fi.SetValue(c, x); else pi.SetValue(c, x); };
+            if (value.ValueKind == JsonValueKind.Null && typeof(Object).IsAssignableFrom(type)) (c.m_KeptNull ?? (c.m_KeptNull = new HashSet<string>())).Add(name);
             if (value.ValueKind == JsonValueKind.String && value.GetString().StartsWith("#") && typeof(Object).IsAssignableFrom(type))
             {
                 var path = value.GetString().Substring(1); var self = c.transform;
@@ -173,6 +187,14 @@ namespace UnityEngine
             if (type == typeof(GameObject)) return t.gameObject;
             if (type == typeof(Transform)) return t;
             return t.gameObject.GetComponent(type);
+        }
+
+        // "#a/b" inside an array or a nested object (an EventDelegate's target) is resolved once the prefab is built.
+        static bool IsRef(JsonElement x, Type t) { return x.ValueKind == JsonValueKind.String && x.GetString().StartsWith("#") && typeof(Object).IsAssignableFrom(t); }
+        static void Defer(List<JsonElement> elems, Type et, List<KeyValuePair<Action<GameObject>, int>> refs, Action<int, object> set)
+        {
+            for (int i = 0; i < elems.Count; i++)
+                if (IsRef(elems[i], et)) { int k = i; var path = elems[i].GetString().Substring(1); refs.Add(new KeyValuePair<Action<GameObject>, int>(root => set(k, Ref(root, path, et)), 0)); }
         }
 
         static object Convert(JsonElement v, Type t, Component c, List<KeyValuePair<Action<GameObject>, int>> refs)
@@ -196,9 +218,10 @@ namespace UnityEngine
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
             {
                 var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                var items = v.EnumerateArray().Select(x => Convert(x, et, c, refs)).ToList();
-                if (t.IsArray) { var arr = Array.CreateInstance(et, items.Count); for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i); return arr; }
-                var list = (System.Collections.IList)Activator.CreateInstance(t); foreach (var i in items) list.Add(i); return list;
+                var elems = v.EnumerateArray().ToList();
+                var items = elems.Select(x => IsRef(x, et) ? null : Convert(x, et, c, refs)).ToList();
+                if (t.IsArray) { var arr = Array.CreateInstance(et, items.Count); for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i); Defer(elems, et, refs, (i, x) => arr.SetValue(x, i)); return arr; }
+                var list = (System.Collections.IList)Activator.CreateInstance(t); foreach (var i in items) list.Add(i); Defer(elems, et, refs, (i, x) => list[i] = x); return list;
             }
             if (typeof(Object).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.String)
             {
@@ -211,7 +234,8 @@ namespace UnityEngine
                 foreach (var p in v.EnumerateObject())
                 {
                     var f = t.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    if (f != null) f.SetValue(o, Convert(p.Value, f.FieldType, c, refs));
+                    if (f != null && IsRef(p.Value, f.FieldType)) { var path = p.Value.GetString().Substring(1); refs.Add(new KeyValuePair<Action<GameObject>, int>(root => f.SetValue(o, Ref(root, path, f.FieldType)), 0)); }
+                    else if (f != null) f.SetValue(o, Convert(p.Value, f.FieldType, c, refs));
                     else { var pr = t.GetProperty(p.Name); if (pr != null && pr.CanWrite) pr.SetValue(o, Convert(p.Value, pr.PropertyType, c, refs)); }
                 }
                 return o;
