@@ -77,7 +77,7 @@ namespace SpeedRunning.Player
             if (m_options.Prefs != null)
             {
                 Directory.CreateDirectory(m_options.Prefs);
-                PlayerPrefs.Folder = m_options.Prefs;
+                PlayerPrefs.Folder = Application.persistentDataPath = m_options.Prefs;
             }
             EngineHost.Paced = true;
             Debug.echo = false;
