@@ -120,7 +120,7 @@ namespace Tests.Tools
 
         // G18: the server's "file version too old" starts the update; changed files come down under the game path,
         // UIManager shows the count and progress, and GameManager goes on.
-        void Update(FileServer server, Func<bool> each = null)
+        void Update(FileServer server, Action each = null)
         {
             Open(SceneTable.FirstScene, new PlayerOptions { FileServer = server.Url });
             EngineHost.Paced = true;
@@ -140,7 +140,6 @@ namespace Tests.Tools
                 {
                     var ui = UnitySingleton<UIManager>.Instance.LoadingProgress;
                     if (ui.gameObject.activeSelf) { counts.Add(ui.FileCountLabel.text); progress = Math.Max(progress, ui.ProgressBar.value); }
-                    return true;
                 });
                 Assert.Equal("[1]", File.ReadAllText(Path.Combine(m_data, "GameFile/Json/Extra.json")));
                 Assert.Equal("bundle", File.ReadAllText(Path.Combine(m_data, "GameFile/Bundles/level.unity3d")));
