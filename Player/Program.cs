@@ -77,7 +77,7 @@ namespace SpeedRunning.Player
             if (m_options.Prefs != null)
             {
                 Directory.CreateDirectory(m_options.Prefs);
-                PlayerPrefs.Folder = m_options.Prefs;
+                PlayerPrefs.Folder = Application.persistentDataPath = m_options.Prefs;
             }
             EngineHost.Paced = true;
             Debug.echo = false;
@@ -136,7 +136,8 @@ namespace SpeedRunning.Player
                 case "click":
                 {
                     var go = parts.Length > 1 ? Find(line.Trim().Substring(6).Trim()) : null;
-                    if (go == null) m_out.WriteLine("no active object " + (parts.Length > 1 ? line.Trim().Substring(6) : ""));
+                    if (go == null && parts.Length > 1 && GUI.shown.Contains("[" + line.Trim().Substring(6).Trim() + "]")) GUI.Click(line.Trim().Substring(6).Trim());
+                    else if (go == null) m_out.WriteLine("no active object " + (parts.Length > 1 ? line.Trim().Substring(6) : ""));
                     else UICamera.Click(go);
                     break;
                 }
@@ -149,7 +150,9 @@ namespace SpeedRunning.Player
                     break;
                 }
                 default:
-                    m_out.WriteLine("commands: click <object> | type <object> <text> | wait <seconds> | show | quit");
+                    if (!ToolCommands.Execute(line, m_out))
+                        m_out.WriteLine("commands: click <object> | type <object> <text> | wait <seconds> | show | quit | " +
+                            "key|hold|release <KeyCode> | point <x> <y> | axis <name> <value> | set <object> <member> <value> | call <object> <method> [args] | load <scene>");
                     break;
             }
             m_out.Flush();
@@ -190,6 +193,7 @@ namespace SpeedRunning.Player
             if (SharedMsgUI.Instance != null)
                 foreach (Transform dialog in SharedMsgUI.Instance.transform)
                     if (dialog.gameObject.activeInHierarchy) Widgets(w, "dialog", dialog);
+            foreach (var t in GUI.shown) w.WriteLine("gui: " + t);
             lock (m_log)
             {
                 foreach (var l in m_log) w.WriteLine("log: " + l);
