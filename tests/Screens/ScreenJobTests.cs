@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using System.Linq;
+using SpeedRunning.Player;
+using Xunit;
+
+namespace Tests.Screens
+{
+    // The lobby screens (G4-G13) as the Player runs them: clicks on the buttons that carry their purpose,
+    // against the game server stand-in.
+    [Collection("Engine")]
+    public class ScreenJobTests
+    {
+        readonly GameServer.Server m_server = new GameServer.Server(0);
+        readonly PlayerOptions m_options;
+
+        public ScreenJobTests()
+        {
+            m_server.Start();
+            m_options = new PlayerOptions { GamePort = m_server.Port, Script = true, Prefs = Path.Combine(Path.GetTempPath(), "screens-" + Guid.NewGuid().ToString("N")) };
+        }
+
+        // A guest login, then the given lines; the same prefs log in to the same account again.
+        string Play(params string[] lines)
+        {
+            var output = new StringWriter();
+            var player = new Player(m_options, output);
+            player.Start();
+            player.Run(new StringReader(string.Join("\n", new[] { "wait 2", "click GuestLoginButton", "wait 4" }.Concat(lines))));
+            return output.ToString();
+        }
+
+        GameServer.Account Account
+        {
+            get { return m_server.Game.Accounts.Values.Single(); }
+        }
+
+        // The text after the last "show" (the screens as they are at the end).
+        static string Last(string shown)
+        {
+            return shown.Substring(shown.LastIndexOf("scene: ", StringComparison.Ordinal));
+        }
+
+        [Fact]
+        public void G4_LevelUpACharacterFromItsInfoScreen()
+        {
+            var shown = Last(Play("click OpenCharacterUI", "wait 1", "click OpenCharacterInfoUI", "wait 1",
+                "click CharacterInfoUI/LevelUpButton", "wait 2", "show"));
+
+            Assert.Equal(2, Account.Characters[1]);
+            Assert.Equal(1000, Account.GoldCoin);
+            Assert.Contains("CoinLabel 1000", shown);
+            Assert.Contains("screen CharacterInfoUI", shown);
+            Assert.Contains("LeveLabel 2", shown);
+        }
+
+        [Fact]
+        public void G5_LevelUpAPetFromItsInfoScreen()
+        {
+            var shown = Last(Play("click OpenPetUI", "wait 1", "click OpenPetInfoUI", "wait 1",
+                "click SkateboardInfoUI/LevelUpButton", "wait 2", "show"));
+
+            Assert.Equal(2, Account.SkateBoards[1]);
+            Assert.Equal(1400, Account.GoldCoin);
+            Assert.Contains("screen SkateboardInfoUI", shown);
+            Assert.Contains("LevelLabel 2", shown);
+        }
+
+        [Fact]
+        public void G7_BuyCoinsWithJewelsInTheCoinShop()
+        {
+            var shown = Last(Play("click OpenCoinShopUI", "wait 1", "click BuyCoin", "wait 1", "click YesNo/YesButton", "wait 2", "show"));
+
+            Assert.Equal(10, Account.Jewel);
+            Assert.Equal(3000, Account.GoldCoin);
+            Assert.Contains("CoinLabel 3000", shown);
+            Assert.Contains("JewelLabel 10", shown);
+        }
+
+        [Fact]
+        public void G7_TheJewelShopSaysBillingIsNotSetUpWhileTheStoreAnswersUnsupported()
+        {
+            var shown = Last(Play("click OpenJewelShopUI", "wait 1", "show"));
+
+            Assert.Contains("dialog YesNo", shown);
+            Assert.Contains("Please set up Google Play account before purchasing Diamonds!", shown);
+            Assert.DoesNotContain("screen PaymentPlatformSelectUI", shown);
+            Assert.DoesNotContain("screen DiamondShopUI", shown);
+        }
+
+        [Fact]
+        public void NotEnoughCoinsIsRefusedOnTheClientWithTheCoinShopOffered()
+        {
+            Play();
+            Account.GoldCoin = 500;
+
+            var shown = Play("click OpenCharacterUI", "wait 1", "click OpenCharacterInfoUI", "wait 1",
+                "click CharacterInfoUI/LevelUpButton", "wait 2", "show", "click YesNo/YesButton", "wait 1", "show");
+
+            Assert.Equal(1, Account.Characters[1]);
+            Assert.Equal(500, Account.GoldCoin);
+            var refusal = shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal));
+            Assert.Contains("dialog YesNo", Last(refusal));
+            Assert.Contains(DataTableManager.GetString((ushort)5218), Last(refusal));
+            Assert.Contains("screen CoinShopUI", Last(shown));
+        }
+
+        [Fact]
+        public void ACharacterAtTheMaxLevelOffersNoLevelUp()
+        {
+            Play();
+            Account.Characters[1] = SpeedRunning.Config.GameConfig.MaxCharacterLevel;
+
+            var shown = Last(Play("click OpenCharacterUI", "wait 1", "click OpenCharacterInfoUI", "wait 1",
+                "click CharacterInfoUI/LevelUpButton", "wait 2", "show"));
+
+            Assert.Equal(SpeedRunning.Config.GameConfig.MaxCharacterLevel, Account.Characters[1]);
+            Assert.Equal(2000, Account.GoldCoin);
+            Assert.DoesNotContain("dialog", shown);
+        }
+    }
+}
