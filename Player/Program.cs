@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 
 namespace SpeedRunning.Player
@@ -19,7 +20,7 @@ namespace SpeedRunning.Player
         public int LobbyPort = 3343;
         public string FileServer = "http://127.0.0.1:8080/";
         public string Prefs;
-        public bool Fast;
+        public bool Script;
 
         public static PlayerOptions Parse(string[] args)
         {
@@ -33,7 +34,7 @@ namespace SpeedRunning.Player
                     case "--lobby": o.LobbyPort = Port(v, ref o.LobbyHost); break;
                     case "--files": o.FileServer = v; break;
                     case "--prefs": o.Prefs = v; break;
-                    case "--fast": o.Fast = v == "1" || v == "true"; break;
+                    case "--script": o.Script = v == "1" || v == "true"; break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
             }
@@ -78,7 +79,8 @@ namespace SpeedRunning.Player
                 Directory.CreateDirectory(m_options.Prefs);
                 PlayerPrefs.Folder = m_options.Prefs;
             }
-            EngineHost.Paced = !m_options.Fast;
+            EngineHost.Paced = true;
+            Debug.echo = false;
             Application.logMessageReceivedThreaded += (msg, stack, type) =>
             {
                 lock (m_log) m_log.Add((type == LogType.Log ? "" : type + ": ") + msg);
@@ -88,7 +90,7 @@ namespace SpeedRunning.Player
             EngineHost.Step();
         }
 
-        // Frames run between lines; with --fast they run only in "wait", so a script plays the same each time.
+        // Frames run by the clock between lines; with --script they run only in "wait", so a script plays the same each time.
         public void Run(TextReader input)
         {
             var lines = new BlockingCollection<string>();
@@ -102,7 +104,7 @@ namespace SpeedRunning.Player
             while (!Application.quitRequested)
             {
                 string line;
-                if (m_options.Fast)
+                if (m_options.Script)
                 {
                     if (!lines.TryTake(out line, Timeout.Infinite)) break;
                 }
@@ -158,6 +160,7 @@ namespace SpeedRunning.Player
         {
             Application.Quit();
             EngineHost.Reset();
+            Debug.echo = true;
         }
 
         // An active object by name, or by the end of its path ("MainUI/StartButton").
@@ -183,7 +186,7 @@ namespace SpeedRunning.Player
             w.WriteLine("scene: " + SceneManager.GetActiveScene().name);
             foreach (var c in containers.Where(c => c != null))
                 foreach (Transform screen in c.transform)
-                    if (screen.gameObject.activeInHierarchy && screen.GetComponentInChildren<UILabel>() != null) Widgets(w, "screen", screen);
+                    if (screen.gameObject.activeInHierarchy && screen.GetComponent<Camera>() == null) Widgets(w, "screen", screen);
             if (SharedMsgUI.Instance != null)
                 foreach (Transform dialog in SharedMsgUI.Instance.transform)
                     if (dialog.gameObject.activeInHierarchy) Widgets(w, "dialog", dialog);

@@ -1,5 +1,6 @@
 // Unity stand-in (not the engine): Component, Behaviour, MonoBehaviour (coroutines, Invoke, messages by reflection).
-// On Awake a null serialized Component/GameObject field gets a blank child named after the field (as a blank prefab would).
+// On Awake a null serialized Component/GameObject field gets a blank child named after the field (as a blank prefab would)
+// for components from a scene build, a prefab or host code; AddComponent from a script during frames leaves nulls, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,11 +13,13 @@ namespace UnityEngine
     {
         internal GameObject m_GameObject;
         internal bool m_Awoken;
+        internal HashSet<string> m_KeptNull;    // fields a prefab file sets to null: not blank-filled
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
         public override string name { get { return m_GameObject == null ? base.name : m_GameObject.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
+        internal bool m_Fill;   // from a scene, a prefab or the host: null references get blanks on Awake
 
         public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
         public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
@@ -38,7 +41,7 @@ namespace UnityEngine
                 else OnAwakeInternal();
             }
             var b = this as Behaviour;
-            if (b != null && b.enabled && !m_Destroyed && m_GameObject.activeInHierarchy) { Messages.Call(this, "OnEnable"); EngineHost.Track(b); }
+            if (b != null && b.enabled && !b.m_Live && !m_Destroyed && m_GameObject.activeInHierarchy) { b.m_Live = true; Messages.Call(this, "OnEnable"); EngineHost.Track(b); }
         }
         internal virtual void OnAwakeInternal() { }
 
@@ -81,7 +84,7 @@ namespace UnityEngine
         {
             if (m_Destroyed || this is Transform) return;
             var b = this as Behaviour;
-            if (b != null && m_Awoken && b.enabled && m_GameObject.activeInHierarchy) Messages.Call(this, "OnDisable");
+            if (b != null && b.m_Live) { b.m_Live = false; Messages.Call(this, "OnDisable"); }
             if (m_Awoken) Messages.Call(this, "OnDestroy");
             if (this is MonoBehaviour) EngineHost.StopCoroutines((MonoBehaviour)this, null);
             m_Destroyed = true;
@@ -92,7 +95,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         bool m_Enabled = true;
-        internal bool m_Started;
+        internal bool m_Started, m_Live;
         public bool enabled
         {
             get { return m_Enabled; }
@@ -101,8 +104,8 @@ namespace UnityEngine
                 if (m_Enabled == value) return;
                 m_Enabled = value;
                 if (!m_Awoken || m_Destroyed || m_GameObject == null || !m_GameObject.activeInHierarchy) return;
-                if (value) { Messages.Call(this, "OnEnable"); EngineHost.Track(this); }
-                else Messages.Call(this, "OnDisable");
+                if (value && !m_Live) { m_Live = true; Messages.Call(this, "OnEnable"); EngineHost.Track(this); }
+                else if (!value && m_Live) { m_Live = false; Messages.Call(this, "OnDisable"); }
             }
         }
         public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
@@ -208,9 +211,10 @@ namespace UnityEngine
         internal static int s_Depth;
         internal static void Fill(Component c)
         {
-            if (s_Depth > 2) return;
+            if (s_Depth > 2 || !c.m_Fill) return;
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
+                if (c.m_KeptNull != null && c.m_KeptNull.Contains(f.Name)) continue;
                 var v = f.GetValue(c);
                 var ft = f.FieldType;
                 if (v is Object && (Object)v != null) continue;
@@ -236,7 +240,7 @@ namespace UnityEngine
                     try { f.SetValue(c, Activator.CreateInstance(ft)); } catch { }
             }
         }
-        static Type Concrete(Type t)
+        internal static Type Concrete(Type t)
         {
             if (!t.IsAbstract) return t;
             if (t == typeof(Renderer)) return typeof(SpriteRenderer);

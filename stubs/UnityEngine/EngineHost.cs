@@ -28,7 +28,15 @@ namespace UnityEngine
         // Runs an action on the frame loop (at the start of the next Step); safe from any thread.
         public static void Post(Action a) { lock (s_MainThread) s_MainThread.Add(a); }
 
+        internal static bool s_InStep;
         public static void Step()
+        {
+            bool outer = !s_InStep;
+            s_InStep = true;
+            try { Frame(); } finally { if (outer) s_InStep = false; }
+        }
+
+        static void Frame()
         {
             float dt = Time.fixedDeltaTime;
             if (Paced)
@@ -79,8 +87,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in s_Objects.ToArray()) if (g.transform.parent == null) g.DestroyNow();
-            s_Objects.Clear(); s_ObjectSet.Clear(); s_Behaviours.Clear(); s_BehaviourSet.Clear();
+            foreach (var g in AllObjects()) if (g.transform.parent == null && !g.m_Destroyed) { try { g.DestroyNow(); } catch (Exception e) { Debug.LogException(e); } }
+            lock (s_ObjectSet) { s_Objects.Clear(); s_ObjectSet.Clear(); }
+            s_Behaviours.Clear(); s_BehaviourSet.Clear();
             s_DestroyQueue.Clear(); s_Routines.Clear(); s_Timers.Clear();
             lock (s_MainThread) s_MainThread.Clear();
             Time.Reset(); Scenes.Reset(); Resources.Reset(); PlayerPrefs.Reset(); Physics2D.Reset(); Input.Reset();
@@ -90,9 +99,9 @@ namespace UnityEngine
 
         static void Safe(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
 
-        internal static void Register(GameObject g) { if (s_ObjectSet.Add(g)) s_Objects.Add(g); }
-        internal static void Unregister(GameObject g) { if (s_ObjectSet.Remove(g)) s_Objects.Remove(g); }
-        internal static IEnumerable<GameObject> AllObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToArray(); }
+        internal static void Register(GameObject g) { lock (s_ObjectSet) if (s_ObjectSet.Add(g)) s_Objects.Add(g); }
+        internal static void Unregister(GameObject g) { lock (s_ObjectSet) if (s_ObjectSet.Remove(g)) s_Objects.Remove(g); }
+        internal static IEnumerable<GameObject> AllObjects() { lock (s_ObjectSet) return s_Objects.Where(g => !g.m_Destroyed).ToArray(); }
         internal static void MarkAsset(GameObject g, bool asset)
         {
             g.m_IsAsset = asset;
@@ -237,7 +246,6 @@ namespace UnityEngine
                 if (t.m_Action != null) { s_Timers.Remove(t); Safe(t.m_Action); continue; }
                 if (!t.m_Owner) { s_Timers.Remove(t); continue; }
                 if (t.m_Rate > 0f) t.m_Due += t.m_Rate; else s_Timers.Remove(t);
-                if (!t.m_Owner.isActiveAndEnabled && t.m_Rate > 0f) continue;
                 var m = Messages.Find(t.m_Owner.GetType(), t.m_Method, 0);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + t.m_Owner.GetType().Name + "." + t.m_Method + " couldn't be called."); continue; }
                 Messages.Invoke(t.m_Owner, m, null);
