@@ -22,7 +22,7 @@ namespace GameServer
         public string Guid, Access, FbId = "", QuickId, Name, PlatformId;
         public long Jewel = 20, GoldCoin = 2000, GiftPoint, Exp, Score, DepositMoney;
         public int Ap = MaxAp, Level = 1, AdRewardCount, TreasureBoxCapacity = 10, LastCharacter = 1;
-        public DateTime ApNext;
+        public DateTime ApNext, LastLogin;
         public int[] Bonus = new int[3], Slots = { 1, 0, 0 }, Ranks = new int[4], Items = new int[6];
         public SortedDictionary<int, int> Characters = new SortedDictionary<int, int> { { 1, 1 } };
         public SortedDictionary<int, int> SkateBoards = new SortedDictionary<int, int> { { 1, 1 } };
@@ -234,7 +234,8 @@ namespace GameServer
             a.Access = System.Guid.NewGuid().ToString("N");
             a.Regen(DateTime.UtcNow);
             r["time"] = DateTime.UtcNow.ToString("o");
-            r["dailyreward"] = false;
+            r["dailyreward"] = a.LastLogin.Date != DateTime.UtcNow.Date;    // the first login of the day
+            a.LastLogin = DateTime.UtcNow;
             r["user"] = a.User().ToJsonString();
             r["myrank"] = new JsonArray(MyRank(a)).ToJsonString();
             r["newuser"] = isNew;

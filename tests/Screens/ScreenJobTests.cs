@@ -20,13 +20,14 @@ namespace Tests.Screens
             m_options = new PlayerOptions { GamePort = m_server.Port, Script = true, Prefs = Path.Combine(Path.GetTempPath(), "screens-" + Guid.NewGuid().ToString("N")) };
         }
 
-        // A guest login, then the given lines; the same prefs log in to the same account again.
+        // A guest login (closing the daily reward of the day's first login), then the given lines;
+        // the same prefs log in to the same account again.
         string Play(params string[] lines)
         {
             var output = new StringWriter();
             var player = new Player(m_options, output);
             player.Start();
-            player.Run(new StringReader(string.Join("\n", new[] { "wait 2", "click GuestLoginButton", "wait 4" }.Concat(lines))));
+            player.Run(new StringReader(string.Join("\n", new[] { "wait 2", "click GuestLoginButton", "wait 4", "click YesNoWithTitle/YesOnlyButton" }.Concat(lines))));
             return output.ToString();
         }
 
@@ -39,6 +40,34 @@ namespace Tests.Screens
         static string Last(string shown)
         {
             return shown.Substring(shown.LastIndexOf("scene: ", StringComparison.Ordinal));
+        }
+
+        [Fact]
+        public void G3_TheDaysFirstLoginShowsTheDailyRewardThenTheCoinAttributeIsStrengthened()
+        {
+            var output = new StringWriter();
+            var player = new Player(m_options, output);
+            player.Start();
+            player.Run(new StringReader(string.Join("\n", "wait 2", "click GuestLoginButton", "wait 4", "show",
+                "click YesNoWithTitle/YesOnlyButton", "click AttributeButton", "wait 2", "show")));
+            var shown = output.ToString();
+
+            var login = shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal));
+            Assert.Contains("dialog YesNoWithTitle", login);
+            Assert.Contains(DataTableManager.GetString((ushort)5221), login);
+            Assert.Equal(1, Account.Bonus[2]);
+            Assert.Equal(1500, Account.GoldCoin);
+            Assert.Contains("CoinLabel 1500", Last(shown));
+        }
+
+        [Fact]
+        public void G3_BuyARandomEffectItemFromTheItemShelf()
+        {
+            var shown = Last(Play("click Item5", "wait 1", "click FunctionButton", "wait 2", "show"));
+
+            Assert.NotEqual(0, Account.Items[5]);
+            Assert.Equal(800, Account.GoldCoin);
+            Assert.Contains("CoinLabel 800", shown);
         }
 
         [Fact]
