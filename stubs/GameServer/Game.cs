@@ -461,8 +461,8 @@ namespace GameServer
                 case "treasure":
                     bool board = type == "skateboard";
                     int group = Int(p, "group");
-                    var store = m_tables.Row("Store_C", (board ? 16 : 19) + group);    // the store rows the shop commands show
-                    if (group < 1 || group > 3 || store == null) { r["error"] = "no such group"; return; }
+                    var store = m_tables.Row("Store_C", 16 + group);    // the store rows the shop commands show (GameSetting groups: boards 1-3, treasures 4-6)
+                    if (group < (board ? 1 : 4) || group > (board ? 3 : 6) || store == null) { r["error"] = "no such group"; return; }
                     if (!board && a.Treasures.Count >= a.TreasureBoxCapacity) { r["error"] = "treasure box full"; return; }
                     if (!Pay(a, Money(store), Num(store, "DiamondPrice01"), r)) return;
                     var rows = m_tables[board ? "Skateboard_C" : "Treasure_C"];

@@ -96,6 +96,43 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G6_BuyATreasureInTheTreasureShop()
+        {
+            var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureShopUI", "wait 1",
+                "click Item1/BuyTreasure", "wait 1", "click YesNo/YesButton", "wait 2", "show"));
+
+            Assert.Single(Account.Treasures);
+            Assert.Equal(0, Account.Jewel);
+            Assert.Contains("JewelLabel 0", shown);
+        }
+
+        [Fact]
+        public void G6_UnlockTheSecondTreasureSlotWithJewels()
+        {
+            var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click centerPanel/UnlockButton", "wait 1",
+                "click YesNo/YesButton", "wait 2", "show"));
+
+            Assert.Equal(1, Account.Slots[1]);
+            Assert.Equal(8, Account.Jewel);
+            Assert.Contains("JewelLabel 8", shown);
+        }
+
+        [Fact]
+        public void AFullTreasureBoxRefusesTheShopOnTheClient()
+        {
+            Play();
+            Account.TreasureBoxCapacity = 1;
+            Account.Treasures[1] = 1;
+
+            var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureShopUI", "wait 1",
+                "click Item1/BuyTreasure", "wait 1", "show"));
+
+            Assert.Contains(DataTableManager.GetString((ushort)5395), shown);
+            Assert.Single(Account.Treasures);
+            Assert.Equal(20, Account.Jewel);
+        }
+
+        [Fact]
         public void G7_BuyCoinsWithJewelsInTheCoinShop()
         {
             var shown = Last(Play("click OpenCoinShopUI", "wait 1", "click BuyCoin", "wait 1", "click YesNo/YesButton", "wait 2", "show"));
