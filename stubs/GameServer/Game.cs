@@ -22,7 +22,7 @@ namespace GameServer
         public string Guid, Access, FbId = "", QuickId, Name, PlatformId;
         public long Jewel = 20, GoldCoin = 2000, GiftPoint, Exp, Score, DepositMoney;
         public int Ap = MaxAp, Level = 1, AdRewardCount, TreasureBoxCapacity = 10, LastCharacter = 1;
-        public DateTime ApNext;
+        public DateTime ApNext, LastLogin;
         public int[] Bonus = new int[3], Slots = { 1, 0, 0 }, Ranks = new int[4], Items = new int[6];
         public SortedDictionary<int, int> Characters = new SortedDictionary<int, int> { { 1, 1 } };
         public SortedDictionary<int, int> SkateBoards = new SortedDictionary<int, int> { { 1, 1 } };
@@ -234,7 +234,8 @@ namespace GameServer
             a.Access = System.Guid.NewGuid().ToString("N");
             a.Regen(DateTime.UtcNow);
             r["time"] = DateTime.UtcNow.ToString("o");
-            r["dailyreward"] = false;
+            r["dailyreward"] = a.LastLogin.Date != DateTime.UtcNow.Date;    // the first login of the day
+            a.LastLogin = DateTime.UtcNow;
             r["user"] = a.User().ToJsonString();
             r["myrank"] = new JsonArray(MyRank(a)).ToJsonString();
             r["newuser"] = isNew;
@@ -460,8 +461,8 @@ namespace GameServer
                 case "treasure":
                     bool board = type == "skateboard";
                     int group = Int(p, "group");
-                    var store = m_tables.Row("Store_C", (board ? 16 : 19) + group);    // the store rows the shop commands show
-                    if (group < 1 || group > 3 || store == null) { r["error"] = "no such group"; return; }
+                    var store = m_tables.Row("Store_C", 16 + group);    // the store rows the shop commands show (GameSetting groups: boards 1-3, treasures 4-6)
+                    if (group < (board ? 1 : 4) || group > (board ? 3 : 6) || store == null) { r["error"] = "no such group"; return; }
                     if (!board && a.Treasures.Count >= a.TreasureBoxCapacity) { r["error"] = "treasure box full"; return; }
                     if (!Pay(a, Money(store), Num(store, "DiamondPrice01"), r)) return;
                     var rows = m_tables[board ? "Skateboard_C" : "Treasure_C"];
