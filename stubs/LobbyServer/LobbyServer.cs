@@ -291,7 +291,7 @@ namespace LorviRexServer
             target.Send(new LeaveRoomResponseProxy());
         }
 
-        // Takes the player out of its room; the others see it leave, and the first of them takes over a creator who left.
+        // Takes the player out of its room; the others see it leave, and the first of them takes over a creator who left (settings, then the switch).
         private void LeaveRoom(Session s)
         {
             var room = s.Room;
@@ -308,6 +308,7 @@ namespace LorviRexServer
             {
                 room.CreatorPlayerId = room.Members[0].PlayerId;
                 PushSettings(room);
+                foreach (var member in room.Members) member.Send((int)MessageId.MasterClientSwitched, new ArraySegment<byte>(new byte[0]));
             }
         }
 

@@ -98,6 +98,7 @@ namespace Cynelor.LorviRex.Client {
             client.RegisterMessageHandler(MessageId.ChangeRoomSettings, Proto_0257_ChangeRoomSettings);
             client.RegisterMessageHandler(MessageId.RoomSettingsChanged, Proto_0258_RoomSettingsChanged);
             client.RegisterMessageHandler(MessageId.RoomMemberInfoChanged, Proto_0259_RoomMemberInfoChanged);
+            client.RegisterMessageHandler(MessageId.MasterClientSwitched, Proto_DoNothing);
 
             // 512~767: Room interactions
             client.RegisterMessageHandler(MessageId.RequestToJoinRoom, Proto_0512_RequestToJoinRoom);

@@ -650,6 +650,8 @@ public class MultiplayerManager : MonoBehaviour
             }
             else
             {
+                LockRoom();
+                StartGame();
                 gameStarted = true;
                 roomName = string.Empty;// Deny Join Room;
             }
@@ -1027,7 +1029,7 @@ public class MultiplayerManager : MonoBehaviour
 
         if (UnitySingleton<TutorialManager>.Instance.IsInTutorial)
         {
-            myPlayer.transform.parent = UnitySingleton<TutorialManager>.Instance.transform;
+            p.transform.parent = UnitySingleton<TutorialManager>.Instance.transform;
         }
     }
     #endregion
@@ -1128,7 +1130,7 @@ public class MultiplayerManager : MonoBehaviour
         }
         if (OfflineMode) {
             foreach (KeyValuePair<string, object[]> nvp in callInfo) {
-                HandleNCC(callerId, nvp.Key, Time, nvp.Value.Select((v) => { return v.ToString(); }).LinqToArray());
+                HandleNCC(callerId, nvp.Key, Time, (nvp.Value ?? new object[0]).Select((v) => { return v != null ? v.ToString() : string.Empty; }).LinqToArray());
             }
         }
         else {
