@@ -172,11 +172,11 @@ public class AutoControl : MonoBehaviour {
             }
             else if (AIExtraEffectData.AI_Blue > rate - AIExtraEffectData.AI_Red)
             {
-                _control.GainOrbCounts[1]++;
+                _control.GainOrbCounts[2]++;
             }
             else if (AIExtraEffectData.AI_Green > rate - AIExtraEffectData.AI_Red - AIExtraEffectData.AI_Blue)
             {
-                _control.GainOrbCounts[2]++;
+                _control.GainOrbCounts[1]++;
             }
             NextChargeOrb = Time.time + AIExtraEffectData.Skillball_seconds;
         }

@@ -101,6 +101,7 @@ public class PlayerAttribute
 			}
 		}
 		this.skills.RemoveAll((Skill s) => s.SkillSwitch == 0);
+		this.ReflashValue(BuffEffectTypes.AttributeBonus);
 		this.ReflashValue(BuffEffectTypes.CharaEleBonus);
 		this.ReflashValue(BuffEffectTypes.Shield);
 	}

@@ -1072,7 +1072,7 @@ public class LevelControl : MonoBehaviour
 				Rigidbody2D rdb2d = Enemy.GetComponent<Rigidbody2D>();
 				rdb2d.isKinematic = false;
 				rdb2d.constraints = RigidbodyConstraints2D.FreezeRotation;
-				rdb2d.AddForceAtPosition(pos, poRight*damage);
+				rdb2d.AddForceAtPosition(poRight*damage, pos);
 				if(EnemyControl.animator) {
 					EnemyControl.animator.enabled = false;
 				}
@@ -1327,11 +1327,11 @@ public class LevelControl : MonoBehaviour
 	public int GetCurrentRank(int networkPlayerId)
 	{
 		int rank = 0;
-		if(_goalResult.TryGetValue(MainPlayerControl.ColorIndex, out rank)) {
-			return rank;
-		}
 		PlayerControl localPlayer = MultiplayerManager.NetworkPlayers.LinqFirstOrDefault<PlayerControl>((p) => p.NetworkPlayerId == networkPlayerId);
 		if(!localPlayer) return 0;
+		if(_goalResult.TryGetValue(localPlayer.ColorIndex, out rank)) {
+			return rank;
+		}
 		List<PlayerControl> pcl = new List<PlayerControl>();
 		foreach(PlayerControl pc in MultiplayerManager.NetworkPlayers) {
 			if(!_goalResult.ContainsKey(pc.ColorIndex)) {

@@ -14,6 +14,7 @@ public class CollectablesManager : GameObjectPoolManager< CollectablesManager >
 	{		
 		if(HasInit)
 			return;
+		HasInit = true;
 		
 		for(int i = 0; i < 5; i++)
 		{		

@@ -17,6 +17,11 @@ public class PlayGameResult : IProcessJsonResult {
             { "Jewel", jsonData["Jewel"] },
             { "GoldCoin", jsonData["GoldCoin"] },
         });
+        MultiplayerManager mm = MultiplayerManager.Instance;
+        if (mm.IsConnected) return; // a room's run: OnStartGame has loaded the level
+        // A single-player run: the player in an offline room, as the tutorial makes it.
+        mm.OfflineMode = true;
+        mm.CreateOffLineRoom();
         gm.ChangeToScene(gm.StartLevelName);
     }
 }
