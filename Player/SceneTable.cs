@@ -21,7 +21,31 @@ namespace SpeedRunning.Player
             SceneManager.Register("lobbyui", () => Prefab("UI/LobbyUI"));
             SceneManager.Register("levelui", () => Prefab("UI/LevelUI"));
             foreach (var level in LevelScenes())
-                SceneManager.Register(level.ToLower(), () => Prefab("Levels/LevelDesign"));
+            {
+                string name = level;
+                SceneManager.Register(level.ToLower(), () => Level(name));
+            }
+            ProjectSettings();
+        }
+
+        // The project's layer table and collision matrix: runners pass through each other.
+        static void ProjectSettings()
+        {
+            foreach (var layer in new[] { "Floor", "PlatformUp", "PlatformMid", "Characters", "Enemy", "Projectile", "CharactersOnUpPlatform", "CharactersOnMidPlatform" })
+                LayerMask.NameToLayer(layer);
+            foreach (var a in new[] { "Characters", "CharactersOnUpPlatform", "CharactersOnMidPlatform" })
+                foreach (var b in new[] { "Characters", "CharactersOnUpPlatform", "CharactersOnMidPlatform" })
+                    Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(a), LayerMask.NameToLayer(b));
+        }
+
+        // A level part: its pick-ups from CollectableJson/<scene name>; the first part of a run holds the main camera.
+        static GameObject Level(string name)
+        {
+            if (name == "Difficulty_Starting_point" || name == "Guide00") Prefab("Levels/MainCamera");
+            var go = Prefab("Levels/LevelDesign");
+            go.name = name;
+            go.GetComponentInChildren<CollectableRoot>(true).JsonName = name;
+            return go;
         }
 
         // The level and tutorial scenes that GameManager and LevelManager name.

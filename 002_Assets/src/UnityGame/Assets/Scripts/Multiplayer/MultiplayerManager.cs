@@ -812,7 +812,7 @@ public class MultiplayerManager : MonoBehaviour
     #region Reached Goal
     public void ReachedGoal()
     {
-        if (IsMasterClient)
+        if (IsMasterClient || OfflineMode)
         {
             NoticeMaster_PlayerReachGoal(MyPlayer.ColorIndex);
         }
