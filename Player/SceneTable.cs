@@ -20,6 +20,8 @@ namespace SpeedRunning.Player
             SceneManager.Register("commonui", () => Prefab("UI/CommonUI"));
             SceneManager.Register("lobbyui", () => Prefab("UI/LobbyUI"));
             SceneManager.Register("levelui", () => Prefab("UI/LevelUI"));
+            foreach (var tool in new[] { "LevelEditor", "CrashTest", "DebugTools", "PlayerControlTester", "GoldenFinger" })
+                SceneManager.Register(tool.ToLower(), () => ToolCommands.Buttons(Prefab("Scenes/" + tool)));
             foreach (var level in LevelScenes())
             {
                 string name = level;
