@@ -28,6 +28,7 @@ namespace Tests.Network
             root.AddComponent<TreenetService>().Port = m_server.Port;
             m_request = root.AddComponent<ServerRequest>();
             m_game = root.AddComponent<GameManager>();
+            m_game.FileServerUrl = "http://127.0.0.1:1/";    // the login starts the file update: no fixed address
             root.AddComponent<UIManager>();
             m_scenes = root.AddComponent<SceneManager_OLD>();
             m_scenes.enabled = false;
