@@ -59,7 +59,8 @@ namespace SpeedRunning.Player
                 }
                 var m = t.GetMethods(all).FirstOrDefault(x => x.Name == p[2] && x.GetParameters().Length == p.Length - 3);
                 if (p[0] != "call" || m == null) continue;
-                m.Invoke(c, m.GetParameters().Select((q, i) => Value(p[3 + i], q.ParameterType)).ToArray());
+                try { m.Invoke(c, m.GetParameters().Select((q, i) => Value(p[3 + i], q.ParameterType)).ToArray()); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
                 return true;
             }
             return false;

@@ -195,8 +195,9 @@ namespace Tests.Tools
         [Fact]
         public void LevelEditor_PlacesSavesAndLoadsALevel()
         {
+            var resources = Path.Combine(s_Repo, "002_Assets", "Resources");
             Application.dataPath = m_data;
-            Directory.CreateSymbolicLink(Path.Combine(m_data, "Resources"), Path.Combine(s_Repo, "002_Assets", "Resources"));
+            Directory.CreateSymbolicLink(Path.Combine(m_data, "Resources"), resources);
             Directory.CreateDirectory(Path.Combine(m_data, "LevelDesgin"));
             Open("leveleditor");
             Do("click Auto Generate Floor", "wait 0.1");
@@ -212,9 +213,9 @@ namespace Tests.Tools
 
             var camera = GameObject.Find("EditorCamera").transform.position;
             Do("set EditorCamera CurrentPrefab LevelEditor/MovingObstacle", "set EditorCamera CurrentLayer Obstacles",
-                "point " + (camera.x + 0.5f) + " 0.5", "key Mouse0", "key Mouse0");
-            Assert.Equal(1, Count("MovingObstacle(Clone)"));
-            Do("call MovingObstacle(Clone) SaveVMOInfo 2 0 1.44", "point " + (camera.x - 2f) + " 0.5", "key Mouse0", "key Mouse1");
+                "point " + (camera.x - 2f) + " 0.5", "key Mouse0", "point " + (camera.x + 0.5f) + " 0.5", "key Mouse0", "key Mouse0");
+            Assert.Equal(2, Count("MovingObstacle(Clone)"));
+            Do("point " + (camera.x - 2f) + " 0.5", "key Mouse1", "wait 0.1", "call MovingObstacle(Clone) SaveVMOInfo 2 0 1.44");
             Assert.Equal(1, Count("MovingObstacle(Clone)"));
             Do("click Save", "wait 0.1");
 

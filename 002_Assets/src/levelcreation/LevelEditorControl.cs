@@ -694,7 +694,7 @@ public class LevelEditorControl : MonoBehaviour
 
 	public void SaveVMOInfo( EditorPrefabInfo info )
 	{
-		Dictionary<string, object> toSaveInfo = LevelDesign[ info.layerType ][ info.LevelDesignIndex ];
+		Dictionary<string, object> toSaveInfo = LevelDesign[ info.layerType ].Find( item => item["xPos"].ToString() == info.xPos && item["yPos"].ToString() == info.yPos );
 		if( toSaveInfo.ContainsKey( "VMOSpeed" ) )
 		{
 			toSaveInfo[ "VMOSpeed" ] = info.VMOSpeed;
