@@ -89,6 +89,7 @@ namespace GameServer
                 ["TreasureUseSlot1"] = Slots[0], ["TreasureUseSlot2"] = Slots[1], ["TreasureUseSlot3"] = Slots[2], ["LastPlayCharacter"] = LastCharacter,
                 ["FirstRank"] = Ranks[0], ["SecondRank"] = Ranks[1], ["ThirdRank"] = Ranks[2], ["FourthRank"] = Ranks[3],
                 ["ADRewardCount"] = AdRewardCount, ["DepositMoney"] = DepositMoney,
+                ["RankRestTime"] = DateTime.UtcNow.Date.AddDays(7 - ((int)DateTime.UtcNow.DayOfWeek + 6) % 7).ToString("o"),    // next Monday
             };
         }
     }
