@@ -182,7 +182,8 @@ namespace GameServer
                 else
                 {
                     a.Regen(DateTime.UtcNow);
-                    Run(fn, a, p, r);
+                    try { Run(fn, a, p, r); }
+                    catch (Exception e) { r = new JsonObject { ["error"] = "server error: " + e.Message }; }
                 }
             }
             return new JsonObject { ["function"] = fn, ["param"] = r }.ToJsonString();
