@@ -121,33 +121,33 @@ namespace SpeedRunning.Player
 
         public bool Execute(string line)
         {
-            var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length == 0) return true;
-            switch (parts[0])
+            var parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+            float seconds;
+            GameObject go;
+            switch (parts.Length == 0 ? string.Empty : parts[0])
             {
+                case "":
+                    return true;
                 case "quit":
                     return false;
                 case "wait":
-                    EngineHost.Run(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f);
+                    EngineHost.Run(float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) ? seconds : 1f);
                     break;
                 case "show":
                     m_out.Write(Show());
                     break;
                 case "click":
-                {
-                    var go = parts.Length > 1 ? Find(line.Trim().Substring(6).Trim()) : null;
-                    if (go == null) m_out.WriteLine("no active object " + (parts.Length > 1 ? line.Trim().Substring(6) : ""));
-                    else UICamera.Click(go);
+                    go = Find(arg);
+                    if (go == null || !UICamera.Click(go)) m_out.WriteLine("nothing to click: " + arg);
                     break;
-                }
                 case "type":
-                {
-                    var go = parts.Length > 1 ? Find(parts[1]) : null;
+                    var nameAndText = arg.Split(new[] { ' ' }, 2);
+                    go = Find(nameAndText[0]);
                     var input = go == null ? null : go.GetComponentInChildren<UIInput>();
-                    if (input == null) m_out.WriteLine("no active input " + (parts.Length > 1 ? parts[1] : ""));
-                    else input.value = parts.Length > 2 ? parts[2] : string.Empty;
+                    if (input == null) m_out.WriteLine("no active input " + nameAndText[0]);
+                    else input.value = nameAndText.Length > 1 ? nameAndText[1] : string.Empty;
                     break;
-                }
                 default:
                     m_out.WriteLine("commands: click <object> | type <object> <text> | wait <seconds> | show | quit");
                     break;
