@@ -25,10 +25,18 @@ namespace Tests.Screens
         string Play(params string[] lines)
         {
             var output = new StringWriter();
+            Begin(output, lines).Quit();
+            return output.ToString();
+        }
+
+        // The same, with the Player left running to look at its objects (then Quit).
+        Player Begin(TextWriter output, params string[] lines)
+        {
             var player = new Player(m_options, output);
             player.Start();
-            player.Run(new StringReader(string.Join("\n", new[] { "wait 2", "click GuestLoginButton", "wait 4", "click YesNoWithTitle/YesOnlyButton" }.Concat(lines))));
-            return output.ToString();
+            foreach (var line in new[] { "wait 2", "click GuestLoginButton", "wait 4", "click YesNoWithTitle/YesOnlyButton" }.Concat(lines))
+                player.Execute(line);
+            return player;
         }
 
         GameServer.Account Account
@@ -182,6 +190,50 @@ namespace Tests.Screens
             Assert.Equal(ap + 2, Account.Ap);
             Assert.Contains("dialog YesNo", shown);
             Assert.Contains(DataTableManager.GetString((ushort)5228), shown);
+        }
+
+        [Fact]
+        public void G10_MusicOffSilencesTheMusicAndStaysOffAtTheNextStart()
+        {
+            var output = new StringWriter();
+            var player = Begin(output, "click OpenGameSettingUI", "wait 1", "click MusicToggle/Button", "wait 1", "show");
+            var bgm = UnityEngine.Object.FindObjectOfType<AudioController>().GetComponent<UnityEngine.AudioSource>();
+            Assert.Equal(0f, bgm.volume);
+            Assert.Contains("Label OFF", Last(output.ToString()));
+            player.Quit();
+
+            player = Begin(new StringWriter());
+            bgm = UnityEngine.Object.FindObjectOfType<AudioController>().GetComponent<UnityEngine.AudioSource>();
+            Assert.Equal(0f, bgm.volume);
+            player.Quit();
+        }
+
+        [Fact]
+        public void G10_ChoosingEnglishRestartsAtTheLoginInEnglish()
+        {
+            try
+            {
+                var shown = Play("click OpenGameSettingUI", "wait 1", "click LanguageSettingBtn", "wait 1", "click EnglishBtn", "wait 3", "show",
+                    "click GuestLoginButton", "wait 4", "show");
+
+                var login = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+                Assert.Contains("scene: loginscreen", login);
+                Assert.Contains("NoticeLabel Tap To Enter", login);
+                Assert.Contains("NextRankResetTimeLabel Ranking resets in", Last(shown));
+            }
+            finally
+            {
+                StringData.LanguageSettingIndex = (int)StringData.LanguageDisplayIndex.TraditionalChinese;
+            }
+        }
+
+        [Fact]
+        public void G13_TheNoticeOpensInTheWebViewAndCloses()
+        {
+            var shown = Play("click OpenGameSettingUI", "wait 1", "click NoticesBtn", "wait 2", "show", "click HideWebView", "wait 1", "show");
+
+            Assert.Contains("screen WebViewUI", Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal))));
+            Assert.DoesNotContain("screen WebViewUI", Last(shown));
         }
 
         [Fact]

@@ -160,6 +160,7 @@ public class GameManager : UnitySingleton<GameManager>
 		SetCamera ();
 		if (checkADAfterLevelLoaded && SceneManager_OLD.IsLastLoadedScene("StartScreen")) {
 			checkADAfterLevelLoaded = false;
+			CheckAndShowAD ();
 		}
 	}
 	
