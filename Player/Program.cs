@@ -85,6 +85,7 @@ namespace SpeedRunning.Player
             {
                 lock (m_log) m_log.Add((type == LogType.Log ? "" : type + ": ") + msg);
             };
+            MiracleSDKNative.Attach();
             SceneTable.Register(m_options);
             SceneManager.LoadScene(SceneTable.FirstScene);
             EngineHost.Step();
