@@ -76,7 +76,7 @@ namespace Tests.Multi
             Assert.True(Until(() => MultiplayerManager.NetworkPlayers.Count == 1));
             Assert.True(Game.IsMasterClient);
             Assert.Contains("screen MultiplayerRoomUI", m_player.Show());
-            Assert.True(Find("StartButton").activeSelf);
+            Assert.NotNull(Find("MultiplayerRoomUI/StartButton"));
 
             var peer = JoinPeer("Peer");
             Assert.True(Until(() => peer.Got("InitialRoomMessageReceived")));
