@@ -193,6 +193,30 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G9_GlobalRankingListsThePlayerAndTheOwnRowOpensTheUserInfo()
+        {
+            var output = new StringWriter();
+            var player = Begin(output, "click OpenGlobalRankUI", "wait 3", "show", "click MyScoreDisplayer", "wait 1");
+            var info = UnityEngine.Object.FindObjectOfType<UserInfoUI>();
+            Assert.NotNull(info);
+            Assert.Equal(Account.QuickId, info.QuickID.text);
+            player.Quit();
+
+            var shown = Last(output.ToString());
+            Assert.Contains("screen GlobalRankingUI", shown);
+            Assert.Contains("NameLabel " + Account.QuickId, shown);
+        }
+
+        [Fact]
+        public void G9_InvitingFriendsWaitsForFacebook()
+        {
+            var shown = Last(Play("click OpenInviteFriendsUI", "wait 1", "show"));
+
+            Assert.Contains("Coming soon!", shown);
+            Assert.DoesNotContain("screen InviteFriendUI", shown);
+        }
+
+        [Fact]
         public void G10_MusicOffSilencesTheMusicAndStaysOffAtTheNextStart()
         {
             var output = new StringWriter();
@@ -225,6 +249,20 @@ namespace Tests.Screens
             {
                 StringData.LanguageSettingIndex = (int)StringData.LanguageDisplayIndex.TraditionalChinese;
             }
+        }
+
+        [Fact]
+        public void G11_ClaimADepositReward()
+        {
+            Play();
+            Account.DepositMoney = 150;
+
+            var shown = Last(Play("click OpenDepositRewardUI", "wait 2", "click GetDepositReward", "wait 3", "show"));
+
+            Assert.Contains(1, Account.DepositGot);
+            Assert.Equal(7000, Account.GoldCoin);
+            Assert.Equal(30, Account.Jewel);
+            Assert.Contains("CoinLabel 7000", shown);
         }
 
         [Fact]
