@@ -92,6 +92,26 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G4_BuyASecondCharacterSelectItAndTheFirstBecomesTheRelayPartner()
+        {
+            Play();
+            Account.GoldCoin = 5000;
+
+            var output = new StringWriter();
+            var player = Begin(output, "click OpenCharacterUI", "wait 1", "click AvailableCharModel_2/BuyButton", "wait 1", "click YesNo/YesButton", "wait 2",
+                "click AvailableCharModel_2/BuyButton", "wait 1", "click OpenRelaySettingUI", "wait 1", "show");
+            Assert.Equal(2, GameManager.Instance.CurrentCharacter.ID);
+            Assert.Equal(1, GameManager.Instance.CurrentRelayCharacter.ID);
+            player.Quit();
+
+            Assert.True(Account.Characters.ContainsKey(2));
+            Assert.Equal(2000, Account.GoldCoin);
+            var relay = Last(output.ToString());
+            Assert.Contains("screen RelaySelectUI", relay);
+            Assert.Contains("btnLabel " + DataTableManager.GetString((ushort)5055), relay);
+        }
+
+        [Fact]
         public void G5_LevelUpAPetFromItsInfoScreen()
         {
             var shown = Last(Play("click OpenPetUI", "wait 1", "click OpenPetInfoUI", "wait 1",
