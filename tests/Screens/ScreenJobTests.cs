@@ -124,6 +124,18 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G5_BuyAPetInThePetShop()
+        {
+            Play();
+            Account.GoldCoin = 5000;
+
+            Play("click OpenPetUI", "wait 1", "click OpenPetShopUI", "wait 1", "click Item0/BuyPet", "wait 1", "click YesNo/YesButton", "wait 2");
+
+            // a pet not yet owned joins the list; one already owned pays 500 coins back
+            Assert.True(Account.SkateBoards.Count == 2 ? Account.GoldCoin == 2000 : Account.GoldCoin == 2500);
+        }
+
+        [Fact]
         public void G6_BuyATreasureInTheTreasureShop()
         {
             var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureShopUI", "wait 1",
