@@ -184,6 +184,33 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G7_DrawAGiftWithGiftPoints()
+        {
+            Play();
+            Account.GiftPoint = 100;
+            long coins = Account.GoldCoin, jewels = Account.Jewel;
+            int ap = Account.Ap;
+
+            Play("click OpenGiftPointsUI", "wait 1", "click OpenGiftLotteryUI", "wait 1", "click BuyGift", "wait 1", "click YesNo/YesButton", "wait 2");
+
+            Assert.Equal(0, Account.GiftPoint);
+            Assert.Equal(1, (Account.GoldCoin - coins) / 300 + (Account.Jewel - jewels) + (Account.Ap - ap));
+        }
+
+        [Fact]
+        public void NotEnoughGiftPointsIsRefusedAndClosesTheLottery()
+        {
+            var shown = Play("click OpenGiftPointsUI", "wait 1", "click OpenGiftLotteryUI", "wait 1", "click BuyGift", "wait 1", "show",
+                "click YesNo/YesOnlyButton", "wait 1", "show");
+
+            var refusal = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("screen GiftLotteryUI", refusal);
+            Assert.Contains(DataTableManager.GetString((ushort)5290), refusal);
+            Assert.DoesNotContain("screen GiftLotteryUI", Last(shown));
+            Assert.Equal(0, Account.GiftPoint);
+        }
+
+        [Fact]
         public void G7_TheJewelShopSaysBillingIsNotSetUpWhileTheStoreAnswersUnsupported()
         {
             var shown = Last(Play("click OpenJewelShopUI", "wait 1", "show"));
