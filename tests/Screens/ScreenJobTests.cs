@@ -198,6 +198,24 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G7_WithBillingSupportedTheJewelShopOpensFromThePaymentChoiceAndAPurchaseStaysUnpaid()
+        {
+            var output = new StringWriter();
+            var player = Begin(output);
+            Cynelor.Store.StoreEvents.OnBillingSupported();
+            foreach (var line in new[] { "click OpenJewelShopUI", "wait 1", "show", "click WindowsPayment", "wait 1", "click BuyJewel", "wait 2", "show" })
+                player.Execute(line);
+            player.Quit();
+
+            var shown = output.ToString();
+            Assert.Contains("screen PaymentPlatformSelectUI", Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal))));
+            Assert.Contains("screen DiamondShopUI", Last(shown));
+            Assert.Contains(DataTableManager.GetString((ushort)5308), Last(shown));
+            Assert.Equal(20, Account.Jewel);
+            Assert.Equal(0, Account.DepositMoney);
+        }
+
+        [Fact]
         public void NotEnoughGiftPointsIsRefusedAndClosesTheLottery()
         {
             var shown = Play("click OpenGiftPointsUI", "wait 1", "click OpenGiftLotteryUI", "wait 1", "click BuyGift", "wait 1", "show",
