@@ -455,6 +455,7 @@ public class LevelEditorControl : MonoBehaviour
 			string key = layerStr + pos.x.ToString() + pos.y.ToString();
 			if( prefabKeepTrack.ContainsKey( key ) && prefabKeepTrack[key] != null )
 			{
+				prefabKeepTrack[ key ].GetComponent<EditorPrefabInfo>().IsBeingDestroyed();
 				Destroy( prefabKeepTrack[ key ] );
 
 				List<Dictionary<string, object>> temp = new List<Dictionary<string, object>>();
@@ -693,7 +694,7 @@ public class LevelEditorControl : MonoBehaviour
 
 	public void SaveVMOInfo( EditorPrefabInfo info )
 	{
-		Dictionary<string, object> toSaveInfo = LevelDesign[ info.layerType ][ info.LevelDesignIndex ];
+		Dictionary<string, object> toSaveInfo = LevelDesign[ info.layerType ].Find( item => item["xPos"].ToString() == info.xPos && item["yPos"].ToString() == info.yPos );
 		if( toSaveInfo.ContainsKey( "VMOSpeed" ) )
 		{
 			toSaveInfo[ "VMOSpeed" ] = info.VMOSpeed;
@@ -740,7 +741,7 @@ public class LevelEditorControl : MonoBehaviour
 	}
 
 	private string getAssetPath( GameObject go ){
-		return string.Empty;
+		return UnityEditor.AssetDatabase.GetAssetPath( go );
 	}
 
 	void OnPostRender () 
