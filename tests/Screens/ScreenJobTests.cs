@@ -158,6 +158,51 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G6_SellATreasureFromTheBox()
+        {
+            Play();
+            Account.Treasures[1] = 1;
+
+            var shown = Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureBoxUI", "wait 2", "click Item0/icon_Lv/IconButton", "wait 1", "show",
+                "click YesNoWithIconDescription/YesButton", "wait 2", "show");
+
+            var info = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("dialog YesNoWithIconDescription", info);
+            Assert.Contains("Label " + DataTableManager.GetString((ushort)5387), info);
+            Assert.Empty(Account.Treasures);
+            Assert.Equal(2200, Account.GoldCoin);
+            Assert.Contains("CoinLabel 2200", Last(shown));
+        }
+
+        [Fact]
+        public void G6_EquipATreasureInTheFirstSlotFromTheBox()
+        {
+            Play();
+            Account.Treasures[1] = 1;
+
+            var output = new StringWriter();
+            var player = Begin(output, "click OpenEquipmentUI", "wait 1", "click leftPanel/UseButton", "wait 2", "click Item0/icon_Lv/IconButton", "wait 1",
+                "click YesNoWithIconDescription/YesButton", "wait 1", "show");
+            Assert.Equal(1, GameManager.Instance.GetCurrentEquipedTreasure(0).ID);
+            player.Quit();
+
+            var shown = Last(output.ToString());
+            Assert.DoesNotContain("screen TreasureBoxUI", shown);
+            Assert.Contains("TreasureNameLabel " + DataTableManager.GetString((ushort)1401), shown);
+        }
+
+        [Fact]
+        public void G6_ExpandTheTreasureBoxWithJewels()
+        {
+            var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureBoxUI", "wait 2", "click ExpandTreasureBox", "wait 1",
+                "click YesNo/YesButton", "wait 2", "show"));
+
+            Assert.Equal(11, Account.TreasureBoxCapacity);
+            Assert.Equal(4, Account.Jewel);
+            Assert.Contains("TreasureMaxLabel 11", shown);
+        }
+
+        [Fact]
         public void AFullTreasureBoxRefusesTheShopOnTheClient()
         {
             Play();
