@@ -50,7 +50,7 @@ namespace SpeedRunning.Player
     }
 
     // The Unity player: loads the first scene, runs frames at the fixed step, and reads typed lines:
-    // click <object> | type <object> <text> | wait <seconds> | show | quit
+    // click <object> | press <object> [up] | type <object> <text> | wait <seconds> | show | quit
     public class Player
     {
         readonly PlayerOptions m_options;
@@ -141,6 +141,13 @@ namespace SpeedRunning.Player
                     else UICamera.Click(go);
                     break;
                 }
+                case "press":
+                {
+                    var go = parts.Length > 1 ? Find(parts[1]) : null;
+                    if (go == null) m_out.WriteLine("no active object " + (parts.Length > 1 ? parts[1] : ""));
+                    else UICamera.Press(go, parts.Length < 3 || parts[2] != "up");
+                    break;
+                }
                 case "type":
                 {
                     var go = parts.Length > 1 ? Find(parts[1]) : null;
@@ -151,7 +158,7 @@ namespace SpeedRunning.Player
                 }
                 default:
                     if (!ToolCommands.Execute(line, m_out))
-                        m_out.WriteLine("commands: click <object> | type <object> <text> | wait <seconds> | show | quit | " +
+                        m_out.WriteLine("commands: click <object> | press <object> [up] | type <object> <text> | wait <seconds> | show | quit | " +
                             "key|hold|release <KeyCode> | point <x> <y> | axis <name> <value> | set <object> <member> <value> | call <object> <method> [args] | load <scene>");
                     break;
             }

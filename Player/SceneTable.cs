@@ -47,6 +47,11 @@ namespace SpeedRunning.Player
             var go = Prefab("Levels/LevelDesign");
             go.name = name;
             go.GetComponentInChildren<CollectableRoot>(true).JsonName = name;
+            if (name.StartsWith("Guide"))
+            {
+                Prefab("Levels/" + name).transform.SetParent(go.transform.Find("ObstaclesLayer"), false);
+                go.GetComponentInChildren<Goal>(true).IsFinalGoal = name == "Guide02";
+            }
             return go;
         }
 
