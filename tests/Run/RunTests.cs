@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using SpeedRunning.Formula;
+using SpeedRunning.Player;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Run
+{
+    // G14 and G15 from the start (the Player in-process, against the game server stand-in); then the rules the run rests on.
+    [Collection("Engine")]
+    public class RunTests
+    {
+        readonly GameServer.Server m_server = new GameServer.Server(0);
+        readonly StringWriter m_out = new StringWriter();
+        Player m_player;
+
+        // Login as a guest with frames on the wall clock (the server answers between them), then frames run unpaced.
+        void Login()
+        {
+            m_server.Start();
+            var options = new PlayerOptions { GamePort = m_server.Port, Script = true, Prefs = Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")) };
+            m_player = new Player(options, m_out);
+            m_player.Start();
+            Play("wait 2", "click GuestLoginButton", "wait 5");
+            Assert.NotNull(Player.Find("MainUI/StartButton"));
+        }
+
+        void Play(params string[] lines)
+        {
+            foreach (var line in lines) m_player.Execute(line);
+        }
+
+        // Runs frames unpaced until the condition holds (at most the given seconds of game time).
+        void Until(Func<bool> condition, float seconds)
+        {
+            EngineHost.Paced = false;
+            EngineHost.RunUntil(condition, seconds);
+            EngineHost.Paced = true;
+            Assert.True(condition(), "not reached in " + seconds + " s; " + m_player.Show());
+        }
+
+        static LevelControl Level { get { return UnitySingleton<GameManager>.Instance.MainLevelControl; } }
+
+        static PlayerControl Runner { get { return Level == null ? null : Level.MainPlayerControl; } }
+
+        // Start from the main screen until the runner runs.
+        void StartRun()
+        {
+            Login();
+            Play("click StartButton", "wait 3");
+            Until(() => Runner != null && Runner.IsRunning && Runner.IsGround, 20);
+        }
+
+        static string Label(string name) { return Player.Find("LevelCompleteUI/" + name).GetComponent<UILabel>().text; }
+
+        [Fact]
+        public void ARunFromTheMainScreenReachesTheGoalAndItsResultReachesTheServer()
+        {
+            StartRun();
+            var runner = Runner;
+            float ground = runner.transform.position.y;
+            Play("click JumpButton");
+            Until(() => runner.transform.position.y > ground + 1.5f, 1);
+            Until(() => runner.IsGround, 3);
+            Play("press SlideButton");
+            Assert.True(runner.SlideCollider.enabled && !runner.StandCollider.enabled);
+            Play("press SlideButton up");
+            Assert.True(runner.StandCollider.enabled);
+
+            Until(() => Player.Find("LevelCompleteUI/ConfirmButton") != null, 90);
+            var account = m_server.Game.Accounts.Values.Single();
+            long coinsBefore = account.GoldCoin;
+            uint coins = uint.Parse(Label("CollectedCoins")), exp = uint.Parse(Label("GainedExp"));
+            Assert.True(coins > 0);
+            Assert.True(uint.Parse(Label("FinalScore")) > 0);
+            Assert.Equal("1", Label("RankLabel"));
+            // A run this short earns more than the level's limit: the limit is what it gets.
+            Assert.Equal((uint)new ExpLimitCalculator { CurrentLevel = 1, IsCompleted = true }.Calculate(), exp);
+
+            Play("click ConfirmButton", "wait 2");
+            Assert.Equal(coinsBefore + coins, account.GoldCoin);
+            Assert.Equal(exp, (uint)account.Exp);
+            Assert.Equal(account.GoldCoin, (long)UnitySingleton<GameManager>.Instance.Money);
+            m_player.Quit();
+        }
+
+        [Fact]
+        public void TheFirstLoginSkipsTheTutorialAndTheSettingsScreenPlaysItThrough()
+        {
+            Login();
+            Assert.Equal(1, PlayerPrefs.GetInt("tutorial_done"));
+            PlayerPrefs.DeleteKey("tutorial_done");
+
+            Play("click OpenGameSettingUI", "wait 1", "click StartTutorial", "wait 3");
+            var tutorial = UnitySingleton<TutorialManager>.Instance;
+            Assert.True(tutorial.IsInTutorial);
+            foreach (var step in new[] { "DialogueLabel", "JumpButton", "SlideButton", "DialogueLabel" })
+            {
+                Until(() => Player.Find("TutorialDialogueUI/DialogueLabel") != null, 40);
+                Assert.Equal(0f, Time.timeScale);
+                float x = Runner.transform.position.x;
+                Play("wait 1");
+                Assert.Equal(x, Runner.transform.position.x);
+                Play("click " + step, "wait 0.2");
+                Assert.Null(Player.Find("TutorialDialogueUI/DialogueLabel"));
+                Assert.Equal(1f, Time.timeScale);
+            }
+            Until(() => !tutorial.IsInTutorial, 40);
+            Assert.Equal(1, PlayerPrefs.GetInt("tutorial_done"));
+            Until(() => Player.Find("MainUI/StartButton") != null, 20);
+            m_player.Quit();
+        }
+    }
+}
