@@ -4,6 +4,7 @@ using System.Linq;
 using SpeedRunning.Formula;
 using SpeedRunning.Player;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 namespace Tests.Run
@@ -111,6 +112,68 @@ namespace Tests.Run
             Assert.Equal(1, PlayerPrefs.GetInt("tutorial_done"));
             Until(() => Player.Find("MainUI/StartButton") != null, 20);
             m_player.Quit();
+        }
+
+        [Fact]
+        public void APickUpIsCreditedOncePerPlayerUntilThePoolHandsItOutAgain()
+        {
+            StartRun();
+            var coin = Object.FindObjectsOfType<Coin>().First(c => c.transform.position.x > Runner.transform.position.x + 3);
+            uint coins = Level.CollectedCoins;
+            int count = Runner.GainCoinCount;
+            coin.TriggerEffect(Runner);
+            uint one = Level.CollectedCoins - coins;
+            Assert.True(one > 0);
+            coin.TriggerEffect(Runner);
+            Assert.Equal(coins + one, Level.CollectedCoins);
+            Assert.Equal(count + 1, Runner.GainCoinCount);
+            Assert.All(coin.GetComponentsInChildren<Renderer>(), r => Assert.False(r.enabled));
+
+            coin.ResetEffectPosition();
+            coin.TriggerEffect(Runner);
+            Assert.Equal(coins + 2 * one, Level.CollectedCoins);
+
+            // A balloon turns into an orb; the orb charges one pet skill once.
+            var orb = Object.FindObjectsOfType<Orb>().First();
+            int orbs = Runner.GainOrbCounts.Sum();
+            orb.TriggerEffect(Runner);
+            orb.TriggerEffect(Runner);
+            Assert.Equal(orbs + 1, Runner.GainOrbCounts.Sum());
+            m_player.Quit();
+        }
+
+        [Fact]
+        public void HPAtZeroDropsTheRunnerWhoRevivesWithHP()
+        {
+            StartRun();
+            var runner = Runner;
+            Assert.Equal(runner.MaxHP, runner.HP);
+            Assert.True(runner.HP > 0);
+            runner.HP = 0;
+            Assert.True(runner.IsDead);
+            Assert.False(runner.IsRunning);
+            Until(() => !runner.IsDead && runner.IsRunning, 5);
+            Assert.True(runner.HP > 0);
+            m_player.Quit();
+        }
+
+        [Fact]
+        public void ATimedBuffHoldsForItsDurationAndThenItsBonusIsGone()
+        {
+            DataTableManager.Instance.ReloadAllData();
+            var character = new Character(1, 1);
+            var attribute = new PlayerAttribute(character, new Skateboard(1, 1), null);
+            Assert.Equal(character.Energy, attribute.HP);
+
+            attribute.AddBuff(new BuffEffect(null, BuffEffectTypes.AttributeBonus, false, 1, 50, LastingTypes.Time, 2));
+            attribute.UpdateBuff(LastingTypes.Time, 1.5f);
+            Assert.Equal(character.Energy + 50, attribute.HP);
+            attribute.UpdateBuff(LastingTypes.Time, 1f);
+            Assert.Equal(character.Energy, attribute.HP);
+
+            attribute.AddBuff(new BuffEffect(null, BuffEffectTypes.AttributeBonus, false, 1, 50, LastingTypes.Forever, 0));
+            attribute.UpdateBuff(LastingTypes.Time, 100f);
+            Assert.Equal(character.Energy + 50, attribute.HP);
         }
     }
 }

@@ -1162,7 +1162,7 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
         UnitySingleton<BackgroundManager>.Instance.StartScroll();
         GetInvincible();
         if (IsMine) {
-            MultiplayerManager.Instance.CustomCall_Unbuffered(NetworkPlayerId, "OnReviveStartRunning", null);
+            MultiplayerManager.Instance.CustomCall_Unbuffered(NetworkPlayerId, "OnReviveStartRunning");
         }
     }
 
