@@ -30,6 +30,7 @@ namespace Tests.Network
             m_game = root.AddComponent<GameManager>();
             root.AddComponent<UIManager>();
             m_scenes = root.AddComponent<SceneManager_OLD>();
+            root.AddComponent<MultiplayerManager>();
             m_scenes.enabled = false;
             UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/SharedMsgUI"), root.transform);
             root.SetActive(true);

@@ -59,7 +59,11 @@ namespace Tests.Run
         [Fact]
         public void ARunFromTheMainScreenReachesTheGoalAndItsResultReachesTheServer()
         {
-            StartRun();
+            Login();
+            Play("click StartButton", "wait 2");
+            Until(() => Player.Find("321GO(Clone)") != null, 10);
+            Assert.False(Runner.IsRunning);
+            Until(() => Runner.IsRunning && Runner.IsGround, 5);
             var runner = Runner;
             float ground = runner.transform.position.y;
             Play("click JumpButton");

@@ -168,7 +168,7 @@ public class LevelControl : MonoBehaviour
 	
 	IEnumerator Start()
 	{
-		if(MultiplayerManager.Instance.IsConnected) {
+		if(MultiplayerManager.Instance.IsConnected || MultiplayerManager.Instance.OfflineMode) {
 			StartRunningTime = MultiplayerManager.Instance.StartTime;
 		}
 

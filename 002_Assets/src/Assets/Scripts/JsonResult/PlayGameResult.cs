@@ -3,6 +3,8 @@ using UnityEngine;
 
 // Reply to EnterLevel: the server took the AP and the ordered items' price; the run starts.
 public class PlayGameResult : IProcessJsonResult {
+    const float StartAfterSeconds = 6f;
+
     public void ProcessResult(JsonHelper jsonData) {
         object errorText = jsonData["error"];
         if (errorText != null) {
@@ -19,9 +21,10 @@ public class PlayGameResult : IProcessJsonResult {
         });
         MultiplayerManager mm = MultiplayerManager.Instance;
         if (mm.IsConnected) return; // a room's run: OnStartGame has loaded the level
-        // A single-player run: the player in an offline room, as the tutorial makes it.
+        gm.ChangeToScene(gm.StartLevelName);
+        // A single-player run: the player in an offline room, as the tutorial makes it, and the countdown's start time.
         mm.OfflineMode = true;
         mm.CreateOffLineRoom();
-        gm.ChangeToScene(gm.StartLevelName);
+        mm.OnRoomPropertiesChange(StartAfterSeconds, 1, string.Empty);
     }
 }
