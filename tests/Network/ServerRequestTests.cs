@@ -31,6 +31,7 @@ namespace Tests.Network
             m_game.FileServerUrl = "http://127.0.0.1:1/";    // the login starts the file update: no fixed address
             root.AddComponent<UIManager>();
             m_scenes = root.AddComponent<SceneManager_OLD>();
+            root.AddComponent<MultiplayerManager>();
             m_scenes.enabled = false;
             UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/SharedMsgUI"), root.transform);
             root.SetActive(true);

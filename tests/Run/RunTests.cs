@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using System.Linq;
+using SpeedRunning.Formula;
+using SpeedRunning.Player;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Xunit;
+
+namespace Tests.Run
+{
+    // G14 and G15 from the start (the Player in-process, against the game server stand-in); then the rules the run rests on.
+    [Collection("Engine")]
+    public class RunTests
+    {
+        readonly GameServer.Server m_server = new GameServer.Server(0);
+        readonly StringWriter m_out = new StringWriter();
+        Player m_player;
+
+        // Login as a guest with frames on the wall clock (the server answers between them), then frames run unpaced.
+        void Login()
+        {
+            m_server.Start();
+            var options = new PlayerOptions { GamePort = m_server.Port, Script = true, Prefs = Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N")) };
+            m_player = new Player(options, m_out);
+            m_player.Start();
+            Play("wait 2", "click GuestLoginButton", "wait 5");
+            Assert.NotNull(Player.Find("MainUI/StartButton"));
+        }
+
+        void Play(params string[] lines)
+        {
+            foreach (var line in lines) m_player.Execute(line);
+        }
+
+        // Runs frames unpaced until the condition holds (at most the given seconds of game time).
+        void Until(Func<bool> condition, float seconds)
+        {
+            EngineHost.Paced = false;
+            EngineHost.RunUntil(condition, seconds);
+            EngineHost.Paced = true;
+            Assert.True(condition(), "not reached in " + seconds + " s; " + m_player.Show());
+        }
+
+        static LevelControl Level { get { return UnitySingleton<GameManager>.Instance.MainLevelControl; } }
+
+        static PlayerControl Runner { get { return Level == null ? null : Level.MainPlayerControl; } }
+
+        // Start from the main screen until the runner runs.
+        void StartRun()
+        {
+            Login();
+            Play("click StartButton", "wait 3");
+            Until(() => Runner != null && Runner.IsRunning && Runner.IsGround, 20);
+        }
+
+        static string Label(string name) { return Player.Find("LevelCompleteUI/" + name).GetComponent<UILabel>().text; }
+
+        [Fact]
+        public void ARunFromTheMainScreenReachesTheGoalAndItsResultReachesTheServer()
+        {
+            Login();
+            Play("click StartButton", "wait 2");
+            Until(() => Player.Find("321GO(Clone)") != null, 10);
+            Assert.False(Runner.IsRunning);
+            Until(() => Runner.IsRunning && Runner.IsGround, 5);
+            var runner = Runner;
+            float ground = runner.transform.position.y;
+            Play("click JumpButton");
+            Until(() => runner.transform.position.y > ground + 1.5f, 1);
+            Until(() => runner.IsGround, 3);
+            Play("press SlideButton");
+            Assert.True(runner.SlideCollider.enabled && !runner.StandCollider.enabled);
+            Play("press SlideButton up");
+            Assert.True(runner.StandCollider.enabled);
+
+            Until(() => Player.Find("LevelCompleteUI/ConfirmButton") != null, 90);
+            var account = m_server.Game.Accounts.Values.Single();
+            long coinsBefore = account.GoldCoin;
+            uint coins = uint.Parse(Label("CollectedCoins")), exp = uint.Parse(Label("GainedExp"));
+            Assert.True(coins > 0);
+            Assert.True(uint.Parse(Label("FinalScore")) > 0);
+            Assert.Equal("1", Label("RankLabel"));
+            // A run this short earns more than the level's limit: the limit is what it gets.
+            Assert.Equal((uint)new ExpLimitCalculator { CurrentLevel = 1, IsCompleted = true }.Calculate(), exp);
+
+            Play("click ConfirmButton", "wait 2");
+            Assert.Equal(coinsBefore + coins, account.GoldCoin);
+            Assert.Equal(exp, (uint)account.Exp);
+            Assert.Equal(account.GoldCoin, (long)UnitySingleton<GameManager>.Instance.Money);
+            m_player.Quit();
+        }
+
+        [Fact]
+        public void TheFirstLoginSkipsTheTutorialAndTheSettingsScreenPlaysItThrough()
+        {
+            Login();
+            Assert.Equal(1, PlayerPrefs.GetInt("tutorial_done"));
+            PlayerPrefs.DeleteKey("tutorial_done");
+
+            Play("click OpenGameSettingUI", "wait 1", "click StartTutorial", "wait 3");
+            var tutorial = UnitySingleton<TutorialManager>.Instance;
+            Assert.True(tutorial.IsInTutorial);
+            foreach (var step in new[] { "DialogueLabel", "JumpButton", "SlideButton", "DialogueLabel" })
+            {
+                Until(() => Player.Find("TutorialDialogueUI/DialogueLabel") != null, 40);
+                Assert.Equal(0f, Time.timeScale);
+                float x = Runner.transform.position.x;
+                Play("wait 1");
+                Assert.Equal(x, Runner.transform.position.x);
+                Play("click " + step, "wait 0.2");
+                Assert.Null(Player.Find("TutorialDialogueUI/DialogueLabel"));
+                Assert.Equal(1f, Time.timeScale);
+            }
+            Until(() => !tutorial.IsInTutorial, 40);
+            Assert.Equal(1, PlayerPrefs.GetInt("tutorial_done"));
+            Until(() => Player.Find("MainUI/StartButton") != null, 20);
+            m_player.Quit();
+        }
+
+        [Fact]
+        public void APickUpIsCreditedOncePerPlayerUntilThePoolHandsItOutAgain()
+        {
+            StartRun();
+            var coin = Object.FindObjectsOfType<Coin>().First(c => c.transform.position.x > Runner.transform.position.x + 3);
+            uint coins = Level.CollectedCoins;
+            int count = Runner.GainCoinCount;
+            coin.TriggerEffect(Runner);
+            uint one = Level.CollectedCoins - coins;
+            Assert.True(one > 0);
+            coin.TriggerEffect(Runner);
+            Assert.Equal(coins + one, Level.CollectedCoins);
+            Assert.Equal(count + 1, Runner.GainCoinCount);
+            Assert.All(coin.GetComponentsInChildren<Renderer>(), r => Assert.False(r.enabled));
+
+            coin.ResetEffectPosition();
+            coin.TriggerEffect(Runner);
+            Assert.Equal(coins + 2 * one, Level.CollectedCoins);
+
+            // A balloon turns into an orb; the orb charges one pet skill once.
+            var orb = Object.FindObjectsOfType<Orb>().First();
+            int orbs = Runner.GainOrbCounts.Sum();
+            orb.TriggerEffect(Runner);
+            orb.TriggerEffect(Runner);
+            Assert.Equal(orbs + 1, Runner.GainOrbCounts.Sum());
+            m_player.Quit();
+        }
+
+        [Fact]
+        public void HPAtZeroDropsTheRunnerWhoRevivesWithHP()
+        {
+            StartRun();
+            var runner = Runner;
+            Assert.Equal(runner.MaxHP, runner.HP);
+            Assert.True(runner.HP > 0);
+            runner.HP = 0;
+            Assert.True(runner.IsDead);
+            Assert.False(runner.IsRunning);
+            Until(() => !runner.IsDead && runner.IsRunning, 5);
+            Assert.True(runner.HP > 0);
+            m_player.Quit();
+        }
+
+        [Fact]
+        public void ATimedBuffHoldsForItsDurationAndThenItsBonusIsGone()
+        {
+            DataTableManager.Instance.ReloadAllData();
+            var character = new Character(1, 1);
+            var attribute = new PlayerAttribute(character, new Skateboard(1, 1), null);
+            Assert.Equal(character.Energy, attribute.HP);
+
+            attribute.AddBuff(new BuffEffect(null, BuffEffectTypes.AttributeBonus, false, 1, 50, LastingTypes.Time, 2));
+            attribute.UpdateBuff(LastingTypes.Time, 1.5f);
+            Assert.Equal(character.Energy + 50, attribute.HP);
+            attribute.UpdateBuff(LastingTypes.Time, 1f);
+            Assert.Equal(character.Energy, attribute.HP);
+
+            attribute.AddBuff(new BuffEffect(null, BuffEffectTypes.AttributeBonus, false, 1, 50, LastingTypes.Forever, 0));
+            attribute.UpdateBuff(LastingTypes.Time, 100f);
+            Assert.Equal(character.Energy + 50, attribute.HP);
+        }
+    }
+}
