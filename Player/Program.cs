@@ -50,7 +50,7 @@ namespace SpeedRunning.Player
     }
 
     // The Unity player: loads the first scene, runs frames at the fixed step, and reads typed lines:
-    // click <object> | type <object> <text> | wait <seconds> | show | quit
+    // click <object> | press <object> [up] | type <object> <text> | wait <seconds> | show | quit
     public class Player
     {
         readonly PlayerOptions m_options;
@@ -143,6 +143,12 @@ namespace SpeedRunning.Player
                     if (go == null && GUI.shown.Contains("[" + arg + "]")) GUI.Click(arg);
                     else if (go == null || !UICamera.Click(go)) m_out.WriteLine("nothing to click: " + arg);
                     break;
+                case "press":
+                    var pressArgs = arg.Split(' ');
+                    go = Find(pressArgs[0]);
+                    if (go == null) m_out.WriteLine("no active object " + pressArgs[0]);
+                    else UICamera.Press(go, pressArgs.Length < 2 || pressArgs[1] != "up");
+                    break;
                 case "type":
                     var nameAndText = arg.Split(new[] { ' ' }, 2);
                     go = Find(nameAndText[0]);
@@ -152,7 +158,7 @@ namespace SpeedRunning.Player
                     break;
                 default:
                     if (!ToolCommands.Execute(line, m_out))
-                        m_out.WriteLine("commands: click <object> | type <object> <text> | wait <seconds> | show | quit | " +
+                        m_out.WriteLine("commands: click <object> | press <object> [up] | type <object> <text> | wait <seconds> | show | quit | " +
                             "key|hold|release <KeyCode> | point <x> <y> | axis <name> <value> | set <object> <member> <value> | call <object> <method> [args] | load <scene>");
                     break;
             }

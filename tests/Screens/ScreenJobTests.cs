@@ -92,6 +92,26 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G4_BuyASecondCharacterSelectItAndTheFirstBecomesTheRelayPartner()
+        {
+            Play();
+            Account.GoldCoin = 5000;
+
+            var output = new StringWriter();
+            var player = Begin(output, "click OpenCharacterUI", "wait 1", "click AvailableCharModel_2/BuyButton", "wait 1", "click YesNo/YesButton", "wait 2",
+                "click AvailableCharModel_2/BuyButton", "wait 1", "click OpenRelaySettingUI", "wait 1", "show");
+            Assert.Equal(2, GameManager.Instance.CurrentCharacter.ID);
+            Assert.Equal(1, GameManager.Instance.CurrentRelayCharacter.ID);
+            player.Quit();
+
+            Assert.True(Account.Characters.ContainsKey(2));
+            Assert.Equal(2000, Account.GoldCoin);
+            var relay = Last(output.ToString());
+            Assert.Contains("screen RelaySelectUI", relay);
+            Assert.Contains("btnLabel " + DataTableManager.GetString((ushort)5055), relay);
+        }
+
+        [Fact]
         public void G5_LevelUpAPetFromItsInfoScreen()
         {
             var shown = Last(Play("click OpenPetUI", "wait 1", "click OpenPetInfoUI", "wait 1",
@@ -101,6 +121,18 @@ namespace Tests.Screens
             Assert.Equal(1400, Account.GoldCoin);
             Assert.Contains("screen SkateboardInfoUI", shown);
             Assert.Contains("LevelLabel 2", shown);
+        }
+
+        [Fact]
+        public void G5_BuyAPetInThePetShop()
+        {
+            Play();
+            Account.GoldCoin = 5000;
+
+            Play("click OpenPetUI", "wait 1", "click OpenPetShopUI", "wait 1", "click Item0/BuyPet", "wait 1", "click YesNo/YesButton", "wait 2");
+
+            // a pet not yet owned joins the list; one already owned pays 500 coins back
+            Assert.True(Account.SkateBoards.Count == 2 ? Account.GoldCoin == 2000 : Account.GoldCoin == 2500);
         }
 
         [Fact]
@@ -123,6 +155,51 @@ namespace Tests.Screens
             Assert.Equal(1, Account.Slots[1]);
             Assert.Equal(8, Account.Jewel);
             Assert.Contains("JewelLabel 8", shown);
+        }
+
+        [Fact]
+        public void G6_SellATreasureFromTheBox()
+        {
+            Play();
+            Account.Treasures[1] = 1;
+
+            var shown = Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureBoxUI", "wait 2", "click Item0/icon_Lv/IconButton", "wait 1", "show",
+                "click YesNoWithIconDescription/YesButton", "wait 2", "show");
+
+            var info = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("dialog YesNoWithIconDescription", info);
+            Assert.Contains("Label " + DataTableManager.GetString((ushort)5387), info);
+            Assert.Empty(Account.Treasures);
+            Assert.Equal(2200, Account.GoldCoin);
+            Assert.Contains("CoinLabel 2200", Last(shown));
+        }
+
+        [Fact]
+        public void G6_EquipATreasureInTheFirstSlotFromTheBox()
+        {
+            Play();
+            Account.Treasures[1] = 1;
+
+            var output = new StringWriter();
+            var player = Begin(output, "click OpenEquipmentUI", "wait 1", "click leftPanel/UseButton", "wait 2", "click Item0/icon_Lv/IconButton", "wait 1",
+                "click YesNoWithIconDescription/YesButton", "wait 1", "show");
+            Assert.Equal(1, GameManager.Instance.GetCurrentEquipedTreasure(0).ID);
+            player.Quit();
+
+            var shown = Last(output.ToString());
+            Assert.DoesNotContain("screen TreasureBoxUI", shown);
+            Assert.Contains("TreasureNameLabel " + DataTableManager.GetString((ushort)1401), shown);
+        }
+
+        [Fact]
+        public void G6_ExpandTheTreasureBoxWithJewels()
+        {
+            var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureBoxUI", "wait 2", "click ExpandTreasureBox", "wait 1",
+                "click YesNo/YesButton", "wait 2", "show"));
+
+            Assert.Equal(11, Account.TreasureBoxCapacity);
+            Assert.Equal(4, Account.Jewel);
+            Assert.Contains("TreasureMaxLabel 11", shown);
         }
 
         [Fact]
@@ -149,6 +226,51 @@ namespace Tests.Screens
             Assert.Equal(3000, Account.GoldCoin);
             Assert.Contains("CoinLabel 3000", shown);
             Assert.Contains("JewelLabel 10", shown);
+        }
+
+        [Fact]
+        public void G7_DrawAGiftWithGiftPoints()
+        {
+            Play();
+            Account.GiftPoint = 100;
+            long coins = Account.GoldCoin, jewels = Account.Jewel;
+            int ap = Account.Ap;
+
+            Play("click OpenGiftPointsUI", "wait 1", "click OpenGiftLotteryUI", "wait 1", "click BuyGift", "wait 1", "click YesNo/YesButton", "wait 2");
+
+            Assert.Equal(0, Account.GiftPoint);
+            Assert.Equal(1, (Account.GoldCoin - coins) / 300 + (Account.Jewel - jewels) + (Account.Ap - ap));
+        }
+
+        [Fact]
+        public void G7_WithBillingSupportedTheJewelShopOpensFromThePaymentChoiceAndAPurchaseStaysUnpaid()
+        {
+            var output = new StringWriter();
+            var player = Begin(output);
+            Cynelor.Store.StoreEvents.OnBillingSupported();
+            foreach (var line in new[] { "click OpenJewelShopUI", "wait 1", "show", "click WindowsPayment", "wait 1", "click BuyJewel", "wait 2", "show" })
+                player.Execute(line);
+            player.Quit();
+
+            var shown = output.ToString();
+            Assert.Contains("screen PaymentPlatformSelectUI", Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal))));
+            Assert.Contains("screen DiamondShopUI", Last(shown));
+            Assert.Contains(DataTableManager.GetString((ushort)5308), Last(shown));
+            Assert.Equal(20, Account.Jewel);
+            Assert.Equal(0, Account.DepositMoney);
+        }
+
+        [Fact]
+        public void NotEnoughGiftPointsIsRefusedAndClosesTheLottery()
+        {
+            var shown = Play("click OpenGiftPointsUI", "wait 1", "click OpenGiftLotteryUI", "wait 1", "click BuyGift", "wait 1", "show",
+                "click YesNo/YesOnlyButton", "wait 1", "show");
+
+            var refusal = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("screen GiftLotteryUI", refusal);
+            Assert.Contains(DataTableManager.GetString((ushort)5290), refusal);
+            Assert.DoesNotContain("screen GiftLotteryUI", Last(shown));
+            Assert.Equal(0, Account.GiftPoint);
         }
 
         [Fact]
@@ -193,6 +315,30 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G9_GlobalRankingListsThePlayerAndTheOwnRowOpensTheUserInfo()
+        {
+            var output = new StringWriter();
+            var player = Begin(output, "click OpenGlobalRankUI", "wait 3", "show", "click MyScoreDisplayer", "wait 1");
+            var info = UnityEngine.Object.FindObjectOfType<UserInfoUI>();
+            Assert.NotNull(info);
+            Assert.Equal(Account.QuickId, info.QuickID.text);
+            player.Quit();
+
+            var shown = Last(output.ToString());
+            Assert.Contains("screen GlobalRankingUI", shown);
+            Assert.Contains("NameLabel " + Account.QuickId, shown);
+        }
+
+        [Fact]
+        public void G9_InvitingFriendsWaitsForFacebook()
+        {
+            var shown = Last(Play("click OpenInviteFriendsUI", "wait 1", "show"));
+
+            Assert.Contains("Coming soon!", shown);
+            Assert.DoesNotContain("screen InviteFriendUI", shown);
+        }
+
+        [Fact]
         public void G10_MusicOffSilencesTheMusicAndStaysOffAtTheNextStart()
         {
             var output = new StringWriter();
@@ -225,6 +371,20 @@ namespace Tests.Screens
             {
                 StringData.LanguageSettingIndex = (int)StringData.LanguageDisplayIndex.TraditionalChinese;
             }
+        }
+
+        [Fact]
+        public void G11_ClaimADepositReward()
+        {
+            Play();
+            Account.DepositMoney = 150;
+
+            var shown = Last(Play("click OpenDepositRewardUI", "wait 2", "click GetDepositReward", "wait 3", "show"));
+
+            Assert.Contains(1, Account.DepositGot);
+            Assert.Equal(7000, Account.GoldCoin);
+            Assert.Equal(30, Account.Jewel);
+            Assert.Contains("CoinLabel 7000", shown);
         }
 
         [Fact]
