@@ -30,16 +30,18 @@ namespace Tests.Multi
             m_gameServer.Start();
             m_player = new Player(new PlayerOptions { GamePort = m_gameServer.Port, LobbyPort = m_lobby.Port, Script = true,
                 Prefs = Path.Combine(Path.GetTempPath(), "multi-" + Guid.NewGuid().ToString("N")) }, new StringWriter());
-            MultiplayerManager.NetworkPlayers.Clear(); // a new process: none left from the last test's room
+            MultiplayerManager.NetworkPlayers.Clear();
             m_player.Start();
             Do("wait 3", "click GuestLoginButton", "wait 6");
         }
 
+        // The static list of runners outlives the engine's reset: each test starts and ends with it empty, as a new process.
         public void Dispose()
         {
             m_lobby.Dispose();
             foreach (var p in m_peers) p.Host.Lobby.Close();
             m_player.Quit();
+            MultiplayerManager.NetworkPlayers.Clear();
         }
 
         void Do(params string[] lines)
