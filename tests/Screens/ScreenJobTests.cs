@@ -192,6 +192,34 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G6_UpgradeATreasureWithCoins()
+        {
+            Play();
+            Account.Treasures[1] = 1;
+
+            var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureUpgradeUI", "wait 1", "click SelectTreasure", "wait 2",
+                "click Item0/icon_Lv/IconButton", "wait 1", "click YesNoWithIconDescription/YesButton", "wait 1", "click coinUpgradeButton", "wait 2", "show"));
+
+            Assert.Equal(2, Account.Treasures[1]);
+            Assert.True(Account.GoldCoin < 2000);
+            Assert.Contains("screen TreasureUpgradeUI", shown);
+        }
+
+        [Fact]
+        public void ATreasureAtTheMaxLevelOffersNoUpgrade()
+        {
+            Play();
+            Account.Treasures[1] = SpeedRunning.Config.GameConfig.MaxTreasureLevel;
+
+            var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureUpgradeUI", "wait 1", "click SelectTreasure", "wait 2",
+                "click Item0/icon_Lv/IconButton", "wait 1", "click YesNoWithIconDescription/YesButton", "wait 1", "click coinUpgradeButton", "wait 2", "show"));
+
+            Assert.Contains("NextSkillInfoLabel " + DataTableManager.GetString((ushort)5396), shown);
+            Assert.Equal(SpeedRunning.Config.GameConfig.MaxTreasureLevel, Account.Treasures[1]);
+            Assert.Equal(2000, Account.GoldCoin);
+        }
+
+        [Fact]
         public void G6_ExpandTheTreasureBoxWithJewels()
         {
             var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureBoxUI", "wait 2", "click ExpandTreasureBox", "wait 1",
