@@ -136,6 +136,18 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G5_ThePetWikiListsEveryPetAndOpensOnesInfo()
+        {
+            var shown = Last(Play("click OpenPetWikiUI", "wait 2", "click OpenPetInfoFromWikiUI", "wait 1", "show"));
+
+            Assert.Contains("screen PetWikiUI", shown);
+            Assert.Contains("screen PetInfoFromWikiUI", shown);
+            var pets = DataTableManager.GetAllDataOfOneType(EnumDataTables.Skateboard);
+            Assert.Equal(pets.Count, shown.Split('\n').Count(l => l.StartsWith("  PetSkillLabel ")));
+            Assert.Contains("PetNameLabel " + DataTableManager.GetString(((SkateboardData)pets[0]).SkateboardNAME), shown.Substring(shown.IndexOf("screen PetInfoFromWikiUI", StringComparison.Ordinal)));
+        }
+
+        [Fact]
         public void G6_BuyATreasureInTheTreasureShop()
         {
             var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureShopUI", "wait 1",
@@ -254,6 +266,16 @@ namespace Tests.Screens
             Assert.Equal(3000, Account.GoldCoin);
             Assert.Contains("CoinLabel 3000", shown);
             Assert.Contains("JewelLabel 10", shown);
+        }
+
+        [Fact]
+        public void G7_BuyEnergyInTheHeartShop()
+        {
+            var shown = Last(Play("click OpenHeartShopUI", "wait 1", "click BuyAP", "wait 1", "click YesNo/YesButton", "wait 2", "show"));
+
+            Assert.Equal(18, Account.Jewel);
+            Assert.Equal(GameServer.Account.MaxAp + 1, Account.Ap);
+            Assert.Contains("JewelLabel 18", shown);
         }
 
         [Fact]
@@ -452,6 +474,7 @@ namespace Tests.Screens
 
             Assert.Equal(SpeedRunning.Config.GameConfig.MaxCharacterLevel, Account.Characters[1]);
             Assert.Equal(2000, Account.GoldCoin);
+            Assert.Contains("LevelUpCostLabel " + DataTableManager.GetString((ushort)5065), shown);
             Assert.DoesNotContain("dialog", shown);
         }
     }
