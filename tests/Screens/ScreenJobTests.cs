@@ -69,6 +69,18 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G3_TheEnergyTimerCountsDownToTheNextPoint()
+        {
+            Play();
+            Account.Ap = 3;
+            Account.ApNext = DateTime.UtcNow.AddMinutes(5);
+
+            var shown = Last(Play("wait 1", "show"));
+
+            Assert.Matches(@"ActionPointRecoverTimeLabel \d\d:\d\d", shown);
+        }
+
+        [Fact]
         public void G3_BuyARandomEffectItemFromTheItemShelf()
         {
             var shown = Last(Play("click Item5", "wait 1", "click FunctionButton", "wait 2", "show"));
