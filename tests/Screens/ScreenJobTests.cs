@@ -136,6 +136,21 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G5_SelectASecondPet()
+        {
+            Play();
+            Account.SkateBoards[2] = 1;
+
+            var player = Begin(new StringWriter(), "click OpenPetUI", "wait 1", "click skareboard002/SelectPet", "wait 1");
+            Assert.Equal(2, GameManager.Instance.CurrentSkateboard.ID);
+            player.Quit();
+
+            player = Begin(new StringWriter());
+            Assert.Equal(2, GameManager.Instance.CurrentSkateboard.ID);
+            player.Quit();
+        }
+
+        [Fact]
         public void G5_BuyAPetInThePetShop()
         {
             Play();
