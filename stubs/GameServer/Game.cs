@@ -326,7 +326,11 @@ namespace GameServer
                     r["Jewel"] = ++a.Jewel;
                     r["ADRewardCount"] = ++a.AdRewardCount;
                     break;
-                case "depositreward": DepositReward(a, Int(p, "rewardID"), r); r["rewardType"] = p["rewardType"]?.DeepClone(); break;
+                case "depositreward":
+                    if (p["rewardType"]?.GetValueKind() == JsonValueKind.True) { r["rewardID"] = Int(p, "rewardID"); r["rewardIsGot"] = a.DepositGot.Contains(Int(p, "rewardID")); }    // a query
+                    else DepositReward(a, Int(p, "rewardID"), r);
+                    r["rewardType"] = p["rewardType"]?.DeepClone();
+                    break;
                 case "goldenfinger":
                     int v = Int(p, "value");
                     switch (type)

@@ -11,5 +11,8 @@ public class PlayerDataResult : IProcessJsonResult {
         SharedMsgUI.Instance.Closed();
         UnitySingleton<GameManager>.Instance.UpdatePlayerData(jsonData.ContentDictionary);
         UnitySingleton<UIManager>.Instance.ReflashUI(UIType.Main);
+        object rewardID = jsonData["rewardID"];
+        if (rewardID != null && DepositRewardUI.Instance != null)
+            DepositRewardUI.Instance.ButtonStatus(System.Convert.ToUInt16(rewardID), System.Convert.ToBoolean(jsonData["rewardIsGot"]));
     }
 }
