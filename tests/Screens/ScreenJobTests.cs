@@ -69,6 +69,18 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G3_TheEnergyTimerCountsDownToTheNextPoint()
+        {
+            Play();
+            Account.Ap = 3;
+            Account.ApNext = DateTime.UtcNow.AddMinutes(5);
+
+            var shown = Last(Play("wait 1", "show"));
+
+            Assert.Matches(@"ActionPointRecoverTimeLabel \d\d:\d\d", shown);
+        }
+
+        [Fact]
         public void G3_BuyARandomEffectItemFromTheItemShelf()
         {
             var shown = Last(Play("click Item5", "wait 1", "click FunctionButton", "wait 2", "show"));
@@ -124,6 +136,21 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G5_SelectASecondPet()
+        {
+            Play();
+            Account.SkateBoards[2] = 1;
+
+            var player = Begin(new StringWriter(), "click OpenPetUI", "wait 1", "click skareboard002/SelectPet", "wait 1");
+            Assert.Equal(2, GameManager.Instance.CurrentSkateboard.ID);
+            player.Quit();
+
+            player = Begin(new StringWriter());
+            Assert.Equal(2, GameManager.Instance.CurrentSkateboard.ID);
+            player.Quit();
+        }
+
+        [Fact]
         public void G5_BuyAPetInThePetShop()
         {
             Play();
@@ -133,6 +160,18 @@ namespace Tests.Screens
 
             // a pet not yet owned joins the list; one already owned pays 500 coins back
             Assert.True(Account.SkateBoards.Count == 2 ? Account.GoldCoin == 2000 : Account.GoldCoin == 2500);
+        }
+
+        [Fact]
+        public void G5_ThePetWikiListsEveryPetAndOpensOnesInfo()
+        {
+            var shown = Last(Play("click OpenPetWikiUI", "wait 2", "click OpenPetInfoFromWikiUI", "wait 1", "show"));
+
+            Assert.Contains("screen PetWikiUI", shown);
+            Assert.Contains("screen PetInfoFromWikiUI", shown);
+            var pets = DataTableManager.GetAllDataOfOneType(EnumDataTables.Skateboard);
+            Assert.Equal(pets.Count, shown.Split('\n').Count(l => l.StartsWith("  PetSkillLabel ")));
+            Assert.Contains("PetNameLabel " + DataTableManager.GetString(((SkateboardData)pets[0]).SkateboardNAME), shown.Substring(shown.IndexOf("screen PetInfoFromWikiUI", StringComparison.Ordinal)));
         }
 
         [Fact]
@@ -192,6 +231,34 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G6_UpgradeATreasureWithCoins()
+        {
+            Play();
+            Account.Treasures[1] = 1;
+
+            var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureUpgradeUI", "wait 1", "click SelectTreasure", "wait 2",
+                "click Item0/icon_Lv/IconButton", "wait 1", "click YesNoWithIconDescription/YesButton", "wait 1", "click coinUpgradeButton", "wait 2", "show"));
+
+            Assert.Equal(2, Account.Treasures[1]);
+            Assert.True(Account.GoldCoin < 2000);
+            Assert.Contains("screen TreasureUpgradeUI", shown);
+        }
+
+        [Fact]
+        public void ATreasureAtTheMaxLevelOffersNoUpgrade()
+        {
+            Play();
+            Account.Treasures[1] = SpeedRunning.Config.GameConfig.MaxTreasureLevel;
+
+            var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureUpgradeUI", "wait 1", "click SelectTreasure", "wait 2",
+                "click Item0/icon_Lv/IconButton", "wait 1", "click YesNoWithIconDescription/YesButton", "wait 1", "click coinUpgradeButton", "wait 2", "show"));
+
+            Assert.Contains("NextSkillInfoLabel " + DataTableManager.GetString((ushort)5396), shown);
+            Assert.Equal(SpeedRunning.Config.GameConfig.MaxTreasureLevel, Account.Treasures[1]);
+            Assert.Equal(2000, Account.GoldCoin);
+        }
+
+        [Fact]
         public void G6_ExpandTheTreasureBoxWithJewels()
         {
             var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureBoxUI", "wait 2", "click ExpandTreasureBox", "wait 1",
@@ -226,6 +293,16 @@ namespace Tests.Screens
             Assert.Equal(3000, Account.GoldCoin);
             Assert.Contains("CoinLabel 3000", shown);
             Assert.Contains("JewelLabel 10", shown);
+        }
+
+        [Fact]
+        public void G7_BuyEnergyInTheHeartShop()
+        {
+            var shown = Last(Play("click OpenHeartShopUI", "wait 1", "click BuyAP", "wait 1", "click YesNo/YesButton", "wait 2", "show"));
+
+            Assert.Equal(18, Account.Jewel);
+            Assert.Equal(GameServer.Account.MaxAp + 1, Account.Ap);
+            Assert.Contains("JewelLabel 18", shown);
         }
 
         [Fact]
@@ -385,6 +462,7 @@ namespace Tests.Screens
             Assert.Equal(7000, Account.GoldCoin);
             Assert.Equal(30, Account.Jewel);
             Assert.Contains("CoinLabel 7000", shown);
+            Assert.Equal(2, shown.Split('\n').Count(l => l == "  [GetDepositReward]"));
         }
 
         [Fact]
@@ -424,6 +502,7 @@ namespace Tests.Screens
 
             Assert.Equal(SpeedRunning.Config.GameConfig.MaxCharacterLevel, Account.Characters[1]);
             Assert.Equal(2000, Account.GoldCoin);
+            Assert.Contains("LevelUpCostLabel " + DataTableManager.GetString((ushort)5065), shown);
             Assert.DoesNotContain("dialog", shown);
         }
     }
