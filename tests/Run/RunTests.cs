@@ -143,6 +143,23 @@ namespace Tests.Run
             orb.TriggerEffect(Runner);
             orb.TriggerEffect(Runner);
             Assert.Equal(orbs + 1, Runner.GainOrbCounts.Sum());
+
+            // A box gives a skill once, which the box button uses.
+            var box = Object.FindObjectsOfType<RandomBox>().First(b => b.transform.position.x > Runner.transform.position.x + 3);
+            box.TriggerEffect(Runner);
+            var skill = Runner.RandomBoxSkill;
+            Assert.NotNull(skill);
+            box.TriggerEffect(Runner);
+            Assert.Same(skill, Runner.RandomBoxSkill);
+            Until(() => Player.Find("RandomBoxButton") != null && Player.Find("RandomBoxButton").GetComponent<UIButton>().isEnabled, 5);
+            Play("click RandomBoxButton");
+            Assert.Null(Runner.RandomBoxSkill);
+
+            // A boost speeds the runner up for a while.
+            float speed = Runner.Speed;
+            Object.FindObjectsOfType<Speedboost>().First(b => b.transform.position.x > Runner.transform.position.x + 3).TriggerEffect(Runner);
+            Assert.True(Runner.Speed > speed);
+            Until(() => Runner.Speed == speed, 20);
             m_player.Quit();
         }
 
