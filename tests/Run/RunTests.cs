@@ -73,6 +73,9 @@ namespace Tests.Run
             Assert.True(runner.SlideCollider.enabled && !runner.StandCollider.enabled);
             Play("press SlideButton up");
             Assert.True(runner.StandCollider.enabled);
+            Until(() => Level.IsPlayerSkillReady(), 15);
+            Play("click UseSkillButton");
+            Assert.False(Level.IsPlayerSkillReady());
 
             Until(() => Player.Find("LevelCompleteUI/ConfirmButton") != null, 90);
             var account = m_server.Game.Accounts.Values.Single();
