@@ -167,12 +167,14 @@ namespace Tests.Run
         }
 
         [Fact]
-        public void HPAtZeroDropsTheRunnerWhoRevivesWithHP()
+        public void AnObstacleCostsHPAndHPAtZeroDropsTheRunnerWhoRevives()
         {
             StartRun();
             var runner = Runner;
             Assert.Equal(runner.MaxHP, runner.HP);
             Assert.True(runner.HP > 0);
+            // Running into the part's obstacle costs HP.
+            Until(() => runner.HP < runner.MaxHP, 15);
             runner.HP = 0;
             Assert.True(runner.IsDead);
             Assert.False(runner.IsRunning);
