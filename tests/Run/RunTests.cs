@@ -91,6 +91,8 @@ namespace Tests.Run
             Assert.Equal(coinsBefore + coins, account.GoldCoin);
             Assert.Equal(exp, (uint)account.Exp);
             Assert.Equal(account.GoldCoin, (long)UnitySingleton<GameManager>.Instance.Money);
+            Assert.Null(Player.Find("LevelCompleteUI/ConfirmButton"));
+            Assert.Equal(0, PlayerPrefs.GetInt("player-cachedresult"));
             m_player.Quit();
         }
 

@@ -94,11 +94,15 @@ public class LevelCompleteUI : MonoBehaviour {
     public void OnComfirmClicked()
     {
         ServerRequest.Instance.LevelCompleteUpdate(scoreToSendToS, coinsToSendToS, expToSendToS, rank);
+        PlayerPrefs.SetInt(PlayingResultConst.HasCachedResult, 0);
+        UIManager.Instance.HideUI(UIType.LevelComplete);
     }
 
     public void OnShareClicked()
     {
         ShareButtonClicked = true;
         ServerRequest.Instance.LevelCompleteUpdate(scoreToSendToS, coinsToSendToS, expToSendToS, rank);
+        PlayerPrefs.SetInt(PlayingResultConst.HasCachedResult, 0);
+        UIManager.Instance.HideUI(UIType.LevelComplete);
     }
 }
