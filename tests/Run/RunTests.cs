@@ -93,6 +93,7 @@ namespace Tests.Run
             Assert.Equal(account.GoldCoin, (long)UnitySingleton<GameManager>.Instance.Money);
             Assert.Null(Player.Find("LevelCompleteUI/ConfirmButton"));
             Assert.Equal(0, PlayerPrefs.GetInt("player-cachedresult"));
+            Assert.False(MultiplayerManager.Instance.OfflineMode);
             m_player.Quit();
         }
 

@@ -484,6 +484,7 @@ public class LevelControl : MonoBehaviour
 		}
 		GameManager.Instance.StopWatchGameIsPause(GameIsPause);
 		MultiplayerManager.Instance.Disconnect();
+		MultiplayerManager.Instance.OfflineMode = false;
 	}
 	
 	public void HasFinished()
