@@ -73,6 +73,9 @@ namespace Tests.Run
             Assert.True(runner.SlideCollider.enabled && !runner.StandCollider.enabled);
             Play("press SlideButton up");
             Assert.True(runner.StandCollider.enabled);
+            Until(() => Level.IsPlayerSkillReady(), 15);
+            Play("click UseSkillButton");
+            Assert.False(Level.IsPlayerSkillReady());
 
             Until(() => Player.Find("LevelCompleteUI/ConfirmButton") != null, 90);
             var account = m_server.Game.Accounts.Values.Single();
@@ -88,6 +91,9 @@ namespace Tests.Run
             Assert.Equal(coinsBefore + coins, account.GoldCoin);
             Assert.Equal(exp, (uint)account.Exp);
             Assert.Equal(account.GoldCoin, (long)UnitySingleton<GameManager>.Instance.Money);
+            Assert.Null(Player.Find("LevelCompleteUI/ConfirmButton"));
+            Assert.Equal(0, PlayerPrefs.GetInt("player-cachedresult"));
+            Assert.False(MultiplayerManager.Instance.OfflineMode);
             m_player.Quit();
         }
 
@@ -143,16 +149,35 @@ namespace Tests.Run
             orb.TriggerEffect(Runner);
             orb.TriggerEffect(Runner);
             Assert.Equal(orbs + 1, Runner.GainOrbCounts.Sum());
+
+            // A box gives a skill once, which the box button uses.
+            var box = Object.FindObjectsOfType<RandomBox>().First(b => b.transform.position.x > Runner.transform.position.x + 3);
+            box.TriggerEffect(Runner);
+            var skill = Runner.RandomBoxSkill;
+            Assert.NotNull(skill);
+            box.TriggerEffect(Runner);
+            Assert.Same(skill, Runner.RandomBoxSkill);
+            Until(() => Player.Find("RandomBoxButton") != null && Player.Find("RandomBoxButton").GetComponent<UIButton>().isEnabled, 5);
+            Play("click RandomBoxButton");
+            Assert.Null(Runner.RandomBoxSkill);
+
+            // A boost speeds the runner up for a while.
+            float speed = Runner.Speed;
+            Object.FindObjectsOfType<Speedboost>().First(b => b.transform.position.x > Runner.transform.position.x + 3).TriggerEffect(Runner);
+            Assert.True(Runner.Speed > speed);
+            Until(() => Runner.Speed == speed, 20);
             m_player.Quit();
         }
 
         [Fact]
-        public void HPAtZeroDropsTheRunnerWhoRevivesWithHP()
+        public void AnObstacleCostsHPAndHPAtZeroDropsTheRunnerWhoRevives()
         {
             StartRun();
             var runner = Runner;
             Assert.Equal(runner.MaxHP, runner.HP);
             Assert.True(runner.HP > 0);
+            // Running into the part's obstacle costs HP.
+            Until(() => runner.HP < runner.MaxHP, 15);
             runner.HP = 0;
             Assert.True(runner.IsDead);
             Assert.False(runner.IsRunning);
