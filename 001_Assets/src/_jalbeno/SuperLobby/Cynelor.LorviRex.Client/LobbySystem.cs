@@ -106,7 +106,7 @@ namespace Cynelor.LorviRex.Client {
             client.RegisterMessageHandler(MessageId.InviteJoinRoom, Proto_0514_InviteJoinRoom);
             client.RegisterMessageHandler(MessageId.ReplyJoinRoomInvitation, Proto_0515_ReplyJoinRoomInvitation);
             client.RegisterMessageHandler(MessageId.LeaveRoom, Proto_0516_LeaveRoom);
-            client.RegisterMessageHandler(MessageId.KickOutMember, Proto_0517_KickOutMember);
+            client.RegisterMessageHandler(MessageId.KickOutMember, Proto_DoNothing);
             client.RegisterMessageHandler(MessageId.FetchRoomList, Proto_0520_FetchRoomList);
         }
 
@@ -333,13 +333,6 @@ namespace Cynelor.LorviRex.Client {
             var currentRoomId = playerRepository.LocalPlayer.CurrentRoomId;
             playerRepository.LocalPlayer.CurrentRoomId = 0;
             roomRepository.DeleteRoomByRoomId(currentRoomId);
-        }
-
-        private void Proto_0517_KickOutMember(Message message) {
-            // Deserialize the response.
-            var response = new KickOutMemberResponseProxy();
-            response.Deserialize(message.Body);
-            if (((LobbyResult)response.ResultCode) != LobbyResult.Success) return;
         }
 
         private void Proto_0520_FetchRoomList(Message message) {
