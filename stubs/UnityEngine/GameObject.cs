@@ -91,7 +91,7 @@ namespace UnityEngine
         {
             if (componentType == typeof(Transform)) return m_Transform;
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var rt in new[] { r.m_Type0, r.m_Type1 })
                     if (rt != null && rt != componentType && GetComponent(rt) == null && Blanks.Concrete(rt) != null) AddComponent(Blanks.Concrete(rt));
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;

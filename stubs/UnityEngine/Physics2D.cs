@@ -22,27 +22,15 @@ namespace UnityEngine
         public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
         public RigidbodyConstraints2D constraints { get; set; }
         public bool freezeRotation { get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; } set { constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; } }
-        public bool fixedAngle { get { return freezeRotation; } set { freezeRotation = value; } }
-        public PhysicsMaterial2D sharedMaterial { get; set; }
         public Vector2 position { get { return transform.position; } set { var p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); } }
         public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0, 0, value); } }
-        public void MovePosition(Vector2 p) { position = p; }
-        public void MoveRotation(float angle) { rotation = angle; }
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic) velocity += force / Mathf.Max(mass, 1e-4f) * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime); }
         public void AddForceAtPosition(Vector2 force, Vector2 position) { AddForce(force); }
         public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode) { AddForce(force, mode); }
-        bool m_Sleeping;
-        public void Sleep() { m_Sleeping = true; }
-        public void WakeUp() { m_Sleeping = false; }
-        public bool IsSleeping() { return m_Sleeping; }
-        public bool IsTouching(Collider2D collider) { return Physics2D.Touching(this, collider); }
-        public bool IsTouchingLayers() { return IsTouchingLayers(-1); }
-        public bool IsTouchingLayers(int layerMask) { return Physics2D.TouchingLayers(this, layerMask); }
-        public bool OverlapPoint(Vector2 point) { return GetComponentsInChildren<Collider2D>().Any(c => c.OverlapPoint(point)); }
         internal void Integrate(float dt)
         {
-            if (!simulated || bodyType == RigidbodyType2D.Static || m_Sleeping) return;
+            if (!simulated || bodyType == RigidbodyType2D.Static) return;
             var v = velocity;
             if (bodyType == RigidbodyType2D.Dynamic) { v += Physics2D.gravity * gravityScale * dt; if (drag > 0f) v *= 1f / (1f + drag * dt); }
             if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0f;
@@ -58,7 +46,6 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public PhysicsMaterial2D sharedMaterial { get; set; }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
         public Bounds bounds { get { var r = WorldRect(); return new Bounds(new Vector3(r.center.x, r.center.y, transform.position.z), new Vector3(r.width, r.height, 0f)); } }
         internal Vector2 Center { get { return transform.TransformPoint(offset); } }
@@ -66,10 +53,6 @@ namespace UnityEngine
         internal virtual bool IsCircle { get { return false; } }
         internal virtual float WorldRadius { get { return 0f; } }
         internal bool Live { get { return enabled && gameObject.activeInHierarchy && !m_Destroyed; } }
-        public bool OverlapPoint(Vector2 point) { return Physics2D.Overlaps(this, point, point, 0f); }
-        public bool IsTouching(Collider2D collider) { return Physics2D.Touching(this, collider); }
-        public bool IsTouchingLayers() { return IsTouchingLayers(-1); }
-        public bool IsTouchingLayers(int layerMask) { return Physics2D.TouchingLayers(this, layerMask); }
         static Rect FromPoints(IEnumerable<Vector2> pts) { float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue; foreach (var p in pts) { x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y); } return x0 > x1 ? new Rect() : Rect.MinMaxRect(x0, y0, x1, y1); }
         internal Rect Box(Vector2 size)
         {
@@ -103,11 +86,7 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-        public Rigidbody2D otherRigidbody { get { return otherCollider == null ? null : otherCollider.attachedRigidbody; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
         public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
-        public Vector2 relativeVelocity { get; internal set; }
         public bool enabled { get { return true; } }
     }
 
@@ -119,22 +98,20 @@ namespace UnityEngine
         public float distance { get; set; }
         public float fraction { get; set; }
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
+        public const int DefaultRaycastLayers = -5;
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
         static readonly int[] s_Ignore = new int[32];
-        static readonly HashSet<long> s_IgnorePairs = new HashSet<long>();
         static Dictionary<long, bool> s_Contacts = new Dictionary<long, bool>();
         static readonly Dictionary<long, Collider2D[]> s_Pair = new Dictionary<long, Collider2D[]>();
 
-        internal static void Reset() { Array.Clear(s_Ignore, 0, 32); s_IgnorePairs.Clear(); s_Contacts.Clear(); s_Pair.Clear(); gravity = new Vector2(0f, -9.81f); queriesHitTriggers = true; }
+        internal static void Reset() { Array.Clear(s_Ignore, 0, 32); s_Contacts.Clear(); s_Pair.Clear(); gravity = new Vector2(0f, -9.81f); queriesHitTriggers = true; }
         public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
@@ -142,9 +119,6 @@ namespace UnityEngine
             else { s_Ignore[layer1] &= ~(1 << layer2); s_Ignore[layer2] &= ~(1 << layer1); }
         }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_Ignore[layer1] & (1 << layer2)) != 0; }
-        public static void IgnoreCollision(Collider2D a, Collider2D b) { IgnoreCollision(a, b, true); }
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore) { if (ignore) s_IgnorePairs.Add(Key(a, b)); else s_IgnorePairs.Remove(Key(a, b)); }
-        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) { return s_IgnorePairs.Contains(Key(a, b)); }
         static long Key(Collider2D a, Collider2D b) { long x = a.GetInstanceID(), y = b.GetInstanceID(); return x < y ? (x << 32) | (uint)y : (y << 32) | (uint)x; }
 
         static List<Collider2D> All() { return Object.FindObjectsOfType<Collider2D>().ToList(); }
@@ -203,7 +177,7 @@ namespace UnityEngine
 
         static bool CanCollide(Collider2D a, Collider2D b)
         {
-            return a != b && a.Live && b.Live && !GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) && !s_IgnorePairs.Contains(Key(a, b));
+            return a != b && a.Live && b.Live && !GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer);
         }
 
         static void Send(Collider2D a, Collider2D b, bool trigger, string phase)
@@ -223,23 +197,6 @@ namespace UnityEngine
             var rb = to.attachedRigidbody;
             if (rb != null && rb.gameObject != to.gameObject) Messages.Send(rb.gameObject, msg, arg);
         }
-
-        internal static bool Touching(Component a, Collider2D b)
-        {
-            foreach (var kv in s_Contacts) { var p = s_Pair[kv.Key]; if ((p[0] == b || p[1] == b) && (Owns(a, p[0]) || Owns(a, p[1]))) return true; }
-            return false;
-        }
-        internal static bool TouchingLayers(Component a, int mask)
-        {
-            foreach (var kv in s_Contacts)
-            {
-                var p = s_Pair[kv.Key];
-                if (Owns(a, p[0]) && p[1] && (mask & (1 << p[1].gameObject.layer)) != 0) return true;
-                if (Owns(a, p[1]) && p[0] && (mask & (1 << p[0].gameObject.layer)) != 0) return true;
-            }
-            return false;
-        }
-        static bool Owns(Component a, Collider2D c) { return c == a || (a is Rigidbody2D && c && c.attachedRigidbody == a); }
 
         // ---- shape tests ----
         static bool Hit(Shape a, Shape b, float slop)
@@ -300,55 +257,26 @@ namespace UnityEngine
         }
         static Vector2 End(Vector2 o, Vector2 d, float dist) { if (float.IsInfinity(dist) || dist > 1e6f) dist = 1e6f; return o + d.normalized * dist; }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), 0f, layerMask, minDepth, maxDepth).FirstOrDefault(); }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(origin, End(origin, direction, distance), 0f, layerMask, minDepth, maxDepth); }
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return CastAll(start, end, 0f, layerMask, minDepth, maxDepth).FirstOrDefault(); }
         public static int LinecastNonAlloc(Vector2 start, Vector2 end, RaycastHit2D[] results, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(CastAll(start, end, 0f, layerMask, minDepth, maxDepth), results); }
         public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Fill(CastAll(origin, End(origin, direction, distance), radius, layerMask, minDepth, maxDepth), results); }
         static int Fill<T>(T[] src, T[] dst) { int n = Math.Min(src.Length, dst.Length); Array.Copy(src, dst, n); return n; }
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapPointAll(point, layerMask, minDepth, maxDepth).FirstOrDefault(); }
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Query(layerMask, minDepth, maxDepth).Where(c => Overlaps(c, point, point, 0f)).ToArray(); }
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth).FirstOrDefault(); }
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Query(layerMask, minDepth, maxDepth).Where(c => Overlaps(c, point, point, Mathf.Max(radius, 1e-6f))).ToArray(); }
-        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return OverlapAreaAll(pointA, pointB, layerMask, minDepth, maxDepth).FirstOrDefault(); }
         public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) { return Query(layerMask, minDepth, maxDepth).Where(c => Overlaps(c, Vector2.Min(pointA, pointB), Vector2.Max(pointA, pointB), 0f)).ToArray(); }
-        public static bool IsTouching(Collider2D a, Collider2D b) { return Touching(a, b); }
-        public static bool IsTouchingLayers(Collider2D c, int layerMask = AllLayers) { return TouchingLayers(c, layerMask); }
     }
 
-    // 3D physics: only what the 2D game touches (gravity, a few component values); 3D queries hit nothing.
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public struct RaycastHit
-    {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Collider collider { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.GetComponent<Rigidbody>(); } }
-    }
+    // 3D physics: only what the 2D game touches (gravity, a few component values).
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return false; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
     }
     public class Collision
     {
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-        public Vector3 relativeVelocity { get; internal set; }
     }
     public class Collider : Component
     {
@@ -356,22 +284,11 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
     }
-    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; }
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode) { velocity += force / mass; }
-        public void MovePosition(Vector3 p) { position = p; }
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 }

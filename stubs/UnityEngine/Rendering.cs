@@ -1,5 +1,5 @@
 // Unity stand-in (not the engine): renderers, cameras, Animator/Animation, AudioSource, particles: keep their values, draw and play nothing.
-// Times (an animator state's normalizedTime, a sound's isPlaying) follow Time; cameras project with real maths.
+// Times (a sound's or particles' isPlaying) follow Time; cameras project with real maths.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,13 +13,11 @@ namespace UnityEngine
         Material[] m_Shared = new Material[0];
         [NonSerialized] bool m_Instanced;
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
         public Material sharedMaterial { get { return m_Shared.Length > 0 ? m_Shared[0] : null; } set { m_Shared = new[] { value }; m_Instanced = false; } }
-        public Material[] sharedMaterials { get { return (Material[])m_Shared.Clone(); } set { m_Shared = value ?? new Material[0]; m_Instanced = false; } }
         public Material material
         {
             get
@@ -30,38 +28,28 @@ namespace UnityEngine
             }
             set { sharedMaterial = value; m_Instanced = true; }
         }
-        public Material[] materials { get { var m = material; return (Material[])m_Shared.Clone(); } set { m_Shared = value; m_Instanced = true; } }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public override Bounds bounds { get { var s = sprite == null ? Vector3.zero : sprite.bounds.size; return new Bounds(transform.position, Vector3.Scale(s, transform.lossyScale)); } }
     }
     public sealed class MeshRenderer : Renderer { }
     public sealed class MeshFilter : Component
     {
         Mesh m_Mesh;
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
         public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
     }
     public sealed class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Font font { get; set; }
-        public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
-        public TextAnchor anchor { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class Camera : Behaviour
     {
         public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
-        public static Camera current { get; internal set; }
         public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>(); } }
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
@@ -70,7 +58,6 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
@@ -84,7 +71,6 @@ namespace UnityEngine
             depth = other.depth; cullingMask = other.cullingMask; clearFlags = other.clearFlags; backgroundColor = other.backgroundColor; rect = other.rect;
             transform.position = other.transform.position; transform.rotation = other.transform.rotation;
         }
-        public void Render() { }
 
         Vector3 ToLocal(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
         float HalfH(float z) { return orthographic ? orthographicSize : Mathf.Max(z, 1e-4f) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
@@ -94,24 +80,15 @@ namespace UnityEngine
         public Vector3 ScreenToViewportPoint(Vector3 s) { var r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
         public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
         public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
-        public Ray ViewportPointToRay(Vector3 v)
-        {
-            var near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-            return orthographic ? new Ray(near, transform.forward) : new Ray(transform.position, near - transform.position);
-        }
-        public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(ScreenToViewportPoint(s)); }
     }
 
     public struct AnimatorStateInfo
     {
-        internal int m_Hash; internal float m_Time;
+        internal int m_Hash;
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash || name.EndsWith("." + Animator.NameOf(m_Hash)); }
         public int fullPathHash { get { return m_Hash; } }
-        public int shortNameHash { get { return m_Hash; } }
         public int nameHash { get { return m_Hash; } }
-        public float normalizedTime { get { return m_Time; } }
         public float length { get { return Animator.stateLength; } }
-        public bool loop { get { return true; } }
     }
 
     // Keeps parameters and the played state; a state lasts Animator.stateLength seconds (stand-in setting, 1 by default).
@@ -119,88 +96,54 @@ namespace UnityEngine
     {
         static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
         readonly Dictionary<int, object> m_Params = new Dictionary<int, object>();
-        int m_State; double m_Start;
+        int m_State;
         public static float stateLength = 1f;
         public static int StringToHash(string name) { unchecked { int h = (int)2166136261; foreach (var c in name ?? "") h = (h ^ c) * 16777619; lock (s_Names) s_Names[h] = name; return h; } }
         internal static string NameOf(int hash) { string n; lock (s_Names) return s_Names.TryGetValue(hash, out n) ? n : ""; }
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public Avatar avatar { get; set; }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         public int layerCount { get { return 1; } }
         public bool logWarnings { get; set; } = true;
-        public string currentStateName { get { return NameOf(m_State); } }
-        T Get<T>(int id) { object v; return m_Params.TryGetValue(id, out v) && v is T ? (T)v : default(T); }
         public void SetBool(string name, bool v) { m_Params[StringToHash(name)] = v; }
         public void SetBool(int id, bool v) { m_Params[id] = v; }
-        public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
         public void SetFloat(string name, float v) { m_Params[StringToHash(name)] = v; }
         public void SetFloat(int id, float v) { m_Params[id] = v; }
-        public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
         public void SetInteger(string name, int v) { m_Params[StringToHash(name)] = v; }
         public void SetInteger(int id, int v) { m_Params[id] = v; }
-        public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
         public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; }
         public void SetTrigger(int id) { m_Params[id] = true; }
-        public void ResetTrigger(string name) { m_Params[StringToHash(name)] = false; }
-        public bool GetTrigger(string name) { return Get<bool>(StringToHash(name)); }
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName.Substring(stateName.LastIndexOf('.') + 1)), layer, normalizedTime); }
-        public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; m_Start = Time.m_Time - (float.IsInfinity(normalizedTime) ? 0f : normalizedTime) * stateLength; }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Hash = m_State, m_Time = (float)((Time.m_Time - m_Start) * speed / stateLength) }; }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Hash = m_State }; }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-        public bool IsInTransition(int layerIndex) { return false; }
-        public void Rebind() { m_Params.Clear(); }
     }
 
     public sealed class Animation : Behaviour
     {
-        readonly HashSet<string> m_Clips = new HashSet<string>();
-        string m_Playing; double m_Start;
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
-        public void AddClip(AnimationClip clip, string newName) { m_Clips.Add(newName); }
         public bool Play() { return Play(clip == null ? "" : clip.name); }
-        public bool Play(string animation) { m_Playing = animation; m_Start = Time.m_Time; return true; }
-        public void CrossFade(string animation) { Play(animation); }
-        public void Stop() { m_Playing = null; }
-        public bool isPlaying { get { return m_Playing != null && (wrapMode == WrapMode.Loop || Time.m_Time - m_Start < (clip == null ? 1f : clip.length)); } }
-        public bool IsPlaying(string name) { return m_Playing == name && isPlaying; }
+        public bool Play(string animation) { return true; }
         internal override void OnAwakeInternal() { if (playAutomatically && clip != null) Play(); }
     }
 
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-    }
+    public sealed class AudioListener : Behaviour { }
 
     public sealed class AudioSource : Behaviour
     {
         double m_Start = double.NaN, m_PausedAt = double.NaN;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool ignoreListenerPause { get; set; }
         // Stand-in: the last clip given to PlayOneShot, for the Player's log.
         public AudioClip lastOneShot { get; private set; }
         public float time { get { return double.IsNaN(m_Start) ? 0f : (float)((double.IsNaN(m_PausedAt) ? Time.m_Unscaled : m_PausedAt) - m_Start); } set { m_Start = (double.IsNaN(m_PausedAt) ? Time.m_Unscaled : m_PausedAt) - value; } }
         public bool isPlaying { get { return !double.IsNaN(m_Start) && double.IsNaN(m_PausedAt) && (loop || clip == null || time < clip.length); } }
         public void Play() { m_Start = Time.m_Unscaled; m_PausedAt = double.NaN; }
-        public void PlayDelayed(float delay) { m_Start = Time.m_Unscaled + delay; m_PausedAt = double.NaN; }
         public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
         public void Stop() { m_Start = double.NaN; m_PausedAt = double.NaN; }
         public void Pause() { if (!double.IsNaN(m_Start) && double.IsNaN(m_PausedAt)) m_PausedAt = Time.m_Unscaled; }
-        public void UnPause() { if (!double.IsNaN(m_PausedAt)) { m_Start += Time.m_Unscaled - m_PausedAt; m_PausedAt = double.NaN; } }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         internal override void OnAwakeInternal() { if (playOnAwake && clip != null && enabled) Play(); }
     }
 
@@ -211,14 +154,10 @@ namespace UnityEngine
         public bool loop { get; set; } = true;
         public bool playOnAwake { get; set; } = true;
         public float startLifetime { get; set; } = 5f;
-        public float startSize { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
         public bool enableEmission { get; set; } = true;
         public bool isPlaying { get { return !double.IsNaN(m_Start) && (loop || Time.m_Time - m_Start < duration); } }
-        public bool isStopped { get { return !isPlaying; } }
         public void Play() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.m_Start = Time.m_Time; }
         public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.m_Start = double.NaN; }
-        public void Clear() { }
         public bool IsAlive() { return GetComponentsInChildren<ParticleSystem>(true).Any(p => p.isPlaying); }
         internal override void OnAwakeInternal() { if (playOnAwake) m_Start = Time.m_Time; }
     }
@@ -228,7 +167,6 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawSphere(Vector3 center, float radius) { }
     }
