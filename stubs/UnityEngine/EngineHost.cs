@@ -1,6 +1,6 @@
-// Unity stand-in (not the engine): the frame loop the Player and tests drive, plus Time, coroutines and Invoke.
+// Unity stand-in (not the engine): the frame loop the Player and tests drive, plus Time and coroutines.
 // EngineHost.Step() runs one frame of Time.fixedDeltaTime; Run(seconds)/RunUntil(cond, max) step; Reset() destroys everything and clears
-// the stand-in's state; Paced follows the wall clock; Post(action) runs an action (e.g. a host's tap) inside the next frame, from any thread.
+// the stand-in's state; Paced follows the wall clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,16 +18,12 @@ namespace UnityEngine
         static readonly List<Object> s_DestroyQueue = new List<Object>();
         static readonly List<Routine> s_Routines = new List<Routine>();
         static readonly List<Timer> s_Timers = new List<Timer>();
-        static readonly List<Action> s_MainThread = new List<Action>();
         static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
         static double s_PacedStart;
 
         // When true, Step() waits so that frames follow the wall clock (the Player sets it; tests leave it off).
         public static bool Paced { get; set; }
-        public static int FrameCount { get { return Time.frameCount; } }
 
-        // Runs an action on the frame loop (at the start of the next Step); safe from any thread.
-        public static void Post(Action a) { lock (s_MainThread) s_MainThread.Add(a); }
 
         internal static bool s_InStep;
         public static void Step()
@@ -48,9 +44,6 @@ namespace UnityEngine
                 else if (wait < -1) s_PacedStart -= wait;
             }
             Time.Advance(dt);
-            Action[] posted;
-            lock (s_MainThread) { posted = s_MainThread.ToArray(); s_MainThread.Clear(); }
-            foreach (var a in posted) Safe(a);
             Scenes.ProcessPending();
             RunStarts();
             for (int i = 0; i < 4 && Time.m_FixedTime + Time.fixedDeltaTime <= Time.m_Time + 1e-6; i++)
@@ -93,7 +86,6 @@ namespace UnityEngine
             lock (s_ObjectSet) { s_Objects.Clear(); s_ObjectSet.Clear(); }
             s_Behaviours.Clear(); s_BehaviourSet.Clear();
             s_DestroyQueue.Clear(); s_Routines.Clear(); s_Timers.Clear();
-            lock (s_MainThread) s_MainThread.Clear();
             Time.Reset(); Scenes.Reset(); Resources.Reset(); PlayerPrefs.Reset(); Physics2D.Reset(); Input.Reset();
             Application.Reset(); Screen.Reset(); GUI.Reset(); Blanks.s_Depth = 0;
             s_PacedStart = s_Clock.Elapsed.TotalSeconds;
@@ -112,7 +104,7 @@ namespace UnityEngine
         }
         internal static void Track(Behaviour b) { if (s_BehaviourSet.Add(b)) s_Behaviours.Add(b); }
         internal static void QueueDestroy(Object o) { if (!s_DestroyQueue.Contains(o)) s_DestroyQueue.Add(o); }
-        internal static void Later(float seconds, Action a) { s_Timers.Add(new Timer { m_Due = Time.time + seconds, m_Action = a, m_Rate = -1f }); }
+        internal static void Later(float seconds, Action a) { s_Timers.Add(new Timer { m_Due = Time.time + seconds, m_Action = a }); }
 
         static void FlushDestroy()
         {
@@ -147,11 +139,9 @@ namespace UnityEngine
         {
             internal MonoBehaviour m_Owner;
             internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-            internal IEnumerator m_Root;
             internal string m_Name;
             internal object m_Waiting;
             internal float m_Until;
-            internal bool m_Realtime;
             internal Wait m_Phase;
             internal bool m_Done;
             internal Coroutine m_Handle;
@@ -161,7 +151,7 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e, string name)
         {
             if (e == null) throw new NullReferenceException("routine is null");
-            var r = new Routine { m_Owner = owner, m_Root = e, m_Name = name };
+            var r = new Routine { m_Owner = owner, m_Name = name };
             r.m_Stack.Push(e);
             r.m_Handle = new Coroutine(r);
             if (owner == null || !owner.gameObject.activeInHierarchy)
@@ -174,10 +164,6 @@ namespace UnityEngine
             return r.m_Handle;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, object handle)
-        {
-            foreach (var r in s_Routines) if (r.m_Owner == owner && (r.m_Root == handle || r.m_Handle == handle)) r.m_Done = true;
-        }
         internal static void StopCoroutines(MonoBehaviour owner, string name)
         {
             foreach (var r in s_Routines) if ((object)r.m_Owner == owner && (name == null || r.m_Name == name)) r.m_Done = true;
@@ -188,7 +174,7 @@ namespace UnityEngine
             if (r.m_Phase != phase) return false;
             if (r.m_Frame >= Time.frameCount && phase == Wait.Frame) return false;
             var w = r.m_Waiting;
-            if (w == null) return r.m_Realtime ? Time.realtimeSinceStartup >= r.m_Until : Time.time >= r.m_Until;
+            if (w == null) return Time.time >= r.m_Until;
             var cy = w as CustomYieldInstruction; if (cy != null) return !cy.keepWaiting;
             var ao = w as AsyncOperation; if (ao != null) return ao.isDone;
             var co = w as Coroutine; if (co != null) return co.m_Routine == null || co.m_Routine.m_Done;
@@ -217,11 +203,10 @@ namespace UnityEngine
                 if (r.m_Done) return;
                 if (!more) { r.m_Stack.Pop(); if (r.m_Stack.Count == 0) { r.m_Done = true; return; } continue; }
                 var y = e.Current;
-                r.m_Waiting = null; r.m_Until = 0f; r.m_Realtime = false; r.m_Phase = Wait.Frame; r.m_Frame = Time.frameCount;
+                r.m_Waiting = null; r.m_Until = 0f; r.m_Phase = Wait.Frame; r.m_Frame = Time.frameCount;
                 var nested = y as IEnumerator;
                 if (nested != null && !(y is CustomYieldInstruction)) { r.m_Stack.Push(nested); continue; }
                 if (y is WaitForSeconds) r.m_Until = Time.time + ((WaitForSeconds)y).m_Seconds;
-                else if (y is WaitForSecondsRealtime) { r.m_Realtime = true; r.m_Until = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)y).waitTime; }
                 else if (y is WaitForFixedUpdate) r.m_Phase = Wait.FixedUpdate;
                 else if (y is WaitForEndOfFrame) r.m_Phase = Wait.EndOfFrame;
                 else if (y is CustomYieldInstruction || y is AsyncOperation || y is Coroutine) r.m_Waiting = y;
@@ -229,57 +214,38 @@ namespace UnityEngine
             }
         }
 
-        // ---- Invoke ----
-        sealed class Timer
-        {
-            internal MonoBehaviour m_Owner; internal string m_Method; internal float m_Due, m_Rate; internal Action m_Action;
-        }
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float rate)
-        {
-            s_Timers.Add(new Timer { m_Owner = owner, m_Method = method, m_Due = Time.time + Math.Max(0f, time), m_Rate = rate });
-        }
-        internal static void CancelInvoke(MonoBehaviour owner, string method) { s_Timers.RemoveAll(t => (object)t.m_Owner == owner && t.m_Method != null && (method == null || t.m_Method == method)); }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return s_Timers.Any(t => (object)t.m_Owner == owner && t.m_Method != null && (method == null || t.m_Method == method)); }
+        // ---- timers (Destroy with a delay) ----
+        sealed class Timer { internal float m_Due; internal Action m_Action; }
         static void RunTimers()
         {
             foreach (var t in s_Timers.ToArray())
             {
                 if (t.m_Due > Time.time || !s_Timers.Contains(t)) continue;
-                if (t.m_Action != null) { s_Timers.Remove(t); Safe(t.m_Action); continue; }
-                if (!t.m_Owner) { s_Timers.Remove(t); continue; }
-                if (t.m_Rate > 0f) t.m_Due += t.m_Rate; else s_Timers.Remove(t);
-                var m = Messages.Find(t.m_Owner.GetType(), t.m_Method, 0);
-                if (m == null) { Debug.LogError("Trying to Invoke method: " + t.m_Owner.GetType().Name + "." + t.m_Method + " couldn't be called."); continue; }
-                Messages.Invoke(t.m_Owner, m, null);
+                s_Timers.Remove(t); Safe(t.m_Action);
             }
         }
     }
 
     public static class Time
     {
-        internal static double m_Time, m_Real, m_Unscaled, m_FixedTime, m_LevelLoad;
+        internal static double m_Time, m_Real, m_Unscaled, m_FixedTime;
         internal static bool m_InFixed;
         static float s_Dt, s_UnscaledDt;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static int captureFramerate { get; set; }
         public static int frameCount { get; private set; }
         public static float time { get { return (float)m_Time; } }
-        public static float fixedTime { get { return (float)m_FixedTime; } }
         public static float unscaledTime { get { return (float)m_Unscaled; } }
         public static float realtimeSinceStartup { get { return (float)m_Real; } }
-        public static float timeSinceLevelLoad { get { return (float)(m_Time - m_LevelLoad); } }
         public static float deltaTime { get { return m_InFixed ? fixedDeltaTime * timeScale : s_Dt; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDt; } }
-        public static float smoothDeltaTime { get { return s_Dt; } }
         internal static void Advance(float dt)
         {
             frameCount++;
             s_UnscaledDt = dt; s_Dt = dt * timeScale;
             m_Real += dt; m_Unscaled += dt; m_Time += s_Dt;
         }
-        internal static void Reset() { m_Time = m_Real = m_Unscaled = m_FixedTime = m_LevelLoad = 0; frameCount = 0; s_Dt = s_UnscaledDt = 0f; timeScale = 1f; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { m_Time = m_Real = m_Unscaled = m_FixedTime = 0; frameCount = 0; s_Dt = s_UnscaledDt = 0f; timeScale = 1f; fixedDeltaTime = 0.02f; }
     }
 
     public class YieldInstruction { }
@@ -293,34 +259,14 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_Until;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; m_Until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_P; public WaitUntil(Func<bool> predicate) { m_P = predicate; }
-        public override bool keepWaiting { get { return !m_P(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_P; public WaitWhile(Func<bool> predicate) { m_P = predicate; }
-        public override bool keepWaiting { get { return m_P(); } }
-    }
     public sealed class Coroutine : YieldInstruction { internal EngineHost.Routine m_Routine; internal Coroutine(EngineHost.Routine r) { m_Routine = r; } }
 
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done;
-        internal float m_Progress;
         public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : m_Progress; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
-        internal void Finish() { m_Done = true; m_Progress = 1f; if (completed != null) completed(this); }
+        internal void Finish() { m_Done = true; if (completed != null) completed(this); }
     }
 }
