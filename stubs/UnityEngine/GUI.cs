@@ -4,21 +4,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Ignore = 11, Used = 12 }
-    public sealed class Event
-    {
-        public static Event current { get; set; }
-        public EventType type { get; set; } = EventType.Layout;
-        public Vector2 mousePosition { get; set; }
-        public Vector2 delta { get; set; }
-        public int button { get; set; }
-        public KeyCode keyCode { get; set; }
-        public char character { get; set; }
-        public void Use() { type = EventType.Used; }
-    }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public sealed class GUILayoutOption { }
-    public static class GUIUtility { public static int hotControl { get; set; } public static string systemCopyBuffer { get; set; } = ""; }
+    public static class GUIUtility { public static int hotControl { get; set; } }
 
     public static class GUI
     {
@@ -30,34 +17,24 @@ namespace UnityEngine
         internal static void Reset() { s_Click = null; shown = new string[0]; }
         internal static string Show(string text) { s_Pass.Add(text); return text; }
         internal static bool Press(string text) { Show("[" + text + "]"); if (text != s_Click) return false; s_Click = null; return true; }
-        public static Color color { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
-        public static int depth { get; set; }
         public static void Label(Rect position, string text) { Show(text); }
-        public static void Box(Rect position, string text) { Show(text); }
         public static bool Button(Rect position, string text) { return Press(text); }
         public static string TextField(Rect position, string text) { Show("<" + text + ">"); return text; }
         public static string TextField(Rect position, string text, int maxLength) { return TextField(position, text); }
         public static string TextArea(Rect position, string text) { return Show(text); }
         public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue) { return value; }
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
         public static void DrawTexture(Rect position, Texture image) { }
     }
 
     public static class GUILayout
     {
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-        public static void Label(string text, params GUILayoutOption[] options) { GUI.Show(text); }
         public static void Box(string text, params GUILayoutOption[] options) { GUI.Show(text); }
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Press(text); }
-        public static string TextField(string text, params GUILayoutOption[] options) { GUI.Show("<" + text + ">"); return text; }
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
-        public static void Space(float pixels) { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
     }

@@ -15,7 +15,6 @@ namespace UnityEngine
         internal bool m_Destroyed;
         string m_Name = "";
         public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return m_Id; }
         public override int GetHashCode() { return m_Id; }
@@ -42,8 +41,6 @@ namespace UnityEngine
         }
         public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (IsAlive(obj)) obj.DestroyNow(); }
-        public static void DestroyObject(Object obj) { Destroy(obj); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
         internal virtual void DestroyNow() { m_Destroyed = true; }
 
         public static void DontDestroyOnLoad(Object target)
@@ -54,17 +51,13 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             var o = Instantiate(original, null, position, rotation, true);
             return o;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Instantiate(original, parent, position, rotation, true); }
         public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-        public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
         {
             if (!IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -108,7 +101,6 @@ namespace UnityEngine
             }
             return list.ToArray();
         }
-        public static Object[] FindObjectsOfTypeAll(Type type) { return FindObjectsOfType(type); }
     }
 
     // Copies GameObject trees for Instantiate: serialized fields are copied, references inside the tree remapped.

@@ -7,8 +7,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception { public PlayerPrefsException(string error) : base(error) { } }
-
     public static class PlayerPrefs
     {
         static readonly string s_Default = Path.Combine(Path.GetTempPath(), "unity-standin-prefs-" + Environment.ProcessId);
@@ -51,16 +49,12 @@ namespace UnityEngine
             }
         }
         public static void SetInt(string key, int value) { Put(key, value); }
-        public static void SetFloat(string key, float value) { Put(key, value); }
         public static void SetString(string key, string value) { Put(key, value ?? ""); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { JsonElement e; lock (s_Lock) return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int i) ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { JsonElement e; lock (s_Lock) return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { JsonElement e; lock (s_Lock) return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue; }
         public static bool HasKey(string key) { lock (s_Lock) return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (s_Lock) { if (Values.Remove(key)) Save(); } }
-        public static void DeleteAll() { lock (s_Lock) { Values.Clear(); Save(); } }
     }
 }

@@ -95,7 +95,6 @@ namespace UnityEngine
         }
 
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type type)
         {
             path = (path ?? "").Replace('\\', '/').Trim('/');
@@ -103,11 +102,8 @@ namespace UnityEngine
             return Index().Keys.Where(k => k.StartsWith(pre, StringComparison.OrdinalIgnoreCase)).Select(k => Load(k, type)).Where(o => o != null).ToArray();
         }
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static ResourceRequest LoadAsync(string path, Type type) { var r = new ResourceRequest { asset = Load(path, type) }; r.Finish(); return r; }
-        public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
-        public static T GetBuiltinResource<T>(string path) where T : Object { return (T)Blank(typeof(T), path); }
     }
 
     internal static class Prefabs
