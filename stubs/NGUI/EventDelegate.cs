@@ -18,8 +18,6 @@ public class EventDelegate
 	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
 	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCallback = null; } }
-	public string methodName { get { return mMethodName; } set { mMethodName = value; mCallback = null; } }
-	public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
 	public bool Execute()
 	{
@@ -52,12 +50,6 @@ public class EventDelegate
 		}
 	}
 
-	public static bool IsValid(List<EventDelegate> list)
-	{
-		if (list != null) foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
-		return false;
-	}
-
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
 	{
 		if (list == null) return null;
@@ -79,15 +71,6 @@ public class EventDelegate
 		return d;
 	}
 
-	public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev.oneShot); }
-
-	public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-	{
-		if (list == null || ev == null || list.Contains(ev)) return;
-		ev.oneShot = oneShot;
-		list.Add(ev);
-	}
-
 	public static bool Remove(List<EventDelegate> list, Callback callback)
 	{
 		if (list == null) return false;
@@ -97,6 +80,4 @@ public class EventDelegate
 		}
 		return false;
 	}
-
-	public static bool Remove(List<EventDelegate> list, EventDelegate ev) { return list != null && list.Remove(ev); }
 }

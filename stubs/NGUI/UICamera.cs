@@ -6,7 +6,6 @@ public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
 		public GameObject current;
 		public GameObject pressed;
 		public float pressTime;

@@ -86,9 +86,6 @@ public class UIScrollView : MonoBehaviour
 	bool mStartSet = false;
 	Bounds mBounds;
 	bool mCalculatedBounds = false;
-	Vector2 mDragAmount;
-
-	public Vector2 dragAmount { get { return mDragAmount; } }
 
 	public Bounds bounds
 	{
@@ -121,7 +118,6 @@ public class UIScrollView : MonoBehaviour
 	public void SetDragAmount(float x, float y, bool updateScrollbars)
 	{
 		if (!mStartSet) { mStart = transform.localPosition; mStartSet = true; }
-		mDragAmount = new Vector2(x, y);
 		Vector3 size = bounds.size;
 		Vector3 pos = mStart;
 		if (movement != Movement.Vertical) pos.x -= size.x * x;

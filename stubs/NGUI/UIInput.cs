@@ -87,15 +87,6 @@ public class UIInput : MonoBehaviour
 		if (isSelected) selection = this;
 		else if (selection == this) selection = null;
 	}
-
-	// The Enter key: runs onSubmit with UIInput.current set.
-	public void Submit()
-	{
-		UIInput prev = current;
-		current = this;
-		try { EventDelegate.Execute(onSubmit); }
-		finally { current = prev; }
-	}
 }
 
 public class UITextList : MonoBehaviour

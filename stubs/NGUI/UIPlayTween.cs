@@ -85,15 +85,4 @@ public class SpringPanel : MonoBehaviour
 		}
 		else transform.localPosition = next;
 	}
-
-	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
-	{
-		SpringPanel sp = go.GetComponent<SpringPanel>();
-		if (sp == null) sp = go.AddComponent<SpringPanel>();
-		sp.target = pos;
-		sp.strength = strength;
-		sp.onFinished = null;
-		sp.enabled = true;
-		return sp;
-	}
 }

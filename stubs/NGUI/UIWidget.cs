@@ -19,7 +19,6 @@ public class UIWidget : MonoBehaviour
 	public virtual int width { get { return mWidth; } set { mWidth = Mathf.Max(2, value); } }
 	public virtual int height { get { return mHeight; } set { mHeight = Mathf.Max(2, value); } }
 	public Vector2 localSize { get { return new Vector2(width, height); } }
-	public virtual Texture mainTexture { get { return null; } set { } }
 
 	public Vector2 pivotOffset
 	{
@@ -45,7 +44,6 @@ public class UIWidget : MonoBehaviour
 	}
 
 	public void SetDimensions(int w, int h) { width = w; height = h; }
-	public virtual void MakePixelPerfect() { }
 }
 
 public class UILabel : UIWidget
@@ -77,9 +75,8 @@ public class UILabel : UIWidget
 public class UISpriteData
 {
 	public string name = "Sprite";
-	public int x, y, width, height;
-	public int borderLeft, borderRight, borderTop, borderBottom;
-	public int paddingLeft, paddingRight, paddingTop, paddingBottom;
+	public int width, height;
+	public int borderLeft, borderRight;
 }
 
 public class UIAtlas : MonoBehaviour
@@ -107,7 +104,7 @@ public class UISprite : UIWidget
 
 	public UISpriteData GetAtlasSprite() { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; }
 
-	public override void MakePixelPerfect()
+	public void MakePixelPerfect()
 	{
 		UISpriteData sd = GetAtlasSprite();
 		if (sd != null && sd.width > 0 && sd.height > 0) SetDimensions(sd.width, sd.height);
@@ -120,7 +117,7 @@ public class UI2DSprite : UIWidget
 
 	public Sprite sprite2D { get { return mSprite; } set { mSprite = value; } }
 
-	public override void MakePixelPerfect()
+	public void MakePixelPerfect()
 	{
 		if (mSprite != null) SetDimensions(Mathf.RoundToInt(mSprite.rect.width), Mathf.RoundToInt(mSprite.rect.height));
 	}
@@ -130,19 +127,12 @@ public class UITexture : UIWidget
 {
 	[SerializeField] Texture mTexture;
 
-	public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
-
-	public override void MakePixelPerfect()
-	{
-		if (mTexture != null) SetDimensions(mTexture.width, mTexture.height);
-	}
+	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 }
 
 public class UIPanel : MonoBehaviour
 {
 	[SerializeField] float mAlpha = 1f;
-	[SerializeField] int mDepth = 0;
 
 	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
 }
