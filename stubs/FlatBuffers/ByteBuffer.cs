@@ -13,7 +13,6 @@ namespace FlatBuffers {
         public byte[] Data { get { return m_bb.ToArraySegment(0, m_bb.Length).Array; } }
 
         public byte Get(int index) { return m_bb.Get(index); }
-        public short GetShort(int offset) { return m_bb.GetShort(offset); }
         public ushort GetUshort(int offset) { return m_bb.GetUshort(offset); }
         public int GetInt(int offset) { return m_bb.GetInt(offset); }
         public float GetFloat(int offset) { return m_bb.GetFloat(offset); }

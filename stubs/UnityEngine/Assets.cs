@@ -6,7 +6,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-
     public class Texture : Object
     {
         public virtual int width { get; set; } = 4;
@@ -76,19 +75,14 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
     }
 
-    public sealed class Font : Object
-    {
-    }
+    public sealed class Font : Object { }
 
     public sealed class AudioClip : Object
     {
         public float length { get; set; } = 1f;
     }
 
-    public sealed class AnimationClip : Object
-    {
-    }
-
+    public sealed class AnimationClip : Object { }
 
     public class TextAsset : Object
     {

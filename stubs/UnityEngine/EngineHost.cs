@@ -24,7 +24,6 @@ namespace UnityEngine
         // When true, Step() waits so that frames follow the wall clock (the Player sets it; tests leave it off).
         public static bool Paced { get; set; }
 
-
         internal static bool s_InStep;
         public static void Step()
         {

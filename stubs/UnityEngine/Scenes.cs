@@ -128,5 +128,4 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine.Events
 {
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
 }
