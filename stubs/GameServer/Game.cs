@@ -12,6 +12,7 @@ namespace GameServer
     {
         public string Sender;
         public int Ap = 1;
+        public long GoldCoin;
         public DateTime Valid;
     }
 
@@ -144,7 +145,7 @@ namespace GameServer
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
         readonly Tables m_tables;
         readonly Random m_random = new Random(1);
-        int m_next;
+        int m_next, m_mails;
 
         public Game(string dataDir = null)
         {
@@ -236,11 +237,20 @@ namespace GameServer
             a.Access = System.Guid.NewGuid().ToString("N");
             a.Regen(DateTime.UtcNow);
             r["time"] = DateTime.UtcNow.ToString("o");
-            r["dailyreward"] = a.LastLogin.Date != DateTime.UtcNow.Date;    // the first login of the day
+            bool daily = a.LastLogin.Date != DateTime.UtcNow.Date;    // the first login of the day
+            if (daily) a.MailBox.Add(DailyReward());
+            r["dailyreward"] = daily;
             a.LastLogin = DateTime.UtcNow;
             r["user"] = a.User().ToJsonString();
             r["myrank"] = new JsonArray(MyRank(a)).ToJsonString();
             r["newuser"] = isNew;
+        }
+
+        // the day's reward comes as a gift mail of the coin shop's first pack (Store_C StoreType 2)
+        Mail DailyReward()
+        {
+            var coins = m_tables["Store_C"].First(s => Num(s, "StoreType") == 2);
+            return new Mail { Sender = "daily" + ++m_mails, Ap = 0, GoldCoin = Num(coins, "Goods"), Valid = DateTime.UtcNow.AddDays(7) };
         }
 
         JsonObject MyRank(Account a)
@@ -304,15 +314,17 @@ namespace GameServer
                     if (mail == null) { r["error"] = "no mail"; break; }
                     a.MailBox.Remove(mail);
                     a.Ap += mail.Ap;
+                    a.GoldCoin += mail.GoldCoin;
                     if (p["sendback"] != null && p["sendback"].GetValue<bool>()) SendMail(a, sender, r);
-                    r["GiftPoint"] = a.GiftPoint; r["Ap"] = a.Ap; r["fulltime"] = a.ApFullTime.ToString("o");
+                    r["GiftPoint"] = a.GiftPoint; r["Ap"] = a.Ap; r["fulltime"] = a.ApFullTime.ToString("o"); r["GoldCoin"] = a.GoldCoin;
                     r["mailguid"] = sender;    // the client's MailBox is keyed by sender
                     r["sendmark"] = (a.SendMark.TryGetValue(sender, out var mark) ? mark : DateTime.UtcNow).ToString("o");
                     break;
                 case "receiveallmail":
                     a.Ap += a.MailBox.Sum(m => m.Ap);
+                    a.GoldCoin += a.MailBox.Sum(m => m.GoldCoin);
                     a.MailBox.Clear();
-                    r["GiftPoint"] = a.GiftPoint; r["Ap"] = a.Ap; r["fulltime"] = a.ApFullTime.ToString("o");
+                    r["GiftPoint"] = a.GiftPoint; r["Ap"] = a.Ap; r["fulltime"] = a.ApFullTime.ToString("o"); r["GoldCoin"] = a.GoldCoin;
                     r["mailbox"] = a.MailList().ToJsonString();
                     r["sendmark"] = a.SendMarks().ToJsonString();
                     break;

@@ -121,13 +121,13 @@ namespace Tests.Network
         }
 
         [Fact]
-        public void ReceivingAllMailTakesTheHeartsAndEmptiesTheMailBox()
+        public void ReceivingAllMailTakesTheDailyRewardAndEmptiesTheMailBox()
         {
-            Account().MailBox.Add(new GameServer.Mail { Sender = "fb-friend", Valid = DateTime.UtcNow.AddDays(1) });
+            Account();
             Login();
             Assert.Single(m_game.MailBox);
             Call(() => m_request.ReceiveAllMail());
-            Assert.Equal(6, m_game.Ap);
+            Assert.Equal(3000u, m_game.Money);
             Assert.Empty(m_game.MailBox);
         }
 

@@ -362,31 +362,27 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G8_ReceiveAFriendsGiftMail()
+        public void G8_ReceiveTheDailyRewardMail()
         {
-            Play();
-            Account.MailBox.Add(new GameServer.Mail { Sender = "10001", Valid = DateTime.UtcNow.AddDays(7) });
-            int ap = Account.Ap;
-
             var shown = Last(Play("click OpenMailBox", "wait 1", "click receiverBtn", "wait 1", "click YesNo/NoButton", "wait 2", "show"));
 
             Assert.Empty(Account.MailBox);
-            Assert.Equal(ap + 1, Account.Ap);
+            Assert.Equal(3000, Account.GoldCoin);
+            Assert.Contains("CoinLabel 3000", shown);
             Assert.Contains("receiverBtnLbl " + DataTableManager.GetString((ushort)5243), shown);
         }
 
         [Fact]
-        public void G8_ReceiveAllMailSaysTheBoxIsEmpty()
+        public void G8_ReceiveAllMailTakesTwoDaysRewardsAndSaysTheBoxIsEmpty()
         {
             Play();
-            Account.MailBox.Add(new GameServer.Mail { Sender = "10001", Valid = DateTime.UtcNow.AddDays(7) });
-            Account.MailBox.Add(new GameServer.Mail { Sender = "10002", Valid = DateTime.UtcNow.AddDays(7) });
-            int ap = Account.Ap;
+            Account.LastLogin = Account.LastLogin.AddDays(-1);
 
             var shown = Last(Play("click OpenMailBox", "wait 1", "click ReceiverAllMail", "wait 2", "show"));
 
             Assert.Empty(Account.MailBox);
-            Assert.Equal(ap + 2, Account.Ap);
+            Assert.Equal(4000, Account.GoldCoin);
+            Assert.Contains("CoinLabel 4000", shown);
             Assert.Contains("dialog YesNo", shown);
             Assert.Contains(DataTableManager.GetString((ushort)5228), shown);
         }
