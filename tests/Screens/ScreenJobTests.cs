@@ -346,6 +346,7 @@ namespace Tests.Screens
             var refusal = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
             Assert.Contains("screen GiftLotteryUI", refusal);
             Assert.Contains(DataTableManager.GetString((ushort)5290), refusal);
+            Assert.DoesNotContain("HowManyDraws", refusal);
             Assert.DoesNotContain("screen GiftLotteryUI", Last(shown));
             Assert.Equal(0, Account.GiftPoint);
         }
