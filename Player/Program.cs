@@ -197,6 +197,7 @@ namespace SpeedRunning.Player
             foreach (var c in containers.Where(c => c != null))
                 foreach (Transform screen in c.transform)
                     if (screen.gameObject.activeInHierarchy && screen.GetComponent<Camera>() == null) Widgets(w, "screen", screen);
+            if (ui != null && ui.UserInfoUI != null && ui.UserInfoUI.activeInHierarchy) Widgets(w, "screen", ui.UserInfoUI.transform);
             if (SharedMsgUI.Instance != null)
                 foreach (Transform dialog in SharedMsgUI.Instance.transform)
                     if (dialog.gameObject.activeInHierarchy) Widgets(w, "dialog", dialog);

@@ -389,18 +389,20 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G9_GlobalRankingListsThePlayerAndTheOwnRowOpensTheUserInfo()
+        public void G9_GlobalRankingListsThePlayerAndTheOwnRowOpensTheUserInfoUntilItsCloseButton()
         {
-            var output = new StringWriter();
-            var player = Begin(output, "click OpenGlobalRankUI", "wait 3", "show", "click MyScoreDisplayer", "wait 1");
-            var info = UnityEngine.Object.FindObjectOfType<UserInfoUI>();
-            Assert.NotNull(info);
-            Assert.Equal(Account.QuickId, info.QuickID.text);
-            player.Quit();
+            Play();
+            Account.Ranks[0] = 2;
+            Account.Ranks[2] = 1;
 
-            var shown = Last(output.ToString());
-            Assert.Contains("screen GlobalRankingUI", shown);
-            Assert.Contains("NameLabel " + Account.QuickId, shown);
+            var shown = Play("click OpenGlobalRankUI", "wait 3", "click MyScoreDisplayer", "wait 1", "show", "click CloseUserInfoUI", "wait 1", "show");
+
+            var info = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("screen GlobalRankingUI", info);
+            Assert.Contains("NameLabel " + Account.QuickId, info);
+            Assert.Contains("screen UserInfoUI\n  Rank 1\n  AccountLevel 1\n  QuickID " + Account.QuickId, info);
+            Assert.Contains("FirstRankCount 2\n  SecondRankCount 0\n  ThirdRankCount 1\n  FourthRankCount 0", info);
+            Assert.DoesNotContain("screen UserInfoUI", Last(shown));
         }
 
         [Fact]

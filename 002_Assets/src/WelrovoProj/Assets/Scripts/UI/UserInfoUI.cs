@@ -62,9 +62,9 @@ public class UserInfoUI : MonoBehaviour
                     PetSkillIcons[i].spriteName = string.Empty;
                 }
             }
-            ItemIcons[0].spriteName = new Treasure(userInfoData.MostCommonUsed_TreasureID_1, 1).Icon;
-            ItemIcons[1].spriteName = new Treasure(userInfoData.MostCommonUsed_TreasureID_2, 1).Icon;
-            ItemIcons[2].spriteName = new Treasure(userInfoData.MostCommonUsed_TreasureID_3, 1).Icon;
+            ItemIcons[0].spriteName = userInfoData.MostCommonUsed_TreasureID_1 == 0 ? string.Empty : new Treasure(userInfoData.MostCommonUsed_TreasureID_1, 1).Icon;
+            ItemIcons[1].spriteName = userInfoData.MostCommonUsed_TreasureID_2 == 0 ? string.Empty : new Treasure(userInfoData.MostCommonUsed_TreasureID_2, 1).Icon;
+            ItemIcons[2].spriteName = userInfoData.MostCommonUsed_TreasureID_3 == 0 ? string.Empty : new Treasure(userInfoData.MostCommonUsed_TreasureID_3, 1).Icon;
             HistoryGameRank[0].text = userInfoData.FirstRankCount.ToString();
             HistoryGameRank[1].text = userInfoData.SecondRankCount.ToString();
             HistoryGameRank[2].text = userInfoData.ThirdRankCount.ToString();
