@@ -462,6 +462,7 @@ namespace Tests.Screens
             Assert.Equal(30, Account.Jewel);
             Assert.Contains("CoinLabel 7000", shown);
             Assert.Equal(2, shown.Split('\n').Count(l => l == "  [GetDepositReward]"));
+            Assert.DoesNotContain("[GetButton]", shown);
         }
 
         [Fact]
