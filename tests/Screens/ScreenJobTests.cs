@@ -346,6 +346,7 @@ namespace Tests.Screens
             var refusal = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
             Assert.Contains("screen GiftLotteryUI", refusal);
             Assert.Contains(DataTableManager.GetString((ushort)5290), refusal);
+            Assert.DoesNotContain("HowManyDraws", refusal);
             Assert.DoesNotContain("screen GiftLotteryUI", Last(shown));
             Assert.Equal(0, Account.GiftPoint);
         }
@@ -362,48 +363,46 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G8_ReceiveAFriendsGiftMail()
+        public void G8_ReceiveTheDailyRewardMail()
         {
-            Play();
-            Account.MailBox.Add(new GameServer.Mail { Sender = "10001", Valid = DateTime.UtcNow.AddDays(7) });
-            int ap = Account.Ap;
-
             var shown = Last(Play("click OpenMailBox", "wait 1", "click receiverBtn", "wait 1", "click YesNo/NoButton", "wait 2", "show"));
 
             Assert.Empty(Account.MailBox);
-            Assert.Equal(ap + 1, Account.Ap);
+            Assert.Equal(3000, Account.GoldCoin);
+            Assert.Contains("CoinLabel 3000", shown);
             Assert.Contains("receiverBtnLbl " + DataTableManager.GetString((ushort)5243), shown);
         }
 
         [Fact]
-        public void G8_ReceiveAllMailSaysTheBoxIsEmpty()
+        public void G8_ReceiveAllMailTakesTwoDaysRewardsAndSaysTheBoxIsEmpty()
         {
             Play();
-            Account.MailBox.Add(new GameServer.Mail { Sender = "10001", Valid = DateTime.UtcNow.AddDays(7) });
-            Account.MailBox.Add(new GameServer.Mail { Sender = "10002", Valid = DateTime.UtcNow.AddDays(7) });
-            int ap = Account.Ap;
+            Account.LastLogin = Account.LastLogin.AddDays(-1);
 
             var shown = Last(Play("click OpenMailBox", "wait 1", "click ReceiverAllMail", "wait 2", "show"));
 
             Assert.Empty(Account.MailBox);
-            Assert.Equal(ap + 2, Account.Ap);
+            Assert.Equal(4000, Account.GoldCoin);
+            Assert.Contains("CoinLabel 4000", shown);
             Assert.Contains("dialog YesNo", shown);
             Assert.Contains(DataTableManager.GetString((ushort)5228), shown);
         }
 
         [Fact]
-        public void G9_GlobalRankingListsThePlayerAndTheOwnRowOpensTheUserInfo()
+        public void G9_GlobalRankingListsThePlayerAndTheOwnRowOpensTheUserInfoUntilItsCloseButton()
         {
-            var output = new StringWriter();
-            var player = Begin(output, "click OpenGlobalRankUI", "wait 3", "show", "click MyScoreDisplayer", "wait 1");
-            var info = UnityEngine.Object.FindObjectOfType<UserInfoUI>();
-            Assert.NotNull(info);
-            Assert.Equal(Account.QuickId, info.QuickID.text);
-            player.Quit();
+            Play();
+            Account.Ranks[0] = 2;
+            Account.Ranks[2] = 1;
 
-            var shown = Last(output.ToString());
-            Assert.Contains("screen GlobalRankingUI", shown);
-            Assert.Contains("NameLabel " + Account.QuickId, shown);
+            var shown = Play("click OpenGlobalRankUI", "wait 3", "click MyScoreDisplayer", "wait 1", "show", "click CloseUserInfoUI", "wait 1", "show");
+
+            var info = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("screen GlobalRankingUI", info);
+            Assert.Contains("NameLabel " + Account.QuickId, info);
+            Assert.Contains("screen UserInfoUI\n  Rank 1\n  AccountLevel 1\n  QuickID " + Account.QuickId, info);
+            Assert.Contains("FirstRankCount 2\n  SecondRankCount 0\n  ThirdRankCount 1\n  FourthRankCount 0", info);
+            Assert.DoesNotContain("screen UserInfoUI", Last(shown));
         }
 
         [Fact]
@@ -463,6 +462,7 @@ namespace Tests.Screens
             Assert.Equal(30, Account.Jewel);
             Assert.Contains("CoinLabel 7000", shown);
             Assert.Equal(2, shown.Split('\n').Count(l => l == "  [GetDepositReward]"));
+            Assert.DoesNotContain("[GetButton]", shown);
         }
 
         [Fact]
