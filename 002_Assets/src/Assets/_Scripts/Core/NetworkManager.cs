@@ -8,7 +8,14 @@ public class NetworkManager : UnitySingleton<NetworkManager> {
 	// Use this for initialization
 	void Start () {
 
-        // ServerRequest.Start sets up TreenetService
+        Cynelor.Treenet.ClientConfig cfg = new Cynelor.Treenet.ClientConfig()
+        {
+            Address = TreenetService.Instance.Address,
+            Port = TreenetService.Instance.Port,
+            BufferSize = TreenetService.Instance.BufferSize
+        };
+        TreenetService.Instance.Setup(cfg);
+
         _largeCmd = new LargeCmd(100);
     }
 
