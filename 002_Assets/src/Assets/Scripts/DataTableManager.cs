@@ -91,8 +91,6 @@ public class DataTableManager : DataTableManagerBasic
 		if (enumClassValue.ClassType == null)
 			return;
 
-		SetFileState (tableKind, ReadDataState.Loading);
-		try {
 		switch (tableKind) {
 		case EnumDataTables.String:
 			ProcessStringData (content);
@@ -116,11 +114,6 @@ public class DataTableManager : DataTableManagerBasic
         default:
 			LoadData (enumClassValue.ClassType, "ID", content);
 			break;
-		}
-		SetFileState (tableKind, ReadDataState.HaveLoad);
-		} catch (Exception e) {
-			CommonFunction.DebugError ("LoadIntoTable " + tableKind + ": " + e.Message);
-			LoadTableError (tableKind);
 		}
 	}
 
