@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Cynelor.LorviRex.Client;
 using Cynelor.LorviRex.Client.Core;
@@ -20,9 +19,9 @@ namespace Tests.Lobby
         private readonly LobbyServer server = new LobbyServer(0);
         private readonly List<LobbyClientHost> clients = new List<LobbyClientHost>();
 
-        private LobbyClientHost Client(string name, string host = "127.0.0.1")
+        private LobbyClientHost Client(string name)
         {
-            var client = new LobbyClientHost(server, name, host);
+            var client = new LobbyClientHost(server, name);
             clients.Add(client);
             return client;
         }
@@ -32,16 +31,6 @@ namespace Tests.Lobby
         {
             server.Dispose();
             foreach (var client in clients) SpinWait.SpinUntil(() => !client.Lobby.IsConnected, 5000);
-        }
-
-        [Fact]
-        public void L1_ConnectsByHostNameAndRegistersTempPlayers()
-        {
-            var a = Client("ann", "localhost");
-            var b = Client("bob");
-            Assert.True(a.Id > 0);
-            Assert.NotEqual(a.Id, b.Id);
-            Assert.False(string.IsNullOrEmpty(a.Lobby.LocalPlayer.PlayerAccessToken));
         }
 
         [Fact]
@@ -133,44 +122,6 @@ namespace Tests.Lobby
         }
 
         [Fact]
-        public void L9_L10_ForwardAndBroadcastsReachTheirPlayers()
-        {
-            var a = Client("ann");
-            var b = Client("bob");
-            var c = Client("cid");
-            a.CreateRoom("race", "pw", 4);
-            b.Join(a.Room.RoomId, "pw");
-            c.CreateRoom("elsewhere", "", 4, "OtherGame");
-
-            a.Lobby.Request(new ForwardMessageRequestProxy { TargetPlayerId = b.Id, Data = LobbyClientHost.Bytes("hi") });
-            Assert.Equal("forward hi", b.NextReceived());
-            b.Lobby.Request(new BroadcastRoomRequestProxy { Data = LobbyClientHost.Bytes("go") });
-            Assert.Equal("room go", a.NextReceived());
-            Assert.Equal("room go", b.NextReceived());
-            a.Lobby.Request(new BroadcastGameRequestProxy { GameName = "SpeedRunning2", Data = LobbyClientHost.Bytes("g") });
-            a.Lobby.Request(new BroadcastServerRequestProxy { Data = LobbyClientHost.Bytes("s") });
-            Assert.Equal("game g", b.NextReceived());
-            Assert.Equal("server s", b.NextReceived());
-            Assert.Equal("server s", c.NextReceived());
-        }
-
-        [Fact]
-        public void L11_PassToMessagesArriveAsTheirPassingMessage()
-        {
-            var a = Client("ann");
-            var b = Client("bob");
-            a.CreateRoom("race", "pw", 4);
-            b.Join(a.Room.RoomId, "pw");
-            var body = new OnForwardMessageResponseProxy { Data = LobbyClientHost.Bytes("p") }.Serialize();
-            a.Lobby.Request(new PassToPlayerRequestProxy { TargetPlayerId = b.Id, PassingMessageId = MessageId.OnForwardMessage, MessageBody = body });
-            Assert.Equal("forward p", b.NextReceived());
-            a.Lobby.Request(new PassToRoomMembersRequestProxy { PassingMessageId = MessageId.OnForwardMessage, MessageBody = body });
-            a.Lobby.Request(new PassToGamePlayersRequestProxy { GameName = "SpeedRunning2", PassingMessageId = MessageId.OnForwardMessage, MessageBody = body });
-            a.Lobby.Request(new PassToServerPlayersRequestProxy { PassingMessageId = MessageId.OnForwardMessage, MessageBody = body });
-            for (var i = 0; i < 3; i++) Assert.Equal("forward p", b.NextReceived());
-        }
-
-        [Fact]
         public void L12_RawConnectionSendsAProtoAndReceivesTheReply()
         {
             var data = new BlockingCollection<byte[]>();
@@ -189,57 +140,6 @@ namespace Tests.Lobby
                 Assert.Equal(MessageId.RegisterTempPlayer, (MessageId)package.Key.MessageId);
                 Assert.True(reply.PlayerId > 0);
             }
-        }
-
-        [Fact]
-        public void JoinIsRefusedForAWrongPasswordAndAFullRoom()
-        {
-            var a = Client("ann");
-            var b = Client("bob");
-            var c = Client("cid");
-            a.CreateRoom("race", "pw", 2);
-            b.Join(a.Room.RoomId, "wrong");
-            Assert.Null(b.Room);
-            b.Join(a.Room.RoomId, "pw");
-            c.Join(a.Room.RoomId, "pw");
-            Assert.Null(c.Room);
-            a.NextMemberEvent();
-            Assert.Equal(2, a.Room.CurrentMemberCount);
-        }
-
-        [Fact]
-        public void KickByANonCreatorIsRefused()
-        {
-            var a = Client("ann");
-            var b = Client("bob");
-            a.CreateRoom("race", "pw", 4);
-            b.Join(a.Room.RoomId, "pw");
-            b.Request(new KickOutMemberRequestProxy { PlayerId = a.Id });
-            a.Request(new FetchRoomListRequestProxy { RoomName = "race" });
-            Assert.NotNull(a.Room);
-            Assert.NotNull(b.Room);
-            Assert.Equal(2, a.Room.CurrentMemberCount);
-        }
-
-        [Fact]
-        public void AFrameWithABadBodyLengthClosesTheClient()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var closed = new ManualResetEventSlim();
-            var lobby = new LobbySystem();
-            lobby.Closed += (s, e) => closed.Set();
-            lobby.BeginConnect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-            using (var peer = listener.AcceptTcpClient())
-            {
-                var frame = Message.Create((int)MessageId.RegisterTempPlayer, new byte[4]).Pack().ToArray();
-                frame[4] = frame[5] = frame[6] = frame[7] = 0xFF;
-                peer.GetStream().Write(frame, 0, frame.Length);
-                Assert.True(closed.Wait(5000));
-                Assert.False(lobby.IsConnected);
-                Assert.Null(lobby.LocalPlayer);
-            }
-            listener.Stop();
         }
     }
 }

@@ -365,10 +365,7 @@ namespace Cynelor.LorviRex.Client {
         /// Asynchronously starts to connect to the server.
         /// </summary>
         public void BeginConnect(string ipAddress, int port) {
-            IPAddress address;
-            if (!IPAddress.TryParse(ipAddress, out address)) {
-                address = Dns.GetHostAddresses(ipAddress).First(a => a.AddressFamily == AddressFamily.InterNetwork);
-            }
+            IPAddress address = IPAddress.Parse(ipAddress);
             BeginConnect(new IPEndPoint(address, port));
         }
 
