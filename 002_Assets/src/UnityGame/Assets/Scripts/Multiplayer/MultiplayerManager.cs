@@ -1130,7 +1130,7 @@ public class MultiplayerManager : MonoBehaviour
         }
         if (OfflineMode) {
             foreach (KeyValuePair<string, object[]> nvp in callInfo) {
-                HandleNCC(callerId, nvp.Key, Time, (nvp.Value ?? new object[0]).Select((v) => { return v != null ? v.ToString() : string.Empty; }).LinqToArray());
+                HandleNCC(callerId, nvp.Key, Time, nvp.Value.Select((v) => { return v.ToString(); }).LinqToArray());
             }
         }
         else {
