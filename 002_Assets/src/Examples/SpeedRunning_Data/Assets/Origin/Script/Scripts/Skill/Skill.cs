@@ -32,7 +32,7 @@ public class Skill
 	}
 	public Skill(UInt16 id)
 	{
-		data = DataTableManager.GetData(EnumDataTables.Skill, id) as SkillData ?? new SkillData();
+		data = DataTableManager.GetData(EnumDataTables.Skill, id) as SkillData;
 		ChargeType = SkillChargeTypes.Time;
 
 		skillTargetType = new byte[] { data.Skilltarget01, data.Skilltarget02, data.Skilltarget03, data.Skilltarget04 };
