@@ -1,5 +1,4 @@
-// Stand-in for the LJ channel login and payment SDK (LJSDK): not rebuilt; login fails and payment is refused
-// unless a test itself sets LJSDK.TestPaymentSucceeds.
+// Stand-in for the LJ channel login and payment SDK (LJSDK): not rebuilt; login fails and payment is refused.
 using System;
 using UnityEngine;
 
@@ -8,8 +7,6 @@ public class LJSDK
     public static Action<bool, string> OnLogined;
     public static Action<bool, string> OnPayed;
     public static bool isLogin;
-    // Set only by a test's own call; nothing else turns it on.
-    public static bool TestPaymentSucceeds;
 
     static LJSDK s_instance = new LJSDK();
 
@@ -25,6 +22,6 @@ public class LJSDK
     {
         Debug.Log("LJSDK.pay " + price + " " + itemName + " x" + count + " " + callbackInfo);
         if (OnPayed != null)
-            OnPayed(TestPaymentSucceeds, TestPaymentSucceeds ? "paid" : "billing not supported");
+            OnPayed(false, "billing not supported");
     }
 }

@@ -7,10 +7,6 @@ public class JsonHelper
 {
 	public Dictionary<string, object> ContentDictionary { get; private set; }
 
-	public JsonHelper(string json) : this((object)json)
-	{
-	}
-
 	public JsonHelper(Dictionary<string, object> content)
 	{
 		ContentDictionary = content ?? new Dictionary<string, object>();

@@ -1,8 +1,5 @@
 namespace Cynelor.Treenet.Interface {
     public interface IConnection {
-        bool IsConnected { get; }
-        void Send(IPacket packet);
-        void Close();
     }
 
     public interface IPacket {

@@ -6,8 +6,6 @@ using global::System;
 using global::FlatBuffers;
 
 public sealed class NetworkCustomCall : Table {
-  public static NetworkCustomCall GetRootAsNetworkCustomCall(ByteBuffer _bb) { return GetRootAsNetworkCustomCall(_bb, new NetworkCustomCall()); }
-  public static NetworkCustomCall GetRootAsNetworkCustomCall(ByteBuffer _bb, NetworkCustomCall obj) { return (obj.__init(_bb.GetInt(_bb.Position) + _bb.Position, _bb)); }
   public NetworkCustomCall __init(int _i, ByteBuffer _bb) { bb_pos = _i; bb = _bb; return this; }
 
   public int CallerId { get { int o = __offset(4); return o != 0 ? bb.GetInt(o + bb_pos) : (int)0; } }
@@ -24,7 +22,6 @@ public sealed class NetworkCustomCall : Table {
   public static void AddTimestamp(FlatBufferBuilder builder, float timestamp) { builder.AddFloat(3, timestamp, 0.0f); }
   public static void AddParam(FlatBufferBuilder builder, VectorOffset paramOffset) { builder.AddOffset(4, paramOffset.Value, 0); }
   public static VectorOffset CreateParamVector(FlatBufferBuilder builder, StringOffset[] data) { builder.StartVector(4, data.Length, 4); for (int i = data.Length - 1; i >= 0; i--) builder.AddOffset(data[i].Value); return builder.EndVector(); }
-  public static void StartParamVector(FlatBufferBuilder builder, int numElems) { builder.StartVector(4, numElems, 4); }
   public static Offset<NetworkCustomCall> EndNetworkCustomCall(FlatBufferBuilder builder) {
     int o = builder.EndObject();
     return new Offset<NetworkCustomCall>(o);

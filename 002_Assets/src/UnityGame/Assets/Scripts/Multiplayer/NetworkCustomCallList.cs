@@ -17,7 +17,6 @@ public sealed class NetworkCustomCallList : Table {
   public static void StartNetworkCustomCallList(FlatBufferBuilder builder) { builder.StartObject(1); }
   public static void AddItems(FlatBufferBuilder builder, VectorOffset itemsOffset) { builder.AddOffset(0, itemsOffset.Value, 0); }
   public static VectorOffset CreateItemsVector(FlatBufferBuilder builder, Offset<NetworkCustomCall>[] data) { builder.StartVector(4, data.Length, 4); for (int i = data.Length - 1; i >= 0; i--) builder.AddOffset(data[i].Value); return builder.EndVector(); }
-  public static void StartItemsVector(FlatBufferBuilder builder, int numElems) { builder.StartVector(4, numElems, 4); }
   public static Offset<NetworkCustomCallList> EndNetworkCustomCallList(FlatBufferBuilder builder) {
     int o = builder.EndObject();
     return new Offset<NetworkCustomCallList>(o);
