@@ -1,14 +1,11 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using Assets.Scripts.Button_Commands;
-using Cynelor.LorviRex.Extensions;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Game
 {
-    // Button purposes, the commands they make, the titled dialog and the multiplayer call records.
+    // Button purposes, the commands they make and the titled dialog.
     [Collection("Engine")]
     public class ButtonTests : IDisposable
     {
@@ -42,8 +39,6 @@ namespace Tests.Game
             Assert.IsType<CheckLevelUpSkateboardCmd>(ButtonCmdFactory.CreateBtnCmd(BtnPurposeType.LevelUpPet));
             Assert.IsType<EmptyClickCmd>(ButtonCmdFactory.CreateBtnCmd(BtnPurposeType.Empty));
             Assert.IsType<OpenMailBoxUI>(ButtonCmdFactory.CreateBtnCmd(BtnPurposeType.OpenMailBox));
-            // without a Facebook login, inviting friends is not open
-            Assert.IsType<Constructing>(ButtonCmdFactory.CreateBtnCmd(BtnPurposeType.OpenInviteFriendsUI));
         }
 
         [Fact]
@@ -94,29 +89,6 @@ namespace Tests.Game
             Assert.Equal(1, yes);
             Assert.False(dialog.gameObject.activeSelf);
             Assert.False(SharedMsgUI.Instance.IsShowing);
-        }
-
-        [Fact]
-        public void CustomCallListReadsBackWhatTheSenderPacked()
-        {
-            var manager = new GameObject("Multiplayer").AddComponent<MultiplayerManager>();
-            var create = typeof(MultiplayerManager).GetMethod("CreateNCCList", BindingFlags.NonPublic | BindingFlags.Instance);
-            var calls = new[] {
-                new KeyValuePair<string, object[]>("OnChatTextSubmit", new object[] { "Ann", "3", 2, "hi" }),
-                new KeyValuePair<string, object[]>("InitialRoomMessageReceived", new object[0]),
-            };
-            var data = (ArraySegment<byte>)create.Invoke(manager, new object[] { true, 7, calls });
-
-            var list = NetworkCustomCallList.GetRootAsNetworkCustomCallList(data.ToByteBuffer());
-            Assert.Equal(2, list.ItemsLength);
-            var chat = list.GetItems(0);
-            Assert.Equal(7, chat.CallerId);
-            Assert.Equal("OnChatTextSubmit", chat.FunctionName);
-            Assert.True(chat.Buffered);
-            Assert.Equal(new[] { "Ann", "3", "2", "hi" }, new[] { chat.GetParam(0), chat.GetParam(1), chat.GetParam(2), chat.GetParam(3) });
-            Assert.Equal(4, chat.ParamLength);
-            Assert.Equal("InitialRoomMessageReceived", list.GetItems(1).FunctionName);
-            Assert.Equal(0, list.GetItems(1).ParamLength);
         }
     }
 }

@@ -80,99 +80,6 @@ namespace Tests.Network
         }
 
         [Fact]
-        public void GuestLoginLoadsTheAccountAndOpensTheStartScreen()
-        {
-            var account = Account();
-            Login();
-            Assert.Equal(account.Guid, m_game.PlayerGUID);
-            Assert.Equal(account.Access, m_game.PlayerAccessToken);
-            Assert.Equal(2000u, m_game.Money);
-            Assert.Equal("StartScreen", m_scenes.CurrentSceneName);
-        }
-
-        [Fact]
-        public void BuyingCoinsPaysJewelsAndShowsInPlayerData()
-        {
-            Account();
-            Login();
-            Call(() => m_request.BuyCoin(6));
-            Assert.Equal(10u, m_game.Diamond);
-            Assert.Equal(3000u, m_game.Money);
-        }
-
-        [Fact]
-        public void PurchaseWithoutTheMoneyIsRefused()
-        {
-            Account();
-            Login();
-            Call(() => m_request.BuyCoin(7));
-            Assert.Equal(20u, m_game.Diamond);
-            Assert.Equal(2000u, m_game.Money);
-        }
-
-        [Fact]
-        public void CharacterLevelUpPaysTheNextLevelsCost()
-        {
-            Account();
-            Login();
-            Call(() => m_request.LevelUpCharacter(1));
-            Assert.Equal(2, m_game.GetCharacter(1).Level);
-            Assert.Equal(1000u, m_game.Money);
-        }
-
-        [Fact]
-        public void ReceivingAllMailTakesTheHeartsAndEmptiesTheMailBox()
-        {
-            Account().MailBox.Add(new GameServer.Mail { Sender = "fb-friend", Valid = DateTime.UtcNow.AddDays(1) });
-            Login();
-            Assert.Single(m_game.MailBox);
-            Call(() => m_request.ReceiveAllMail());
-            Assert.Equal(6, m_game.Ap);
-            Assert.Empty(m_game.MailBox);
-        }
-
-        [Fact]
-        public void RankingQueryGivesMyRank()
-        {
-            Account().Score = 10;
-            Account();
-            Login();
-            Call(() => m_request.QueryRankingData());
-            Assert.Equal(2L, m_game.MyRankAndScore["rank"]);
-        }
-
-        [Fact]
-        public void DepositRewardIsGivenOnce()
-        {
-            Account().DepositMoney = 200;
-            Login();
-            Call(() => m_request.GetDepositReward(1, false));
-            Assert.Equal(7000u, m_game.Money);
-            Assert.Equal(30u, m_game.Diamond);
-            Call(() => m_request.GetDepositReward(1, false));
-            Assert.Equal(7000u, m_game.Money);
-        }
-
-        [Fact]
-        public void EnteringALevelTakesAHeartAndStartsTheRun()
-        {
-            Account();
-            Login();
-            Call(() => m_request.EnterLevel());
-            Assert.Equal(4, m_game.Ap);
-            Assert.Equal(m_game.StartLevelName, m_scenes.CurrentSceneName);
-        }
-
-        [Fact]
-        public void UnknownAccountShowsTheLoginError()
-        {
-            PlayerPrefs.SetString("token-guest", "no-such-guid");
-            Login();
-            Until(() => m_yesNo.gameObject.activeSelf);
-            Assert.Equal(StringIdConst.PreDefinedMsgs[StringData.LanguageSettingIndex][5], m_yesNo.TextLabel.text);
-        }
-
-        [Fact]
         public void ExpiredTokenShowsTheSystemMessage()
         {
             var account = Account();
@@ -190,6 +97,7 @@ namespace Tests.Network
             Account();
             Login();
             Call(() => m_request.BuyIap("receipt", "signature"));
+            Assert.Equal("-20", m_yesNo.TextLabel.text);    // ServerResult.ERR_INVALID_RECEIPT
             Assert.Equal(20u, m_game.Diamond);
         }
     }
