@@ -292,7 +292,10 @@ public class ResourceUpdater : MonoBehaviour {
     if (process.GetErrorType != WWWErrorType.None)
     {
       CommonFunction.DebugMsg(string.Format(" {0} 下載失敗 , Error {1}  ,  略過處理 ", process.Info.FileName, process.GetErrorType));
-      if (process.WWWComponent != null) CommonFunction.DebugMsg(process.WWWComponent.error);
+      if (process.WWWComponent != null)
+      {
+        CommonFunction.DebugMsg(process.WWWComponent.error);
+      }
     }
     else
     {
@@ -349,7 +352,13 @@ public class ResourceUpdater : MonoBehaviour {
     FileListInfoGenerator.FileInfoData fileInfoData;
 
     var noExtName = Path.GetFileNameWithoutExtension(info.FileName);
-    foreach (var f in _newFileList.Values) if (f.RelatedPath.Replace("\\", "/").TrimStart('/') == info.FileName) noExtName = f.Name;
+    foreach (var f in _newFileList.Values)
+    {
+      if (f.RelatedPath.Replace("\\", "/").TrimStart('/') == info.FileName)
+      {
+        noExtName = f.Name;
+      }
+    }
     if (_newFileList.TryGetValue(noExtName, out fileInfoData) == true)
     {
       this.UpdateFileNames.Remove(noExtName);
