@@ -172,6 +172,7 @@ namespace Tests.Screens
             var pets = DataTableManager.GetAllDataOfOneType(EnumDataTables.Skateboard);
             Assert.Equal(pets.Count, shown.Split('\n').Count(l => l.StartsWith("  PetSkillLabel ")));
             Assert.Contains("PetNameLabel " + DataTableManager.GetString(((SkateboardData)pets[0]).SkateboardNAME), shown.Substring(shown.IndexOf("screen PetInfoFromWikiUI", StringComparison.Ordinal)));
+            Assert.DoesNotContain("{0}", shown);
         }
 
         [Fact]
