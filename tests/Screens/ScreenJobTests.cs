@@ -203,8 +203,9 @@ namespace Tests.Screens
             Play();
             Account.Treasures[1] = 1;
 
-            var shown = Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureBoxUI", "wait 2", "click Item0/icon_Lv/IconButton", "wait 1", "show",
-                "click YesNoWithIconDescription/YesButton", "wait 2", "show");
+            // the box a slot opened to choose from opens again to manage; the last treasure sold leaves it empty
+            var shown = Play("click OpenEquipmentUI", "wait 1", "click leftPanel/UseButton", "wait 2", "click CloseTreasureBoxUI", "click OpenTreasureBoxUI", "wait 2",
+                "click Item0/icon_Lv/IconButton", "wait 1", "show", "click YesNoWithIconDescription/YesButton", "wait 2", "click CloseTreasureBoxUI", "click OpenTreasureBoxUI", "wait 2", "show");
 
             var info = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
             Assert.Contains("dialog YesNoWithIconDescription", info);
@@ -212,6 +213,7 @@ namespace Tests.Screens
             Assert.Empty(Account.Treasures);
             Assert.Equal(2200, Account.GoldCoin);
             Assert.Contains("CoinLabel 2200", Last(shown));
+            Assert.Contains("TreasureOwnedLabel 0", Last(shown));
         }
 
         [Fact]

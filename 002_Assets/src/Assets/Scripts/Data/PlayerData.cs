@@ -693,7 +693,7 @@ public class PlayerData
         }
         List<IdLevelData> idLevelDatas = null;
         List<object> data = idLevelDataObjects as List<object>;
-        if (data != null && data.Count > 0)
+        if (data != null)
         {
             idLevelDatas = new List<IdLevelData>(data.Count);
             for (int i = 0; i < data.Count; i++)
