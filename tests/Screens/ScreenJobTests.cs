@@ -217,6 +217,15 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G6_TheTreasureWikiOpensATreasuresInfo()
+        {
+            var shown = Last(Play("click OpenTreasureWikiUI", "wait 2", "click Item0/icon_Lv/IconButton", "wait 1", "show"));
+
+            Assert.Contains("dialog YesNoWithIconDescription", shown);
+            Assert.Contains("Name " + DataTableManager.GetString((ushort)1401), shown);
+        }
+
+        [Fact]
         public void G6_EquipATreasureInTheFirstSlotFromTheBox()
         {
             Play();
