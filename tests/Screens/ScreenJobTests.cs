@@ -141,9 +141,12 @@ namespace Tests.Screens
             Play();
             Account.SkateBoards[2] = 1;
 
-            var player = Begin(new StringWriter(), "click OpenPetUI", "wait 1", "click skareboard002/SelectPet", "wait 1");
+            var output = new StringWriter();
+            var player = Begin(output, "click OpenPetUI", "wait 1", "click skareboard002/SelectPet", "wait 1", "show");
             Assert.Equal(2, GameManager.Instance.CurrentSkateboard.ID);
             player.Quit();
+            Assert.Contains("SelectedLabel " + DataTableManager.GetString((ushort)5053), Last(output.ToString()));
+            Assert.Contains("NotSelectLabel " + DataTableManager.GetString((ushort)5052), Last(output.ToString()));
 
             player = Begin(new StringWriter());
             Assert.Equal(2, GameManager.Instance.CurrentSkateboard.ID);
