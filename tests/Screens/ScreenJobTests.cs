@@ -510,14 +510,15 @@ namespace Tests.Screens
         public void ACharacterAtTheMaxLevelOffersNoLevelUp()
         {
             Play();
-            Account.Characters[1] = SpeedRunning.Config.GameConfig.MaxCharacterLevel;
+            Account.GoldCoin = 20000;
 
-            var shown = Last(Play("click OpenCharacterUI", "wait 1", "click OpenCharacterInfoUI", "wait 1",
-                "click CharacterInfoUI/LevelUpButton", "wait 2", "show"));
+            var levelUps = Enumerable.Repeat(new[] { "click CharacterInfoUI/LevelUpButton", "wait 2" }, 4).SelectMany(l => l);
+            var shown = Last(Play(new[] { "click OpenCharacterUI", "wait 1", "click OpenCharacterInfoUI", "wait 1" }.Concat(levelUps).Concat(new[] { "show" }).ToArray()));
 
-            Assert.Equal(SpeedRunning.Config.GameConfig.MaxCharacterLevel, Account.Characters[1]);
-            Assert.Equal(2000, Account.GoldCoin);
+            Assert.Equal(5, SpeedRunning.Config.GameConfig.MaxCharacterLevel);
+            Assert.Equal(5, Account.Characters[1]);
             Assert.Contains("LevelUpCostLabel " + DataTableManager.GetString((ushort)5065), shown);
+            Assert.DoesNotContain("[LevelUpButton]", shown);
             Assert.DoesNotContain("dialog", shown);
         }
     }
