@@ -471,6 +471,7 @@ namespace GameServer
                     if (group < (board ? 1 : 4) || group > (board ? 3 : 6) || store == null) { r["error"] = "no such group"; return; }
                     if (!board && a.Treasures.Count >= a.TreasureBoxCapacity) { r["error"] = "treasure box full"; return; }
                     if (!Pay(a, Money(store), Num(store, "DiamondPrice01"), r)) return;
+                    r["GiftPoint"] = a.GiftPoint += Num(store, "GiftPoints01");
                     var rows = m_tables[board ? "Skateboard_C" : "Treasure_C"];
                     int got = (int)Num(rows[m_random.Next(rows.Length)], "ID");
                     var owned = board ? a.SkateBoards : a.Treasures;

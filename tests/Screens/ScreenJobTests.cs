@@ -163,6 +163,7 @@ namespace Tests.Screens
 
             // a pet not yet owned joins the list; one already owned pays 500 coins back
             Assert.True(Account.SkateBoards.Count == 2 ? Account.GoldCoin == 2000 : Account.GoldCoin == 2500);
+            Assert.Equal(1, Account.GiftPoint);
         }
 
         [Fact]
