@@ -470,19 +470,22 @@ namespace GameServer
                     var store = m_tables.Row("Store_C", 16 + group);    // the store rows the shop commands show (GameSetting groups: boards 1-3, treasures 4-6)
                     if (group < (board ? 1 : 4) || group > (board ? 3 : 6) || store == null) { r["error"] = "no such group"; return; }
                     if (!board && a.Treasures.Count >= a.TreasureBoxCapacity) { r["error"] = "treasure box full"; return; }
+                    var owned = board ? a.SkateBoards : a.Treasures;
+                    // a pet already owned goes up a level, so one at its last level (Skateboard_C's level columns) is not drawn
+                    var rows = m_tables[board ? "Skateboard_C" : "Treasure_C"].Where(row => !board
+                        || !owned.TryGetValue((int)Num(row, "ID"), out var had) || row[string.Format("SkateboardLevel{0:D2}Cost", had + 1)] != null).ToArray();
+                    if (rows.Length == 0) { r["error"] = "every pet at its max level"; return; }
                     if (!Pay(a, Money(store), Num(store, "DiamondPrice01"), r)) return;
                     r["GiftPoint"] = a.GiftPoint += Num(store, "GiftPoints01");
-                    var rows = m_tables[board ? "Skateboard_C" : "Treasure_C"];
                     int got = (int)Num(rows[m_random.Next(rows.Length)], "ID");
-                    var owned = board ? a.SkateBoards : a.Treasures;
-                    if (owned.ContainsKey(got))
+                    if (owned.ContainsKey(got) && !board)
                     {
                         r["egg"] = "goldcoin";
                         r["GoldCoin"] = a.GoldCoin += 500;
                     }
                     else
                     {
-                        owned[got] = 1;
+                        owned[got] = owned.ContainsKey(got) ? owned[got] + 1 : 1;
                         r["egg"] = type;
                     }
                     r["new"] = got;

@@ -41,9 +41,10 @@ namespace UnityEngine
                 else OnAwakeInternal();
             }
             var b = this as Behaviour;
-            if (b != null && b.enabled && !b.m_Live && !m_Destroyed && m_GameObject.activeInHierarchy) { b.m_Live = true; Messages.Call(this, "OnEnable"); EngineHost.Track(b); }
+            if (b != null && b.enabled && !b.m_Live && !m_Destroyed && m_GameObject.activeInHierarchy) { b.m_Live = true; Messages.Call(this, "OnEnable"); OnEnableInternal(); EngineHost.Track(b); }
         }
         internal virtual void OnAwakeInternal() { }
+        internal virtual void OnEnableInternal() { }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }

@@ -150,7 +150,21 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; m_Start = Time.m_Time - (float.IsInfinity(normalizedTime) ? 0f : normalizedTime) * stateLength; }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
         public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Hash = m_State, m_Time = (float)((Time.m_Time - m_Start) * speed / stateLength) }; }
+        // the states a controller runs through by itself from its default one (a prefab's stand-in for the controller asset);
+        // enabling starts the first, each moves on to the next after stateLength, the last stays
+        public string[] states;
+        internal override void OnEnableInternal() { if (states != null && states.Length > 0) Play(states[0]); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            int i = states == null ? -1 : Array.IndexOf(states, currentStateName);
+            while (i >= 0 && i < states.Length - 1 && (Time.m_Time - m_Start) * speed >= stateLength)
+            {
+                var start = m_Start + stateLength / speed;
+                Play(states[++i]);
+                m_Start = start;
+            }
+            return new AnimatorStateInfo { m_Hash = m_State, m_Time = (float)((Time.m_Time - m_Start) * speed / stateLength) };
+        }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
         public bool IsInTransition(int layerIndex) { return false; }
         public void Rebind() { m_Params.Clear(); }

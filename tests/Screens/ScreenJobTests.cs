@@ -133,6 +133,7 @@ namespace Tests.Screens
             Assert.Equal(1400, Account.GoldCoin);
             Assert.Contains("screen SkateboardInfoUI", shown);
             Assert.Contains("LevelLabel 2", shown);
+            Assert.Contains("screen GetUpgradePetUI", shown);
         }
 
         [Fact]
@@ -157,13 +158,21 @@ namespace Tests.Screens
         public void G5_BuyAPetInThePetShop()
         {
             Play();
-            Account.GoldCoin = 5000;
+            Account.GoldCoin = 8000;
+            Account.SkateBoards[1] = Account.SkateBoards[2] = SpeedRunning.Config.GameConfig.MaxSkateBoardLevel;
 
-            Play("click OpenPetUI", "wait 1", "click OpenPetShopUI", "wait 1", "click Item0/BuyPet", "wait 1", "click YesNo/YesButton", "wait 2");
+            // pets at their last level are not drawn: pet 3 joins, then a second draw takes it up a level
+            var shows = Play("click OpenPetUI", "wait 1", "click OpenPetShopUI", "wait 1", "click Item0/BuyPet", "wait 1", "click YesNo/YesButton", "wait 0.5", "show",
+                "wait 2", "show", "click CloseGetNewPetUI", "click Item0/BuyPet", "wait 1", "click YesNo/YesButton", "wait 3", "show").Split("scene: ");
 
-            // a pet not yet owned joins the list; one already owned pays 500 coins back
-            Assert.True(Account.SkateBoards.Count == 2 ? Account.GoldCoin == 2000 : Account.GoldCoin == 2500);
-            Assert.Equal(1, Account.GiftPoint);
+            string name = DataTableManager.GetString(((SkateboardData)DataTableManager.GetData(EnumDataTables.Skateboard, 3)).SkateboardNAME);
+            Assert.Contains("screen PetSummon", shows[1]);
+            Assert.Contains("DescLabel " + DataTableManager.GetString((ushort)5086) + name, shows[2]);
+            Assert.DoesNotContain("screen GetNewPetUI", shows[3]);
+            Assert.Contains("DescLabel " + name + DataTableManager.GetString((ushort)5087), shows[3]);
+            Assert.Equal(2, Account.SkateBoards[3]);
+            Assert.Equal(2000, Account.GoldCoin);
+            Assert.Equal(2, Account.GiftPoint);
         }
 
         [Fact]
