@@ -96,7 +96,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
         readonly Dictionary<int, object> m_Params = new Dictionary<int, object>();
-        int m_State;
+        int m_State; double m_Start;
         public static float stateLength = 1f;
         public static int StringToHash(string name) { unchecked { int h = (int)2166136261; foreach (var c in name ?? "") h = (h ^ c) * 16777619; lock (s_Names) s_Names[h] = name; return h; } }
         internal static string NameOf(int hash) { string n; lock (s_Names) return s_Names.TryGetValue(hash, out n) ? n : ""; }
@@ -113,8 +113,22 @@ namespace UnityEngine
         public void SetTrigger(int id) { m_Params[id] = true; }
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName.Substring(stateName.LastIndexOf('.') + 1)), layer, normalizedTime); }
-        public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Hash = m_State }; }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; m_Start = Time.m_Time - (float.IsInfinity(normalizedTime) ? 0f : normalizedTime) * stateLength; }
+        // the states a controller runs through by itself from its default one (a prefab's stand-in for the controller asset);
+        // enabling starts the first, each moves on to the next after stateLength, the last stays
+        public string[] states;
+        internal override void OnEnableInternal() { if (states != null && states.Length > 0) Play(states[0]); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            int i = states == null ? -1 : Array.IndexOf(states, NameOf(m_State));
+            while (i >= 0 && i < states.Length - 1 && (Time.m_Time - m_Start) * speed >= stateLength)
+            {
+                var start = m_Start + stateLength / speed;
+                Play(states[++i]);
+                m_Start = start;
+            }
+            return new AnimatorStateInfo { m_Hash = m_State };
+        }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
     }
 

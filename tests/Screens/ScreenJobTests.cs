@@ -133,6 +133,7 @@ namespace Tests.Screens
             Assert.Equal(1400, Account.GoldCoin);
             Assert.Contains("screen SkateboardInfoUI", shown);
             Assert.Contains("LevelLabel 2", shown);
+            Assert.Contains("screen GetUpgradePetUI", shown);
         }
 
         [Fact]
@@ -141,9 +142,12 @@ namespace Tests.Screens
             Play();
             Account.SkateBoards[2] = 1;
 
-            var player = Begin(new StringWriter(), "click OpenPetUI", "wait 1", "click skareboard002/SelectPet", "wait 1");
+            var output = new StringWriter();
+            var player = Begin(output, "click OpenPetUI", "wait 1", "click skareboard002/SelectPet", "wait 1", "show");
             Assert.Equal(2, GameManager.Instance.CurrentSkateboard.ID);
             player.Quit();
+            Assert.Contains("SelectedLabel " + DataTableManager.GetString((ushort)5053), Last(output.ToString()));
+            Assert.Contains("NotSelectLabel " + DataTableManager.GetString((ushort)5052), Last(output.ToString()));
 
             player = Begin(new StringWriter());
             Assert.Equal(2, GameManager.Instance.CurrentSkateboard.ID);
@@ -154,12 +158,21 @@ namespace Tests.Screens
         public void G5_BuyAPetInThePetShop()
         {
             Play();
-            Account.GoldCoin = 5000;
+            Account.GoldCoin = 8000;
+            Account.SkateBoards[1] = Account.SkateBoards[2] = SpeedRunning.Config.GameConfig.MaxSkateBoardLevel;
 
-            Play("click OpenPetUI", "wait 1", "click OpenPetShopUI", "wait 1", "click Item0/BuyPet", "wait 1", "click YesNo/YesButton", "wait 2");
+            // pets at their last level are not drawn: pet 3 joins, then a second draw takes it up a level
+            var shows = Play("click OpenPetUI", "wait 1", "click OpenPetShopUI", "wait 1", "click Item0/BuyPet", "wait 1", "click YesNo/YesButton", "wait 0.5", "show",
+                "wait 2", "show", "click CloseGetNewPetUI", "click Item0/BuyPet", "wait 1", "click YesNo/YesButton", "wait 3", "show").Split("scene: ");
 
-            // a pet not yet owned joins the list; one already owned pays 500 coins back
-            Assert.True(Account.SkateBoards.Count == 2 ? Account.GoldCoin == 2000 : Account.GoldCoin == 2500);
+            string name = DataTableManager.GetString(((SkateboardData)DataTableManager.GetData(EnumDataTables.Skateboard, 3)).SkateboardNAME);
+            Assert.Contains("screen PetSummon", shows[1]);
+            Assert.Contains("DescLabel " + DataTableManager.GetString((ushort)5086) + name, shows[2]);
+            Assert.DoesNotContain("screen GetNewPetUI", shows[3]);
+            Assert.Contains("DescLabel " + name + DataTableManager.GetString((ushort)5087), shows[3]);
+            Assert.Equal(2, Account.SkateBoards[3]);
+            Assert.Equal(2000, Account.GoldCoin);
+            Assert.Equal(2, Account.GiftPoint);
         }
 
         [Fact]
@@ -172,6 +185,7 @@ namespace Tests.Screens
             var pets = DataTableManager.GetAllDataOfOneType(EnumDataTables.Skateboard);
             Assert.Equal(pets.Count, shown.Split('\n').Count(l => l.StartsWith("  PetSkillLabel ")));
             Assert.Contains("PetNameLabel " + DataTableManager.GetString(((SkateboardData)pets[0]).SkateboardNAME), shown.Substring(shown.IndexOf("screen PetInfoFromWikiUI", StringComparison.Ordinal)));
+            Assert.DoesNotContain("{0}", shown);
         }
 
         [Fact]
@@ -202,8 +216,9 @@ namespace Tests.Screens
             Play();
             Account.Treasures[1] = 1;
 
-            var shown = Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureBoxUI", "wait 2", "click Item0/icon_Lv/IconButton", "wait 1", "show",
-                "click YesNoWithIconDescription/YesButton", "wait 2", "show");
+            // the box a slot opened to choose from opens again to manage; the last treasure sold leaves it empty
+            var shown = Play("click OpenEquipmentUI", "wait 1", "click leftPanel/UseButton", "wait 2", "click CloseTreasureBoxUI", "click OpenTreasureBoxUI", "wait 2",
+                "click Item0/icon_Lv/IconButton", "wait 1", "show", "click YesNoWithIconDescription/YesButton", "wait 2", "click CloseTreasureBoxUI", "click OpenTreasureBoxUI", "wait 2", "show");
 
             var info = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
             Assert.Contains("dialog YesNoWithIconDescription", info);
@@ -211,6 +226,16 @@ namespace Tests.Screens
             Assert.Empty(Account.Treasures);
             Assert.Equal(2200, Account.GoldCoin);
             Assert.Contains("CoinLabel 2200", Last(shown));
+            Assert.Contains("TreasureOwnedLabel 0", Last(shown));
+        }
+
+        [Fact]
+        public void G6_TheTreasureWikiOpensATreasuresInfo()
+        {
+            var shown = Last(Play("click OpenTreasureWikiUI", "wait 2", "click Item0/icon_Lv/IconButton", "wait 1", "show"));
+
+            Assert.Contains("dialog YesNoWithIconDescription", shown);
+            Assert.Contains("Name " + DataTableManager.GetString((ushort)1401), shown);
         }
 
         [Fact]
@@ -495,14 +520,15 @@ namespace Tests.Screens
         public void ACharacterAtTheMaxLevelOffersNoLevelUp()
         {
             Play();
-            Account.Characters[1] = SpeedRunning.Config.GameConfig.MaxCharacterLevel;
+            Account.GoldCoin = 20000;
 
-            var shown = Last(Play("click OpenCharacterUI", "wait 1", "click OpenCharacterInfoUI", "wait 1",
-                "click CharacterInfoUI/LevelUpButton", "wait 2", "show"));
+            var levelUps = Enumerable.Repeat(new[] { "click CharacterInfoUI/LevelUpButton", "wait 2" }, 4).SelectMany(l => l);
+            var shown = Last(Play(new[] { "click OpenCharacterUI", "wait 1", "click OpenCharacterInfoUI", "wait 1" }.Concat(levelUps).Concat(new[] { "show" }).ToArray()));
 
-            Assert.Equal(SpeedRunning.Config.GameConfig.MaxCharacterLevel, Account.Characters[1]);
-            Assert.Equal(2000, Account.GoldCoin);
+            Assert.Equal(5, SpeedRunning.Config.GameConfig.MaxCharacterLevel);
+            Assert.Equal(5, Account.Characters[1]);
             Assert.Contains("LevelUpCostLabel " + DataTableManager.GetString((ushort)5065), shown);
+            Assert.DoesNotContain("[LevelUpButton]", shown);
             Assert.DoesNotContain("dialog", shown);
         }
     }
