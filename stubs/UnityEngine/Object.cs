@@ -19,7 +19,7 @@ namespace UnityEngine
 
         public int GetInstanceID() { return m_Id; }
         public override int GetHashCode() { return m_Id; }
-        public override bool Equals(object other) { var o = other as Object; if (other != null && o == null) return false; return this == o; }
+        public override bool Equals(object other) { var o = other as Object; if (other != null && (object)o == null) return false; return this == o; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         static bool IsAlive(Object o) { return (object)o != null && !o.m_Destroyed; }
