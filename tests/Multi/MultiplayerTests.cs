@@ -174,7 +174,8 @@ namespace Tests.Multi
             Assert.Equal(1, owner.Host.Room.CurrentMemberCount);
         }
 
-        // The host leaves the room before the start: the game, next in the room, becomes its master with start and kick buttons.
+        // The host leaves the room before the start: the game, next in the room, becomes its master with start and kick buttons,
+        // and an NPC fills each of the three empty seats, the host's among them.
         [Fact]
         public void WhenTheHostLeavesTheGameTakesOver()
         {
@@ -185,12 +186,16 @@ namespace Tests.Multi
             owner.AnswerJoins();
 
             Do("click FindMatch");
-            Assert.True(Until(() => MultiplayerManager.NetworkPlayers.Count == 1));
+            Assert.True(Until(() => MultiplayerManager.NetworkPlayers.Count == 2));
             Assert.False(Game.IsMasterClient);
             Assert.Null(Find("MultiplayerRoomUI/StartButton"));
 
             owner.Host.Request(new LeaveRoomRequestProxy());
             Assert.True(Until(() => Game.IsMasterClient && Find("MultiplayerRoomUI/StartButton") != null));
+
+            Do("click StartButton", "click YesButton");
+            var names = UnitySingleton<UIManager>.Instance.MultiplayerRoomUI.GetComponent<MultiplayerRoomUI>().PlayerNames;
+            Assert.True(Until(() => names.Count(n => n.text.StartsWith("NPC")) == 3));
         }
 
         // Another player's game, played by hand: a plain LobbySystem that reads and sends the game's custom calls.
@@ -233,12 +238,14 @@ namespace Tests.Multi
                     GameName = "SpeedRunning2", GameVersion = GLOBALCONST.APP_VERSION });
             }
 
-            // As a master's game does: a joiner gets the time and the end of the room's initial messages.
+            // As a master's game does: a joiner gets the master's player and the end of the room's initial messages.
             public void AnswerJoins()
             {
                 Host.Lobby.RoomMemberInfoChanged += (s, e) =>
                 {
-                    if (e.EventType == RoomMemberEventType.Joined) Forward(e.PlayerId, "InitialRoomMessageReceived");
+                    if (e.EventType != RoomMemberEventType.Joined) return;
+                    Forward(e.PlayerId, "OnPlayerCreating", Id, 1, 1, "Owner", (int)PlayerColor.Red, "", "owner-guid");
+                    Forward(e.PlayerId, "InitialRoomMessageReceived");
                 };
             }
 

@@ -780,6 +780,7 @@ public class MultiplayerManager : MonoBehaviour
 
         foreach(PlayerControl player in disconnectedPlayers)
         {
+            availableColors.Add(player.ColorIndex);
             Destroy(player.gameObject);
         }
 
