@@ -116,6 +116,7 @@ namespace Tests.Multi
             Assert.True(Until(() => peer.Got("InitialRoomMessageReceived")));
             peer.Broadcast("OnPlayerCreating", peer.Id, 1, 1, "Peer", (int)PlayerColor.Yellow, "", "peer-guid");
             Assert.True(Until(() => MultiplayerManager.NetworkPlayers.Count == 2));
+            Do("wait 11");
 
             Do("click StartButton", "click YesButton");
             Assert.True(Until(() => peer.Got("OnStartGame(")));
@@ -134,6 +135,7 @@ namespace Tests.Multi
             Assert.True(Until(() => Find("LevelCompleteUI") != null, 120));
             Do("click ConfirmButton");
             Assert.True(Until(() => m_gameServer.Game.Accounts.Values.Single().Exp > 0));
+            Assert.DoesNotContain("Exception", m_player.Show());
         }
 
         // A full room: four members, the start goes without the NPC question; the room is locked so no one else finds it.

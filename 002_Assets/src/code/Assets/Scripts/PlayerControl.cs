@@ -156,6 +156,7 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
     private List<Skill> usedSkill = new List<Skill>();
 
     private PlayerAttribute _attribute;
+    private PlayerAttribute _levelAttribute;
     public Skill RandomBoxSkill { get; protected set; }
     public Skill ExtraItemSkill { get; protected set; }
 
@@ -381,6 +382,7 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
     }
 
     public void SetToPlayMode() {
+        Attribute = _levelAttribute ?? Attribute;
         NGUITools.SetLayer(charGO, LayerMask.NameToLayer("Characters"));
         SpriteRenderer charGOSpriteRenderer = charGO.GetComponent<SpriteRenderer>();
         if (charGOSpriteRenderer) {
@@ -560,9 +562,9 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
             playerSkateboard = new Skateboard(petID, 1);
         }
         if (!IsMine || npc) {
-            Attribute = new PlayerAttribute(playerCharacter, playerSkateboard, equipTreasures);
+            _levelAttribute = new PlayerAttribute(playerCharacter, playerSkateboard, equipTreasures);
             if (!IsMine) {
-                _speed = Attribute.Speed;
+                _speed = _levelAttribute.Speed;
             }
         }
         if (playerCharacter != null) {
