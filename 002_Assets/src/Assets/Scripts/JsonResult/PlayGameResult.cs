@@ -21,6 +21,8 @@ public class PlayGameResult : IProcessJsonResult {
         });
         MultiplayerManager mm = MultiplayerManager.Instance;
         if (mm.IsConnected) return; // a room's run: OnStartGame has loaded the level
+        UnitySingleton<LevelManager>.Instance.ResetBeginScene();
+        UnitySingleton<LevelManager>.Instance.InitRandomScene();
         gm.ChangeToScene(gm.StartLevelName);
         // A single-player run: the player in an offline room, as the tutorial makes it, and the countdown's start time.
         mm.OfflineMode = true;

@@ -393,6 +393,7 @@ public class MultiplayerManager : MonoBehaviour
         {
             lobbySystem.Request(new LeaveRoomRequestProxy());
         }
+        else ClearPlayer(); // no room to leave (offline): OnLeftRoom will not come
     }
 
     void OnCreateRoomFailed()
@@ -1059,6 +1060,8 @@ public class MultiplayerManager : MonoBehaviour
     #region Create Offline Room
     public void CreateOffLineRoom() {
         OnRoomPropertiesChange(0.0f, 1, string.Empty);
+        m_rank = 0;
+        m_rankID.Clear();
         OnJoinedRoom();
     }
     #endregion
