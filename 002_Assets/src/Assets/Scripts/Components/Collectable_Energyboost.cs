@@ -27,6 +27,11 @@ public class Energyboost : Collectable
     
     public override void TriggerEffect(PlayerControl playerControl = null)
     {
+        if (playerControl && usedID.Contains(playerControl.NetworkPlayerId))
+        {
+            return;
+        }
+
         base.TriggerEffect(playerControl);
         UnitySingleton<GameManager>.Instance.MainLevelControl.GainENBoost(energy, ValueType);
     }
