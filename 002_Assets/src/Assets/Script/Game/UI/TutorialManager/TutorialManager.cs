@@ -57,7 +57,7 @@ public class TutorialManager : UnitySingleton<TutorialManager>
     }
 
     [SerializeField]
-    private string TutorialLevelName = "Guide00";
+    private string TutorialLevelName = "level_guide_1_1";
 
     [SerializeField]
     private string JumpButtonTransformPath;
@@ -185,6 +185,7 @@ public class TutorialManager : UnitySingleton<TutorialManager>
             if (buttonObj)
                 TreasureIcon = buttonObj.GetComponent<UISprite>();
         }
+        EventDelegate.Set(UIManager.Instance.TutorialDialogueUI.transform.FindChild("SkipButton").GetComponent<UIButton>().onClick, LeaveComfirm);
     }
 
     private GameObject GetFocusObject(FocusObjectTypes focusObj)
