@@ -94,6 +94,16 @@ namespace Tests.Run
             Assert.Null(Player.Find("LevelCompleteUI/ConfirmButton"));
             Assert.Equal(0, PlayerPrefs.GetInt("player-cachedresult"));
             Assert.False(MultiplayerManager.Instance.OfflineMode);
+
+            // The runner went with its run; a second run ends as well and its result reaches the server.
+            Assert.Empty(Object.FindObjectsOfType<PlayerControl>());
+            Play("click StartButton", "wait 2");
+            Until(() => Player.Find("LevelCompleteUI/ConfirmButton") != null, 90);
+            coinsBefore = account.GoldCoin;
+            coins = uint.Parse(Label("CollectedCoins"));
+            Play("click ConfirmButton", "wait 2");
+            Assert.Equal(coinsBefore + coins, account.GoldCoin);
+            Assert.True(account.Exp > exp);
             m_player.Quit();
         }
 
@@ -118,9 +128,22 @@ namespace Tests.Run
                 Assert.Null(Player.Find("TutorialDialogueUI/DialogueLabel"));
                 Assert.Equal(1f, Time.timeScale);
             }
+            // Each guide part once, after the start level.
+            Assert.Equal(new[] { "Difficulty_Starting_point", "Guide00", "Guide01", "Guide02" }, Object.FindObjectsOfType<LevelDesign>().OrderBy(d => d.transform.position.x).Select(d => d.name));
             Until(() => !tutorial.IsInTutorial, 40);
             Assert.Equal(1, PlayerPrefs.GetInt("tutorial_done"));
             Until(() => Player.Find("MainUI/StartButton") != null, 20);
+            Assert.Empty(Object.FindObjectsOfType<PlayerControl>());
+
+            // Again: past the welcome, at the jump, its skip button leaves it for the start screen.
+            Play("click OpenGameSettingUI", "wait 1", "click StartTutorial", "wait 3");
+            Until(() => Player.Find("TutorialDialogueUI/DialogueLabel") != null, 40);
+            Play("click DialogueLabel");
+            Until(() => Player.Find("TutorialDialogueUI/DialogueLabel") != null, 40);
+            Play("click SkipButton", "wait 1");
+            Assert.False(tutorial.IsInTutorial);
+            Until(() => Player.Find("MainUI/StartButton") != null, 20);
+            Assert.Empty(Object.FindObjectsOfType<PlayerControl>());
             m_player.Quit();
         }
 
@@ -160,6 +183,15 @@ namespace Tests.Run
             Until(() => Player.Find("RandomBoxButton") != null && Player.Find("RandomBoxButton").GetComponent<UIButton>().isEnabled, 5);
             Play("click RandomBoxButton");
             Assert.Null(Runner.RandomBoxSkill);
+
+            // An energy boost adds its HP once.
+            var energy = Object.FindObjectsOfType<Energyboost>().First(b => b.transform.position.x > Runner.transform.position.x + 3);
+            Runner.HP = 100;
+            energy.TriggerEffect(Runner);
+            float hp = Runner.HP;
+            Assert.True(hp > 100);
+            energy.TriggerEffect(Runner);
+            Assert.Equal(hp, Runner.HP);
 
             // A boost speeds the runner up for a while.
             float speed = Runner.Speed;
