@@ -203,12 +203,14 @@ namespace Tests.Tools
             Do("click Auto Generate Floor", "wait 0.1");
             Assert.Equal(32, GameObject.Find("ForegroundLayer").transform.childCount);
 
-            Do("set TestRole simulated true", "set EditorCamera IsTestRoleEnable true", "axis Horizontal 1", "wait 1", "axis Horizontal 0");
+            Do("set EditorCamera IsTestRoleEnable true", "axis Horizontal 1", "wait 1", "axis Horizontal 0");
             var role = GameObject.Find("TestRole").GetComponent<TestRole>();
             Assert.InRange(role.transform.position.x, 2f, 8f);
             Assert.InRange(role.transform.position.y, -2.4f, -2.1f);
             Assert.NotEmpty(role.DrawPoints);
             Assert.Equal(role.transform.position.x + 3f, GameObject.Find("EditorCamera").transform.position.x, 3);
+            Do("key Space", "wait 0.2");
+            Assert.True(role.transform.position.y > -1.5f);
             Do("set EditorCamera IsTestRoleEnable false");
 
             var camera = GameObject.Find("EditorCamera").transform.position;
