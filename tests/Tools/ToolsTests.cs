@@ -245,7 +245,8 @@ namespace Tests.Tools
         [Fact]
         public void DebugTools_ShowTheErrorAndTheTesters()
         {
-            Open("debugtools");
+            Open(SceneTable.FirstScene);
+            Do("wait 5", "load debugtools", "wait 0.1");
             try { throw new InvalidOperationException("boom"); }
             catch (Exception e) { Debug.LogException(e); }
             Do("wait 1");
