@@ -20,8 +20,14 @@ namespace SpeedRunning.Player
             SceneManager.Register("commonui", () => Prefab("UI/CommonUI"));
             SceneManager.Register("lobbyui", () => Prefab("UI/LobbyUI"));
             SceneManager.Register("levelui", () => Prefab("UI/LevelUI"));
-            foreach (var tool in new[] { "LevelEditor", "CrashTest", "DebugTools", "PlayerControlTester", "GoldenFinger" })
+            foreach (var tool in new[] { "LevelEditor", "CrashTest", "DebugTools", "GoldenFinger" })
                 SceneManager.Register(tool.ToLower(), () => ToolCommands.Buttons(Prefab("Scenes/" + tool)));
+            // The tester's runner gets the first character and board (tables loaded), as a level gives the game's runner the player's: Awake leaves none.
+            SceneManager.Register("playercontroltester", () =>
+            {
+                DataTableManager.Instance.ReloadAllData();
+                Prefab("Scenes/PlayerControlTester").GetComponentInChildren<PlayerControl>().Attribute = new PlayerAttribute(new Character(1, 1), new Skateboard(1, 1), new Treasure[0]);
+            });
             foreach (var level in LevelScenes())
             {
                 string name = level;

@@ -273,15 +273,24 @@ namespace Tests.Tools
             finally { server.Stop(); }
         }
 
+        // The tester's runner (the game runner's values, a character, offline): runs, jumps once to the game's height, slides.
         [Fact]
-        public void PlayerControlTester_Jumps()
+        public void PlayerControlTester_RunsJumpsAndSlides()
         {
-            Open("playercontroltester");
-            Do("wait 1");
+            Open(SceneTable.FirstScene);
+            Do("wait 5", "load playercontroltester", "wait 1");
             var player = GameObject.Find("Player").transform;
-            float y = player.position.y;
-            Do("key Mouse0", "wait 0.2");
-            Assert.True(player.position.y > y + 0.2f);
+            var control = player.GetComponent<PlayerControl>();
+            float x = player.position.x, y = player.position.y, top = y;
+            Assert.True(x > 3f);
+            Do("key Mouse0");
+            EngineHost.RunUntil(() => { top = Math.Max(top, player.position.y); return false; }, 1.5f);
+            Assert.InRange(top - y, 2f, 3f);
+            Assert.Equal(y, player.position.y, 1);
+            Do("hold Mouse1", "wait 0.1");
+            Assert.True(control.SlideCollider.enabled && !control.StandCollider.enabled);
+            Do("release Mouse1", "wait 0.1");
+            Assert.DoesNotContain(m_log, l => l.StartsWith("Exception"));
         }
     }
 }
