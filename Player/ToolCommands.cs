@@ -55,6 +55,9 @@ namespace SpeedRunning.Player
                     if (f != null) f.SetValue(c, Value(p[3], f.FieldType));
                     else if (pr != null && pr.CanWrite) pr.SetValue(c, Value(p[3], pr.PropertyType));
                     else continue;
+                    var validate = t.GetMethod("OnValidate", all, null, Type.EmptyTypes, null);    // as the inspector calls it after a change
+                    try { if (validate != null) validate.Invoke(c, null); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
                     return true;
                 }
                 var m = t.GetMethods(all).FirstOrDefault(x => x.Name == p[2] && x.GetParameters().Length == p.Length - 3);

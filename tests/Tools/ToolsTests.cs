@@ -273,9 +273,9 @@ namespace Tests.Tools
             finally { server.Stop(); }
         }
 
-        // The tester's runner (the game runner's values, a character, offline): runs, jumps once to the game's height, slides.
+        // The tester's runner (the game runner's values, a character, offline): runs, jumps once to the game's height, slides; set runs OnValidate.
         [Fact]
-        public void PlayerControlTester_RunsJumpsAndSlides()
+        public void PlayerControlTester_RunsJumpsSlidesAndSprints()
         {
             Open(SceneTable.FirstScene);
             Do("wait 5", "load playercontroltester", "wait 1");
@@ -289,7 +289,8 @@ namespace Tests.Tools
             Assert.Equal(y, player.position.y, 1);
             Do("hold Mouse1", "wait 0.1");
             Assert.True(control.SlideCollider.enabled && !control.StandCollider.enabled);
-            Do("release Mouse1", "wait 0.1");
+            Do("release Mouse1", "set Player Sprint true", "wait 0.1");
+            Assert.True(control.Speed > control.Attribute.CurrentCharacter.RunSpeed);
             Assert.DoesNotContain(m_log, l => l.StartsWith("Exception"));
         }
     }

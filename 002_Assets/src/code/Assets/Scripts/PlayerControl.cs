@@ -814,6 +814,9 @@ public class PlayerControl : MonoBehaviour, ICustomCallReceiver {
     }
     #region 效果相關
     private void EffectChange(BuffEffect eff, bool buffIsAdd, bool effectExist) {
+        if (!UnitySingleton<GameManager>.Instance || !UnitySingleton<GameManager>.Instance.gameIsPlaying) {
+            return;    // the effects show in the level (MainLevelControl); the PlayerControlTester scene runs without one
+        }
         #region NGUI顯示用
         switch (eff.EffectType) {
         case BuffEffectTypes.Sprint:
