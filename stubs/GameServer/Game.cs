@@ -338,7 +338,7 @@ namespace GameServer
                         case "level": a.Level = v; break;
                         case "goldcoin": a.GoldCoin = v; break;
                         case "jewel": a.Jewel = v; break;
-                        case "ap": a.Ap = v; break;
+                        case "ap": if (a.Ap >= Account.MaxAp) a.ApNext = DateTime.UtcNow + Account.ApInterval; a.Ap = v; break;
                         case "gp": a.GiftPoint = v; break;
                     }
                     r["level"] = a.Level; r["goldcoin"] = a.GoldCoin; r["jewel"] = a.Jewel; r["ap"] = a.Ap; r["gp"] = a.GiftPoint;

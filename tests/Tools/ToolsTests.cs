@@ -267,8 +267,9 @@ namespace Tests.Tools
                 EngineHost.Paced = true;
                 Do("wait 2", "click GuestLoginButton");
                 Assert.True(EngineHost.RunUntil(() => !string.IsNullOrEmpty(GameManager.Instance.PlayerGUID), 10f), string.Join("\n", m_log.Take(40)));
-                Do("load goldenfinger", "wait 0.1", "type GoldCoinInput 12345", "click SetGoldCoin");
+                Do("load goldenfinger", "wait 0.1", "type ApInput 2", "click SetAp", "type GoldCoinInput 12345", "click SetGoldCoin");
                 Assert.True(EngineHost.RunUntil(() => GameManager.Instance.Money == 12345, 10f));
+                Assert.Equal(2, GameManager.Instance.Ap);    // the next request keeps it: the next point's time was set with it
             }
             finally { server.Stop(); }
         }
