@@ -142,6 +142,7 @@ namespace GameServer
     {
         public const int GiftCost = 100, MaxTreasureLevel = 30, MaxAdRewards = 5, MaxBonusLevel = 30;
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
+        public int FileVersion;    // the latest file version: a login with an older fver is told to update
         readonly Tables m_tables;
         readonly Random m_random = new Random(1);
         int m_next;
@@ -167,7 +168,13 @@ namespace GameServer
             string fn = (string)req["function"];
             var p = req["param"] as JsonObject ?? new JsonObject();
             var r = new JsonObject();
-            if (fn == "login")
+            if (fn == "login" && Int(p, "fver") < FileVersion)
+            {
+                fn = "sys";
+                r["st"] = 1;    // SysType.FileVerTooOld
+                r["fv"] = FileVersion;
+            }
+            else if (fn == "login")
             {
                 Login(p, r);
             }

@@ -16,16 +16,16 @@ namespace GameServer
         public readonly Game Game;
         public int Port { get; private set; }
 
-        // dataDir: the game's tables (default: 002_Assets/Resources/Json above this program or the current folder)
-        public Server(int port, string dataDir = null)
+        // dataDir: the game's tables (default: 002_Assets/Resources/Json above this program or the current folder); fileVersion: Game.FileVersion
+        public Server(int port, string dataDir = null, int fileVersion = 0)
         {
             m_listener = new TcpListener(IPAddress.Loopback, port);
-            Game = new Game(dataDir);
+            Game = new Game(dataDir) { FileVersion = fileVersion };
         }
 
         public static void Main(string[] args)
         {
-            var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 7350, args.Length > 1 ? args[1] : null);
+            var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 7350, args.Length > 1 ? args[1] : null, args.Length > 2 ? int.Parse(args[2]) : 0);
             server.Start();
             Console.WriteLine("GameServer on 127.0.0.1:" + server.Port);
             Thread.Sleep(Timeout.Infinite);

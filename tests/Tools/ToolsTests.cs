@@ -191,6 +191,31 @@ namespace Tests.Tools
             }
         }
 
+        // G18 from the start: a server's newer file version answers the login with the update dialog; its OK runs the update
+        // and stores the version, and the next login goes through.
+        [Fact]
+        public void Login_WithAnOlderFileVersion_UpdatesThenLogsIn()
+        {
+            var game = new GameServer.Server(0, null, 2);
+            game.Start();
+            try
+            {
+                using (var files = new FileServer())
+                {
+                    files.Publish(new KeyValuePair<string, string>("/Json/Extra.json", "[1]"));
+                    Open(SceneTable.FirstScene, new PlayerOptions { GamePort = game.Port, FileServer = files.Url });
+                    EngineHost.Paced = true;
+                    Do("wait 2", "click GuestLoginButton", "wait 1", "click YesNo/YesOnlyButton");
+                    Assert.True(EngineHost.RunUntil(() => UnitySingleton<GameManager>.Instance.IsFileVersionChecked, 10f));
+                    Assert.Equal(2, PlayerPrefs.GetInt("fver"));
+                    Assert.Equal("[1]", File.ReadAllText(Path.Combine(m_data, "GameFile/Json/Extra.json")));
+                    Do("click GuestLoginButton");
+                    Assert.True(EngineHost.RunUntil(() => !string.IsNullOrEmpty(GameManager.Instance.PlayerGUID), 10f));
+                }
+            }
+            finally { game.Stop(); }
+        }
+
         // G17: place, replace and remove on the grid, set a moving obstacle, run the test role, save, load back.
         [Fact]
         public void LevelEditor_PlacesSavesAndLoadsALevel()
