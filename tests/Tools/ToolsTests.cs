@@ -191,6 +191,31 @@ namespace Tests.Tools
             }
         }
 
+        // G18 from the start: a server's newer file version answers the login with the update dialog; its OK runs the update
+        // and stores the version, and the next login goes through.
+        [Fact]
+        public void Login_WithAnOlderFileVersion_UpdatesThenLogsIn()
+        {
+            var game = new GameServer.Server(0, null, 2);
+            game.Start();
+            try
+            {
+                using (var files = new FileServer())
+                {
+                    files.Publish(new KeyValuePair<string, string>("/Json/Extra.json", "[1]"));
+                    Open(SceneTable.FirstScene, new PlayerOptions { GamePort = game.Port, FileServer = files.Url });
+                    EngineHost.Paced = true;
+                    Do("wait 2", "click GuestLoginButton", "wait 1", "click YesNo/YesOnlyButton");
+                    Assert.True(EngineHost.RunUntil(() => UnitySingleton<GameManager>.Instance.IsFileVersionChecked, 10f));
+                    Assert.Equal(2, PlayerPrefs.GetInt("fver"));
+                    Assert.Equal("[1]", File.ReadAllText(Path.Combine(m_data, "GameFile/Json/Extra.json")));
+                    Do("click GuestLoginButton");
+                    Assert.True(EngineHost.RunUntil(() => !string.IsNullOrEmpty(GameManager.Instance.PlayerGUID), 10f));
+                }
+            }
+            finally { game.Stop(); }
+        }
+
         // G17: place, replace and remove on the grid, set a moving obstacle, run the test role, save, load back.
         [Fact]
         public void LevelEditor_PlacesSavesAndLoadsALevel()
@@ -203,12 +228,14 @@ namespace Tests.Tools
             Do("click Auto Generate Floor", "wait 0.1");
             Assert.Equal(32, GameObject.Find("ForegroundLayer").transform.childCount);
 
-            Do("set TestRole simulated true", "set EditorCamera IsTestRoleEnable true", "axis Horizontal 1", "wait 1", "axis Horizontal 0");
+            Do("set EditorCamera IsTestRoleEnable true", "axis Horizontal 1", "wait 1", "axis Horizontal 0");
             var role = GameObject.Find("TestRole").GetComponent<TestRole>();
             Assert.InRange(role.transform.position.x, 2f, 8f);
             Assert.InRange(role.transform.position.y, -2.4f, -2.1f);
             Assert.NotEmpty(role.DrawPoints);
             Assert.Equal(role.transform.position.x + 3f, GameObject.Find("EditorCamera").transform.position.x, 3);
+            Do("key Space", "wait 0.2");
+            Assert.True(role.transform.position.y > -1.5f);
             Do("set EditorCamera IsTestRoleEnable false");
 
             var camera = GameObject.Find("EditorCamera").transform.position;
@@ -243,7 +270,8 @@ namespace Tests.Tools
         [Fact]
         public void DebugTools_ShowTheErrorAndTheTesters()
         {
-            Open("debugtools");
+            Open(SceneTable.FirstScene);
+            Do("wait 5", "load debugtools", "wait 0.1");
             try { throw new InvalidOperationException("boom"); }
             catch (Exception e) { Debug.LogException(e); }
             Do("wait 1");
@@ -264,21 +292,32 @@ namespace Tests.Tools
                 EngineHost.Paced = true;
                 Do("wait 2", "click GuestLoginButton");
                 Assert.True(EngineHost.RunUntil(() => !string.IsNullOrEmpty(GameManager.Instance.PlayerGUID), 10f), string.Join("\n", m_log.Take(40)));
-                Do("load goldenfinger", "wait 0.1", "type GoldCoinInput 12345", "click SetGoldCoin");
+                Do("load goldenfinger", "wait 0.1", "type ApInput 2", "click SetAp", "type GoldCoinInput 12345", "click SetGoldCoin");
                 Assert.True(EngineHost.RunUntil(() => GameManager.Instance.Money == 12345, 10f));
+                Assert.Equal(2, GameManager.Instance.Ap);    // the next request keeps it: the next point's time was set with it
             }
             finally { server.Stop(); }
         }
 
+        // The tester's runner (the game runner's values, a character, offline): runs, jumps once to the game's height, slides; set runs OnValidate.
         [Fact]
-        public void PlayerControlTester_Jumps()
+        public void PlayerControlTester_RunsJumpsSlidesAndSprints()
         {
-            Open("playercontroltester");
-            Do("wait 1");
+            Open(SceneTable.FirstScene);
+            Do("wait 5", "load playercontroltester", "wait 1");
             var player = GameObject.Find("Player").transform;
-            float y = player.position.y;
-            Do("key Mouse0", "wait 0.2");
-            Assert.True(player.position.y > y + 0.2f);
+            var control = player.GetComponent<PlayerControl>();
+            float x = player.position.x, y = player.position.y, top = y;
+            Assert.True(x > 3f);
+            Do("key Mouse0");
+            EngineHost.RunUntil(() => { top = Math.Max(top, player.position.y); return false; }, 1.5f);
+            Assert.InRange(top - y, 2f, 3f);
+            Assert.Equal(y, player.position.y, 1);
+            Do("hold Mouse1", "wait 0.1");
+            Assert.True(control.SlideCollider.enabled && !control.StandCollider.enabled);
+            Do("release Mouse1", "set Player Sprint true", "wait 0.1");
+            Assert.True(control.Speed > control.Attribute.CurrentCharacter.RunSpeed);
+            Assert.DoesNotContain(m_log, l => l.StartsWith("Exception"));
         }
     }
 }
