@@ -409,10 +409,11 @@ namespace Tests.Screens
         [Fact]
         public void G9_InvitingFriendsWaitsForFacebook()
         {
-            var shown = Last(Play("click OpenInviteFriendsUI", "wait 1", "show"));
+            var shown = Play("click OpenInviteFriendsUI", "wait 1", "show", "wait 3", "show");
 
-            Assert.Contains("Coming soon!", shown);
+            Assert.Contains("Coming soon!", Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal))));
             Assert.DoesNotContain("screen InviteFriendUI", shown);
+            Assert.DoesNotContain("Coming soon!", Last(shown));
         }
 
         [Fact]

@@ -54,8 +54,8 @@ public class AutoCloseUI : MonoBehaviour {
         TextLabel.text = msg;
         AlphaTweener.duration = _defaultDuration;
         AlphaTweener.delay = delayTime;
-        EventDelegate.Add(AlphaTweener.onFinished, TweenFinished);
         gameObject.SetActive(true);
+        EventDelegate.Add(AlphaTweener.onFinished, TweenFinished);
         StartFading();
     }
 
@@ -64,9 +64,9 @@ public class AutoCloseUI : MonoBehaviour {
         TextLabel.text = msg;
         AlphaTweener.duration = 0.0f;
         AlphaTweener.delay = timeOut;
+        gameObject.SetActive(true);
         EventDelegate.Add(AlphaTweener.onFinished, TweenFinished);
         EventDelegate.Add(AlphaTweener.onFinished, timeOutCallback);
-        gameObject.SetActive(true);
         StartFading();
     }
 }
