@@ -287,8 +287,10 @@ namespace Tests.Screens
         [Fact]
         public void G7_BuyCoinsWithJewelsInTheCoinShop()
         {
-            var shown = Last(Play("click OpenCoinShopUI", "wait 1", "click BuyCoin", "wait 1", "click YesNo/YesButton", "wait 2", "show"));
+            var shown = Last(Play("click OpenCoinShopUI", "wait 1", "click BuyCoin", "wait 1", "click YesNo/YesButton", "wait 2", "click BuyCoin", "wait 1", "show"));
 
+            Assert.DoesNotContain(DataTableManager.GetString((ushort)5308), shown);
+            Assert.Contains("dialog YesNo", shown);
             Assert.Equal(10, Account.Jewel);
             Assert.Equal(3000, Account.GoldCoin);
             Assert.Contains("CoinLabel 3000", shown);
@@ -303,6 +305,7 @@ namespace Tests.Screens
             Assert.Equal(18, Account.Jewel);
             Assert.Equal(GameServer.Account.MaxAp + 1, Account.Ap);
             Assert.Contains("JewelLabel 18", shown);
+            Assert.DoesNotContain(DataTableManager.GetString((ushort)5308), shown);
         }
 
         [Fact]

@@ -25,6 +25,7 @@ namespace Assets.Scripts.Button_Commands
         private void BuyIt()
         {
             UnitySingleton<ServerRequest>.Instance.BuyHeart(_shopItemModel.StoreData.ID);
+            SharedMsgUI.Instance.Closed();
             SharedMsgUI.Instance.ShowMsg(DataTableManager.GetString((ushort)5308), 30f, () =>
             {
                 UnitySingleton<ServerRequest>.Instance.GetResponse();
