@@ -230,7 +230,7 @@ public class MainUI : MonoBehaviour {
 						var time = GameManager.Instance.APRestoreTime - GameManager.Instance.ServerNowTime;
 						int remainedSec = 0;
 						remainedSec = (int)(time.Minutes % perAPRestoreMin);
-						ActionPointRecoverTimeLabel.text = string.Format(DataTableManager.GetString(AP_RECOVER_REST_TIME), remainedSec, time.TotalSeconds % 60);
+						ActionPointRecoverTimeLabel.text = string.Format(DataTableManager.GetString(AP_RECOVER_REST_TIME), remainedSec, time.Seconds);
 						ActionPoint.Value = (int)((perAPRestoreMin * 5 - (float)time.TotalSeconds / 60) / perAPRestoreMin);
 						if(ServerRequest.Instance.IsEnteringLevel){
 							ActionPoint.Value--;
