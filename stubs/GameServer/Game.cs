@@ -18,7 +18,7 @@ namespace GameServer
     public class Account
     {
         public const int MaxAp = 5;
-        public static readonly TimeSpan ApInterval = TimeSpan.FromMinutes(10);
+        public static readonly TimeSpan ApInterval = TimeSpan.FromMinutes(8);
         public string Guid, Access, FbId = "", QuickId, Name, PlatformId;
         public long Jewel = 20, GoldCoin = 2000, GiftPoint, Exp, Score, DepositMoney;
         public int Ap = MaxAp, Level = 1, AdRewardCount, TreasureBoxCapacity = 10, LastCharacter = 1;

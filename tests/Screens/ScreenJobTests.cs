@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using SpeedRunning.Player;
 using Xunit;
 
@@ -75,9 +76,15 @@ namespace Tests.Screens
             Account.Ap = 3;
             Account.ApNext = DateTime.UtcNow.AddMinutes(5);
 
-            var shown = Last(Play("wait 1", "show"));
+            var output = new StringWriter();
+            var player = Begin(output, "wait 1", "show");
+            Assert.Equal(3f, UnityEngine.Object.FindObjectOfType<SpriteCounter>().Value);
+            player.Quit();
 
-            Assert.Matches(@"ActionPointRecoverTimeLabel \d\d:\d\d", shown);
+            var label = Regex.Match(Last(output.ToString()), @"ActionPointRecoverTimeLabel (\d\d):([0-5]\d)");
+            Assert.True(label.Success);
+            var shown = new TimeSpan(0, int.Parse(label.Groups[1].Value), int.Parse(label.Groups[2].Value));
+            Assert.InRange((Account.ApNext - DateTime.UtcNow - shown).TotalSeconds, -3, 3);
         }
 
         [Fact]
