@@ -62,10 +62,6 @@ namespace Tests.Game
             Assert.False(container.RankUI.activeSelf);
             Assert.False(container.GameSettingsUI.activeSelf);
             Assert.False(container.GlobalRankingUI.activeSelf);
-
-            ButtonCmdFactory.CreateBtnCmd(BtnPurposeType.OpenRankUI).Do();
-            Assert.True(container.RankUI.activeSelf);
-            Assert.False(container.MailBoxUI.activeSelf);
         }
 
         [Fact]

@@ -70,6 +70,26 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G3_TheMainScreenCountsDownToTheRankResetAndItsFriendRowOpensTheUserInfo()
+        {
+            var output = new StringWriter();
+            var player = Begin(output, "wait 1", "show");
+            var reset = DateTime.Parse((string)Account.User()["RankRestTime"]).ToUniversalTime() - DateTime.UtcNow;
+            foreach (var line in new[] { "click OpenGameSettingUI", "wait 1", "click OpenRankUI", "wait 1", "show", "click FriendRank0", "wait 1" })
+                player.Execute(line);
+            Assert.Equal(Account.QuickId, UnityEngine.Object.FindObjectOfType<UserInfoUI>().QuickID.text);
+            player.Quit();
+
+            var shown = output.ToString();
+            var label = Regex.Match(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)), @"NextRankResetTimeLabel \D*(\d+)\D+(\d\d):(\d\d):(\d\d)");
+            Assert.True(label.Success);
+            var left = new TimeSpan(int.Parse(label.Groups[1].Value), int.Parse(label.Groups[2].Value), int.Parse(label.Groups[3].Value), int.Parse(label.Groups[4].Value));
+            Assert.InRange((reset - left).TotalSeconds, -3, 3);
+            Assert.Contains("screen RankUI", Last(shown));
+            Assert.DoesNotContain("screen GameSettingsUI", Last(shown));
+        }
+
+        [Fact]
         public void G3_TheEnergyTimerCountsDownToTheNextPoint()
         {
             Play();

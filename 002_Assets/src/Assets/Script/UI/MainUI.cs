@@ -174,6 +174,7 @@ public class MainUI : MonoBehaviour {
 
 		HasGotDailyReward();
 		GotoPage2();
+		RefreshPage1();
 
 		EXPChange(null);
 		GameManager.Instance.WatchingValue("Exp", EXPChange);

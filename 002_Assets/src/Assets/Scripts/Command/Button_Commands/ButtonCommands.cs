@@ -46,9 +46,12 @@ namespace Assets.Scripts.Button_Commands
         }
     }
 
-    public class OpenDefaultMainUI : OpenMainPageCmd
+    public class OpenDefaultMainUI : ICommand
     {
-        public OpenDefaultMainUI() : base(UIType.RankUI) { }
+        public void Do()
+        {
+            UnitySingleton<UIManager>.Instance.MainUI.GetComponent<MainUI>().GotoPageOther();
+        }
     }
 
     public class OpenGameSettingsUI : OpenMainPageCmd
