@@ -1,4 +1,4 @@
-// Stand-in for MiracleSDK's native platform side (sign-in and billing service): initializes, never signs in, never takes a payment.
+// Stand-in for MiracleSDK's native platform side (sign-in, billing and ad wall): initializes, never signs in, never takes a payment, shows no ad.
 public static class MiracleSDKNative
 {
     private static bool attached;
@@ -12,5 +12,6 @@ public static class MiracleSDKNative
         MiracleSDK.CallSDKLogin += () => MiracleSDK.SDKCallLoggedin(false);
         MiracleSDK.CallSDKOpenStore += comment => MiracleSDK.SDKCallStoreClosed();
         MiracleSDK.CallSDKPurchaseGoods += (goodsKey, amount, comment, callbackID) => MiracleSDK.SDKCallStoreClosed();
+        MiracleSDK.CallSDKOpenADWall += comment => UnityEngine.Debug.Log("MiracleSDK.OpenADWall: no ad to show");
     }
 }

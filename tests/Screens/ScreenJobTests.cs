@@ -108,6 +108,14 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G3_TheAdWallButtonOpensTheSDKsAdWall()
+        {
+            var shown = Last(Play("click ADWall", "wait 1", "show"));
+
+            Assert.Contains("log: MiracleSDK.OpenADWall", shown);
+        }
+
+        [Fact]
         public void G3_BuyARandomEffectItemFromTheItemShelf()
         {
             var shown = Last(Play("click Item5", "wait 1", "click FunctionButton", "wait 2", "show"));
