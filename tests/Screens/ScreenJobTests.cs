@@ -116,6 +116,22 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G3_StartingWithNoEnergyOffersTheHeartShop()
+        {
+            Play();
+            Account.Ap = 0;
+            Account.ApNext = DateTime.UtcNow.AddMinutes(5);
+
+            var shown = Play("click StartButton", "wait 2", "show", "click YesNo/YesButton", "wait 1", "show");
+
+            var refusal = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("scene: startscreen", refusal);
+            Assert.Contains(DataTableManager.GetString((ushort)5219), refusal);
+            Assert.Contains("screen HeartShopUI", Last(shown));
+            Assert.Equal(0, Account.Ap);
+        }
+
+        [Fact]
         public void G3_BuyARandomEffectItemFromTheItemShelf()
         {
             var shown = Last(Play("click Item5", "wait 1", "click FunctionButton", "wait 2", "show"));

@@ -10,6 +10,8 @@ public class PlayGameResult : IProcessJsonResult {
         if (errorText != null) {
             UnitySingleton<ServerRequest>.Instance.FinishEnterLevel();
             UnitySingleton<DebugManager>.Instance.LogError(errorText.ToString());
+            if (errorText.Equals("not enough ap"))
+                SharedMsgUI.Instance.ShowNotEnoughHeart();
             return;
         }
         GameManager gm = UnitySingleton<GameManager>.Instance;
