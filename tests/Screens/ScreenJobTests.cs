@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using SpeedRunning.Player;
 using Xunit;
 
@@ -69,15 +70,65 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void G3_TheMainScreenCountsDownToTheRankResetAndItsFriendRowOpensTheUserInfo()
+        {
+            var output = new StringWriter();
+            var player = Begin(output, "wait 1", "show");
+            var reset = DateTime.Parse((string)Account.User()["RankRestTime"]).ToUniversalTime() - DateTime.UtcNow;
+            foreach (var line in new[] { "click OpenGameSettingUI", "wait 1", "click OpenRankUI", "wait 1", "show", "click FriendRank0", "wait 1" })
+                player.Execute(line);
+            Assert.Equal(Account.QuickId, UnityEngine.Object.FindObjectOfType<UserInfoUI>().QuickID.text);
+            player.Quit();
+
+            var shown = output.ToString();
+            var label = Regex.Match(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)), @"NextRankResetTimeLabel \D*(\d+)\D+(\d\d):(\d\d):(\d\d)");
+            Assert.True(label.Success);
+            var left = new TimeSpan(int.Parse(label.Groups[1].Value), int.Parse(label.Groups[2].Value), int.Parse(label.Groups[3].Value), int.Parse(label.Groups[4].Value));
+            Assert.InRange((reset - left).TotalSeconds, -3, 3);
+            Assert.Contains("screen RankUI", Last(shown));
+            Assert.DoesNotContain("screen GameSettingsUI", Last(shown));
+        }
+
+        [Fact]
         public void G3_TheEnergyTimerCountsDownToTheNextPoint()
         {
             Play();
             Account.Ap = 3;
             Account.ApNext = DateTime.UtcNow.AddMinutes(5);
 
-            var shown = Last(Play("wait 1", "show"));
+            var output = new StringWriter();
+            var player = Begin(output, "wait 1", "show");
+            Assert.Equal(3f, UnityEngine.Object.FindObjectOfType<SpriteCounter>().Value);
+            player.Quit();
 
-            Assert.Matches(@"ActionPointRecoverTimeLabel \d\d:\d\d", shown);
+            var label = Regex.Match(Last(output.ToString()), @"ActionPointRecoverTimeLabel (\d\d):([0-5]\d)");
+            Assert.True(label.Success);
+            var shown = new TimeSpan(0, int.Parse(label.Groups[1].Value), int.Parse(label.Groups[2].Value));
+            Assert.InRange((Account.ApNext - DateTime.UtcNow - shown).TotalSeconds, -3, 3);
+        }
+
+        [Fact]
+        public void G3_TheAdWallButtonOpensTheSDKsAdWall()
+        {
+            var shown = Last(Play("click ADWall", "wait 1", "show"));
+
+            Assert.Contains("log: MiracleSDK.OpenADWall", shown);
+        }
+
+        [Fact]
+        public void G3_StartingWithNoEnergyOffersTheHeartShop()
+        {
+            Play();
+            Account.Ap = 0;
+            Account.ApNext = DateTime.UtcNow.AddMinutes(5);
+
+            var shown = Play("click StartButton", "wait 2", "show", "click YesNo/YesButton", "wait 1", "show");
+
+            var refusal = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("scene: startscreen", refusal);
+            Assert.Contains(DataTableManager.GetString((ushort)5219), refusal);
+            Assert.Contains("screen HeartShopUI", Last(shown));
+            Assert.Equal(0, Account.Ap);
         }
 
         [Fact]
@@ -312,8 +363,10 @@ namespace Tests.Screens
         [Fact]
         public void G7_BuyCoinsWithJewelsInTheCoinShop()
         {
-            var shown = Last(Play("click OpenCoinShopUI", "wait 1", "click BuyCoin", "wait 1", "click YesNo/YesButton", "wait 2", "show"));
+            var shown = Last(Play("click OpenCoinShopUI", "wait 1", "click BuyCoin", "wait 1", "click YesNo/YesButton", "wait 2", "click BuyCoin", "wait 1", "show"));
 
+            Assert.DoesNotContain(DataTableManager.GetString((ushort)5308), shown);
+            Assert.Contains("dialog YesNo", shown);
             Assert.Equal(10, Account.Jewel);
             Assert.Equal(3000, Account.GoldCoin);
             Assert.Contains("CoinLabel 3000", shown);
@@ -328,6 +381,7 @@ namespace Tests.Screens
             Assert.Equal(18, Account.Jewel);
             Assert.Equal(GameServer.Account.MaxAp + 1, Account.Ap);
             Assert.Contains("JewelLabel 18", shown);
+            Assert.DoesNotContain(DataTableManager.GetString((ushort)5308), shown);
         }
 
         [Fact]
@@ -433,10 +487,11 @@ namespace Tests.Screens
         [Fact]
         public void G9_InvitingFriendsWaitsForFacebook()
         {
-            var shown = Last(Play("click OpenInviteFriendsUI", "wait 1", "show"));
+            var shown = Play("click OpenInviteFriendsUI", "wait 1", "show", "wait 3", "show");
 
-            Assert.Contains("Coming soon!", shown);
+            Assert.Contains("Coming soon!", Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal))));
             Assert.DoesNotContain("screen InviteFriendUI", shown);
+            Assert.DoesNotContain("Coming soon!", Last(shown));
         }
 
         [Fact]
