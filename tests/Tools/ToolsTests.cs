@@ -271,7 +271,7 @@ namespace Tests.Tools
         public void DebugTools_ShowTheErrorAndTheTesters()
         {
             Open(SceneTable.FirstScene);
-            Do("wait 5", "load debugtools", "wait 0.1");
+            Do("wait 5", "set DebugManager DebugMode true", "call DebugManager OnEnable", "load debugtools", "wait 0.1");
             try { throw new InvalidOperationException("boom"); }
             catch (Exception e) { Debug.LogException(e); }
             Do("wait 1");
