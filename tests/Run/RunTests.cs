@@ -117,6 +117,8 @@ namespace Tests.Run
             Play("click OpenGameSettingUI", "wait 1", "click StartTutorial", "wait 3");
             var tutorial = UnitySingleton<TutorialManager>.Instance;
             Assert.True(tutorial.IsInTutorial);
+            Until(() => Player.Find("TutorialDialogueUI/DialogueLabel") != null, 40);
+            Assert.InRange(Runner.transform.position.x, 46f, 60f);    // the welcome, in the first guide part
             foreach (var step in new[] { "DialogueLabel", "JumpButton", "SlideButton", "DialogueLabel" })
             {
                 Until(() => Player.Find("TutorialDialogueUI/DialogueLabel") != null, 40);
