@@ -170,6 +170,7 @@ namespace Tests.Run
 
             // A balloon turns into an orb; the orb charges one pet skill once.
             var orb = Object.FindObjectsOfType<Orb>().First();
+            orb.CurrentOrbType = Orb.OrbType.Water;    // a big orb, drawn at random, charges no pet skill
             int orbs = Runner.GainOrbCounts.Sum();
             orb.TriggerEffect(Runner);
             orb.TriggerEffect(Runner);
