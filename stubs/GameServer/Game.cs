@@ -12,7 +12,6 @@ namespace GameServer
     {
         public string Sender;
         public int Ap = 1;
-        public long GoldCoin;
         public DateTime Valid;
     }
 
@@ -245,7 +244,7 @@ namespace GameServer
             a.Regen(DateTime.UtcNow);
             r["time"] = DateTime.UtcNow.ToString("o");
             bool daily = a.LastLogin.Date != DateTime.UtcNow.Date;    // the first login of the day
-            if (daily) a.MailBox.Add(DailyReward());
+            if (daily) a.MailBox.Add(DailyReward(a));
             r["dailyreward"] = daily;
             a.LastLogin = DateTime.UtcNow;
             r["user"] = a.User().ToJsonString();
@@ -253,11 +252,12 @@ namespace GameServer
             r["newuser"] = isNew;
         }
 
-        // the day's reward comes as a gift mail of the coin shop's first pack (Store_C StoreType 2)
-        Mail DailyReward()
+        // the day's reward comes as a gift mail of one AP, from a sender that takes no gift back
+        Mail DailyReward(Account a)
         {
-            var coins = m_tables["Store_C"].First(s => Num(s, "StoreType") == 2);
-            return new Mail { Sender = "daily" + ++m_mails, Ap = 0, GoldCoin = Num(coins, "Goods"), Valid = DateTime.UtcNow.AddDays(7) };
+            var mail = new Mail { Sender = "daily" + ++m_mails, Valid = DateTime.UtcNow.AddDays(7) };
+            a.SendMark[mail.Sender] = mail.Valid;
+            return mail;
         }
 
         JsonObject MyRank(Account a)
@@ -311,6 +311,8 @@ namespace GameServer
                     if (!Accounts.TryGetValue(Str(p, "targetguid") ?? "", out t)) { r["error"] = "no such user"; break; }
                     r["GUID"] = t.Guid; r["FBID"] = t.FbId; r["FBName"] = t.Name; r["AccountLevel"] = t.Level; r["QuickID"] = t.QuickId;
                     r["Rank"] = MyRank(t)["rank"].GetValue<int>();
+                    int best = Array.FindIndex(t.Ranks, c => c > 0) + 1;    // the best place raced, else the rank now (as the client's GetUserInfo)
+                    r["HistoryHighRank"] = best > 0 ? best : r["Rank"].GetValue<int>();
                     r["FirstRankCount"] = t.Ranks[0]; r["SecondRankCount"] = t.Ranks[1]; r["ThirdRankCount"] = t.Ranks[2]; r["FourthRankCount"] = t.Ranks[3];
                     r["MostCommonUsed_CharacterID"] = t.LastCharacter; r["MostCommonUsed_SkateBoardID"] = t.SkateBoards.Keys.First();
                     break;
@@ -321,17 +323,15 @@ namespace GameServer
                     if (mail == null) { r["error"] = "no mail"; break; }
                     a.MailBox.Remove(mail);
                     a.Ap += mail.Ap;
-                    a.GoldCoin += mail.GoldCoin;
                     if (p["sendback"] != null && p["sendback"].GetValue<bool>()) SendMail(a, sender, r);
-                    r["GiftPoint"] = a.GiftPoint; r["Ap"] = a.Ap; r["fulltime"] = a.ApFullTime.ToString("o"); r["GoldCoin"] = a.GoldCoin;
+                    r["GiftPoint"] = a.GiftPoint; r["Ap"] = a.Ap; r["fulltime"] = a.ApFullTime.ToString("o");
                     r["mailguid"] = sender;    // the client's MailBox is keyed by sender
                     r["sendmark"] = (a.SendMark.TryGetValue(sender, out var mark) ? mark : DateTime.UtcNow).ToString("o");
                     break;
                 case "receiveallmail":
                     a.Ap += a.MailBox.Sum(m => m.Ap);
-                    a.GoldCoin += a.MailBox.Sum(m => m.GoldCoin);
                     a.MailBox.Clear();
-                    r["GiftPoint"] = a.GiftPoint; r["Ap"] = a.Ap; r["fulltime"] = a.ApFullTime.ToString("o"); r["GoldCoin"] = a.GoldCoin;
+                    r["GiftPoint"] = a.GiftPoint; r["Ap"] = a.Ap; r["fulltime"] = a.ApFullTime.ToString("o");
                     r["mailbox"] = a.MailList().ToJsonString();
                     r["sendmark"] = a.SendMarks().ToJsonString();
                     break;

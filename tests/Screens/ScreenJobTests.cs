@@ -267,9 +267,9 @@ namespace Tests.Screens
             Play();
             Account.Treasures[1] = 1;
 
-            // the box a slot opened to choose from opens again to manage; the last treasure sold leaves it empty
+            // the box a slot opened to choose from opens again to manage; the last treasure sold empties it at once
             var shown = Play("click OpenEquipmentUI", "wait 1", "click leftPanel/UseButton", "wait 2", "click CloseTreasureBoxUI", "click OpenTreasureBoxUI", "wait 2",
-                "click Item0/icon_Lv/IconButton", "wait 1", "show", "click YesNoWithIconDescription/YesButton", "wait 2", "click CloseTreasureBoxUI", "click OpenTreasureBoxUI", "wait 2", "show");
+                "click Item0/icon_Lv/IconButton", "wait 1", "show", "click YesNoWithIconDescription/YesButton", "wait 2", "show");
 
             var info = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
             Assert.Contains("dialog YesNoWithIconDescription", info);
@@ -318,6 +318,7 @@ namespace Tests.Screens
             Assert.Equal(2, Account.Treasures[1]);
             Assert.True(Account.GoldCoin < 2000);
             Assert.Contains("screen TreasureUpgradeUI", shown);
+            Assert.Contains("coinCostLabel 200", shown);
         }
 
         [Fact]
@@ -387,15 +388,23 @@ namespace Tests.Screens
         [Fact]
         public void G7_DrawAGiftWithGiftPoints()
         {
-            Play();
+            var shut = Last(Play("click OpenGiftPointsUI", "wait 1", "click OpenLotteryBtn", "wait 1", "show"));
             Account.GiftPoint = 100;
             long coins = Account.GoldCoin, jewels = Account.Jewel;
             int ap = Account.Ap;
 
-            Play("click OpenGiftPointsUI", "wait 1", "click OpenGiftLotteryUI", "wait 1", "click BuyGift", "wait 1", "click YesNo/YesButton", "wait 2");
+            // the points drawn once, a second draw is refused and closes the lottery
+            var shown = Play("click OpenGiftPointsUI", "wait 1", "click OpenLotteryBtn", "wait 1", "click BuyGift", "wait 1", "click YesNo/YesButton", "wait 2",
+                "click BuyGift", "wait 1", "show", "click YesNo/YesOnlyButton", "wait 1", "show");
 
+            Assert.DoesNotContain("screen GiftLotteryUI", shut);
+            Assert.DoesNotContain("HowManyDraws", shut);
             Assert.Equal(0, Account.GiftPoint);
             Assert.Equal(1, (Account.GoldCoin - coins) / 300 + (Account.Jewel - jewels) + (Account.Ap - ap));
+            var refusal = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("screen GiftLotteryUI", refusal);
+            Assert.Contains(DataTableManager.GetString((ushort)5290), refusal);
+            Assert.DoesNotContain("screen GiftLotteryUI", Last(shown));
         }
 
         [Fact]
@@ -417,20 +426,6 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void NotEnoughGiftPointsIsRefusedAndClosesTheLottery()
-        {
-            var shown = Play("click OpenGiftPointsUI", "wait 1", "click OpenGiftLotteryUI", "wait 1", "click BuyGift", "wait 1", "show",
-                "click YesNo/YesOnlyButton", "wait 1", "show");
-
-            var refusal = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
-            Assert.Contains("screen GiftLotteryUI", refusal);
-            Assert.Contains(DataTableManager.GetString((ushort)5290), refusal);
-            Assert.DoesNotContain("HowManyDraws", refusal);
-            Assert.DoesNotContain("screen GiftLotteryUI", Last(shown));
-            Assert.Equal(0, Account.GiftPoint);
-        }
-
-        [Fact]
         public void G7_TheJewelShopSaysBillingIsNotSetUpWhileTheStoreAnswersUnsupported()
         {
             var shown = Last(Play("click OpenJewelShopUI", "wait 1", "show"));
@@ -444,11 +439,12 @@ namespace Tests.Screens
         [Fact]
         public void G8_ReceiveTheDailyRewardMail()
         {
-            var shown = Last(Play("click OpenMailBox", "wait 1", "click receiverBtn", "wait 1", "click YesNo/NoButton", "wait 2", "show"));
+            var shown = Last(Play("click OpenMailBox", "wait 1", "click receiverBtn", "wait 3", "show"));
 
             Assert.Empty(Account.MailBox);
-            Assert.Equal(3000, Account.GoldCoin);
-            Assert.Contains("CoinLabel 3000", shown);
+            Assert.Equal(GameServer.Account.MaxAp + 1, Account.Ap);
+            Assert.Contains("ActionPointLabel +1", shown);
+            Assert.DoesNotContain("dialog", shown);
             Assert.Contains("receiverBtnLbl " + DataTableManager.GetString((ushort)5243), shown);
         }
 
@@ -461,8 +457,8 @@ namespace Tests.Screens
             var shown = Last(Play("click OpenMailBox", "wait 1", "click ReceiverAllMail", "wait 2", "show"));
 
             Assert.Empty(Account.MailBox);
-            Assert.Equal(4000, Account.GoldCoin);
-            Assert.Contains("CoinLabel 4000", shown);
+            Assert.Equal(GameServer.Account.MaxAp + 2, Account.Ap);
+            Assert.Contains("ActionPointLabel +2", shown);
             Assert.Contains("dialog YesNo", shown);
             Assert.Contains(DataTableManager.GetString((ushort)5228), shown);
         }
@@ -482,6 +478,20 @@ namespace Tests.Screens
             Assert.Contains("screen UserInfoUI\n  Rank 1\n  AccountLevel 1\n  QuickID " + Account.QuickId, info);
             Assert.Contains("FirstRankCount 2\n  SecondRankCount 0\n  ThirdRankCount 1\n  FourthRankCount 0", info);
             Assert.DoesNotContain("screen UserInfoUI", Last(shown));
+        }
+
+        [Fact]
+        public void G9_AnotherPlayersRowShowsTheirBestPlace()
+        {
+            Play();
+            var other = new GameServer.Account { Guid = "other", QuickId = "100009", Score = 100 };
+            other.Ranks[2] = 1;
+            m_server.Game.Accounts[other.Guid] = other;
+
+            var shown = Last(Play("click OpenGlobalRankUI", "wait 3", "click Row0", "wait 2", "show"));
+
+            Assert.Contains("QuickID 100009", shown);
+            Assert.Contains("HistoryHighRank 3", shown);
         }
 
         [Fact]
@@ -585,6 +595,32 @@ namespace Tests.Screens
             Assert.Contains("LevelUpCostLabel " + DataTableManager.GetString((ushort)5065), shown);
             Assert.DoesNotContain("[LevelUpButton]", shown);
             Assert.DoesNotContain("dialog", shown);
+        }
+
+        [Fact]
+        public void APetAtTheMaxLevelShowsNoNextLevel()
+        {
+            Play();
+            Account.SkateBoards[1] = 5;
+
+            var shown = Last(Play("click OpenPetUI", "wait 1", "click OpenPetInfoUI", "wait 1", "show"));
+
+            Assert.Contains("LevelLabel 5", shown);
+            Assert.DoesNotContain("NextAtkLabel", shown);
+        }
+
+        [Fact]
+        public void AReservedItemTheCoinsNoLongerCoverIsDropped()
+        {
+            var output = new StringWriter();
+            var player = Begin(output, "click AttributeButton", "wait 3", "click AttributeButton", "wait 3", "click AttributeButton", "wait 3",
+                "click YesNo/NoButton", "click Items/Item1", "wait 1", "show");
+            Assert.False(GameManager.Instance.GetItemUsing(0));
+            Assert.False(UnityEngine.GameObject.Find("Item0").GetComponent<ItemSelection>().Selected);
+            player.Quit();
+
+            Assert.Equal(500, Account.GoldCoin);
+            Assert.Contains("CoinLabel 500", Last(output.ToString()));
         }
     }
 }

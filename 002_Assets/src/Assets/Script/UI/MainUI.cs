@@ -498,6 +498,7 @@ public class MainUI : MonoBehaviour {
 
 	//item
 	public void Selected(ItemSelection select){
+		GameManager.Instance.CheckItemUsingSetting();
 		curSelection = select;
 		if(curSelection != null){
 			ReflashSelectionInfo(curSelection);
@@ -507,6 +508,11 @@ public class MainUI : MonoBehaviour {
 
 			if(curSelection.flag >= 10 && curSelection.flag != 15){
 				curSelection.Selected = GameManager.Instance.SetItemUsing(curSelection.flag - 10, !curSelection.Selected);
+			}
+		}
+		for(int i = 0; i < Items.Length && i < 5; i++){
+			if(Items[i] != null){
+				Items[i].Selected = GameManager.Instance.GetItemUsing(i);
 			}
 		}
 		SetCoinLabelValue(GameManager.Instance.Money - GameManager.Instance.GetTotalItemCost());

@@ -23,6 +23,13 @@ public class PlayerDataResult : IProcessJsonResult {
         object levelUpSkateboardID = jsonData[UpdatePlayerDataResponseSchema.LevelUpSkateboardID];
         if (levelUpSkateboardID != null)
             ShowPet(levelUpSkateboardID);
+        // the treasure screens redraw what the reply changed
+        UIManager ui = UnitySingleton<UIManager>.Instance;
+        object upgradeTreasureID = jsonData[UpdatePlayerDataResponseSchema.UpgradeTreasureIdToken];
+        if (upgradeTreasureID != null)
+            ui.TreasureUpgradeUI.GetComponent<TreasureUpgradeUI>().RefreshIconUI(UnitySingleton<GameManager>.Instance.GetTreasure(System.Convert.ToUInt16(upgradeTreasureID)));
+        if (UpdatePlayerDataResponseSchema.SellTreasureType.Equals(jsonData[UpdatePlayerDataResponseSchema.TypeToken]))
+            ui.TreasureBoxUI.GetComponent<TreasureBoxUI>().RefreshTreasureBox();
     }
 
     static void ShowPet(object skateboardID) {

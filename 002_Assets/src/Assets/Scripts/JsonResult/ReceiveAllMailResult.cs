@@ -13,7 +13,6 @@ public class ReceiveAllMailResult : IProcessJsonResult {
                 {"GiftPoint", jsonData["GiftPoint"]},
                 {"Ap", jsonData["Ap"]},
                 {"ApFullTime", jsonData["fulltime"]},
-                {"GoldCoin", jsonData["GoldCoin"]},
                 {"MailBox", Json.Deserialize(jsonData["mailbox"] as string)},
                 {"MailSendMark", Json.Deserialize(jsonData["sendmark"] as string)},
             });

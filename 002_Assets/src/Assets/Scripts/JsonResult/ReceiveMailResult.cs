@@ -15,7 +15,6 @@ public class ReceiveMailResult : IProcessJsonResult {
                 {"GiftPoint", jsonData["GiftPoint"]},
                 {"Ap", jsonData["Ap"]},
                 {"ApFullTime", jsonData["fulltime"]},
-                {"GoldCoin", jsonData["GoldCoin"]},
             });
 
             string mailguid = (string)jsonData["mailguid"];
