@@ -26,6 +26,7 @@ public class UICamera : MonoBehaviour
 	public static int currentTouchID = -100;
 	public static GameObject hoveredObject;
 	static GameObject mSelected;
+	static GameObject mPressed;
 
 	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
 
@@ -115,7 +116,7 @@ public class UICamera : MonoBehaviour
 		currentTouchID = -100;
 	}
 
-	// A host presses (true) or releases (false) a finger on the object; a release does not click.
+	// A host presses (true) or releases (false) a finger on the object; a release over the object the touch pressed clicks it.
 	public static bool Press(GameObject go, bool pressed)
 	{
 		if (!Begin(go)) return false;
@@ -123,31 +124,27 @@ public class UICamera : MonoBehaviour
 		{
 			if (pressed)
 			{
-				currentTouch.pressed = go;
+				mPressed = go;
 				currentTouch.pressTime = Time.unscaledTime;
 				selectedObject = go;
 			}
+			currentTouch.pressed = mPressed;
 			if (onPress != null) onPress(go, pressed);
 			Notify(go, "OnPress", pressed);
-			if (!pressed) currentTouch.pressed = null;
+			if (!pressed && mPressed == go)
+			{
+				if (onClick != null) onClick(go);
+				Notify(go, "OnClick", null);
+			}
+			if (!pressed) mPressed = null;
 		}
 		finally { End(); }
 		return true;
 	}
 
-	// A host taps the object as a touch does: press, release, then the click (UICamera.onClick and the OnClick message).
+	// A host taps the object as a touch does: press, then the release that clicks it.
 	public static bool Click(GameObject go)
 	{
-		if (!Press(go, true)) return false;
-		Press(go, false);
-		if (!Begin(go)) return false;
-		try
-		{
-			currentTouch.pressed = go;
-			if (onClick != null) onClick(go);
-			Notify(go, "OnClick", null);
-		}
-		finally { End(); }
-		return true;
+		return Press(go, true) && Press(go, false);
 	}
 }

@@ -126,7 +126,7 @@ namespace Tests.Run
                 float x = Runner.transform.position.x;
                 Play("wait 1");
                 Assert.Equal(x, Runner.transform.position.x);
-                Play("click " + step, "wait 0.2");
+                Play("press " + step, "press " + step + " up", "wait 0.2");    // a touch lifted over what it pressed clicks it
                 Assert.Null(Player.Find("TutorialDialogueUI/DialogueLabel"));
                 Assert.Equal(1f, Time.timeScale);
             }
