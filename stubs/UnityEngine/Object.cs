@@ -46,7 +46,8 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
-            if (go != null) go.transform.root.gameObject.m_Scene = Scenes.DontDestroyScene;
+            if (go != null && go.transform.parent != null) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+            else if (go != null) go.m_Scene = Scenes.DontDestroyScene;
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }

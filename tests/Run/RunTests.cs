@@ -95,8 +95,9 @@ namespace Tests.Run
             Assert.Equal(0, PlayerPrefs.GetInt("player-cachedresult"));
             Assert.False(MultiplayerManager.Instance.OfflineMode);
 
-            // The runner went with its run; a second run ends as well and its result reaches the server.
+            // The runner and the level parts went with the run; a second run ends as well and its result reaches the server.
             Assert.Empty(Object.FindObjectsOfType<PlayerControl>());
+            Assert.Empty(Object.FindObjectsOfType<LevelDesign>());
             Play("click StartButton", "wait 2");
             Until(() => Player.Find("LevelCompleteUI/ConfirmButton") != null, 90);
             coinsBefore = account.GoldCoin;
