@@ -100,5 +100,22 @@ namespace Tests.Network
             Assert.Equal("-20", m_yesNo.TextLabel.text);    // ServerResult.ERR_INVALID_RECEIPT
             Assert.Equal(20u, m_game.Diamond);
         }
+
+        // The client's own idle disconnect is no read error; the next command connects again.
+        [Fact]
+        public void IdleDisconnectLogsNoReadErrorAndTheNextCommandReconnects()
+        {
+            Account();
+            Login();
+            string logged = "";
+            Application.logMessageReceived += (m, s, t) => logged += m;
+            m_request.MaxIdleTime = 0.1f;
+            for (int i = 0; i < 5; i++)    // a socket closed under the read fails it only now and then
+            {
+                Until(() => !TreenetService.Instance.IsWorking);
+                Call(() => m_request.BuyIap("receipt", "signature"));
+            }
+            Assert.DoesNotContain("Treenet", logged);
+        }
     }
 }

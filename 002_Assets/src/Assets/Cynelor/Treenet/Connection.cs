@@ -60,6 +60,7 @@ namespace Cynelor.Treenet {
         }
 
         public void Close() {
+            IsConnected = false;
             m_client.Close();
         }
     }
