@@ -228,8 +228,9 @@ namespace Tests.Tools
             Do("click Auto Generate Floor", "wait 0.1");
             Assert.Equal(32, GameObject.Find("ForegroundLayer").transform.childCount);
 
-            Do("set EditorCamera IsTestRoleEnable true", "axis Horizontal 1", "wait 1", "axis Horizontal 0");
             var role = GameObject.Find("TestRole").GetComponent<TestRole>();
+            Assert.Equal(0f, role.transform.position.y);
+            Do("set TestRole simulated true", "set EditorCamera IsTestRoleEnable true", "axis Horizontal 1", "wait 1", "axis Horizontal 0");
             Assert.InRange(role.transform.position.x, 2f, 8f);
             Assert.InRange(role.transform.position.y, -2.4f, -2.1f);
             Assert.NotEmpty(role.DrawPoints);
