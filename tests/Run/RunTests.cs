@@ -95,8 +95,9 @@ namespace Tests.Run
             Assert.Equal(0, PlayerPrefs.GetInt("player-cachedresult"));
             Assert.False(MultiplayerManager.Instance.OfflineMode);
 
-            // The runner went with its run; a second run ends as well and its result reaches the server.
+            // The runner and the level parts went with the run; a second run ends as well and its result reaches the server.
             Assert.Empty(Object.FindObjectsOfType<PlayerControl>());
+            Assert.Empty(Object.FindObjectsOfType<LevelDesign>());
             Play("click StartButton", "wait 2");
             Until(() => Player.Find("LevelCompleteUI/ConfirmButton") != null, 90);
             coinsBefore = account.GoldCoin;
@@ -126,7 +127,7 @@ namespace Tests.Run
                 float x = Runner.transform.position.x;
                 Play("wait 1");
                 Assert.Equal(x, Runner.transform.position.x);
-                Play("click " + step, "wait 0.2");
+                Play("press " + step, "press " + step + " up", "wait 0.2");    // a touch lifted over what it pressed clicks it
                 Assert.Null(Player.Find("TutorialDialogueUI/DialogueLabel"));
                 Assert.Equal(1f, Time.timeScale);
             }
