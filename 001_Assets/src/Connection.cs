@@ -99,6 +99,7 @@ namespace Cynelor.LorviRex.Client.Networking
             this.clientSession.DataReceived += this.ClientSession_OnDataReceived;
             this.clientSession.Closed += this.ClientSession_OnClosed;
             this.clientSession.Error += this.ClientSession_OnError;
+            this.connectEvent.Reset();
             this.clientSession.Connect(remoteEndPoint);
             this.connectEvent.WaitOne();
             return this.IsConnected;
