@@ -30,19 +30,20 @@ namespace Cynelor.LorviRex.MessageProxies
     {
       var builder = new global::FlatBuffers.FlatBufferBuilder(512);
 
-      var nameOffsets = new global::FlatBuffers.StringOffset[Members.Length];
-      for (var i = Members.Length - 1; i >= 0; i--)
+      var members = Members ?? new RoomMemberInfoProxy[0];
+      var nameOffsets = new global::FlatBuffers.StringOffset[members.Length];
+      for (var i = members.Length - 1; i >= 0; i--)
       {
-        var member = Members[i];
+        var member = members[i];
         var displayName = member.DisplayName;
         var nameOffset = builder.CreateString(displayName);
         nameOffsets[i] = nameOffset;
       }
 
-      var memberOffsets = new global::FlatBuffers.Offset<RoomMemberInfo>[Members.Length];
-      for (var i = Members.Length - 1; i >= 0; i--)
+      var memberOffsets = new global::FlatBuffers.Offset<RoomMemberInfo>[members.Length];
+      for (var i = members.Length - 1; i >= 0; i--)
       {
-        var member = Members[i];
+        var member = members[i];
         RoomMemberInfo.StartRoomMemberInfo(builder);
         RoomMemberInfo.AddDisplayName(builder, nameOffsets[i]);
         RoomMemberInfo.AddPlayerId(builder, member.PlayerId);
@@ -52,21 +53,28 @@ namespace Cynelor.LorviRex.MessageProxies
 
       var membersOffset = RequestToJoinRoomResponse.CreateMembersVector(builder, memberOffsets);
 
-      var gameVersionOffset = builder.CreateString(RoomSettings.GameVersion);
-      var gameNameOffset = builder.CreateString(RoomSettings.GameName);
-      var roomNameOffset = builder.CreateString(RoomSettings.RoomName);
-      RoomSettingsInfo.StartRoomSettingsInfo(builder);
-      RoomSettingsInfo.AddCreatorPlayerId(builder, RoomSettings.CreatorPlayerId);
-      RoomSettingsInfo.AddGameVersion(builder, gameVersionOffset);
-      RoomSettingsInfo.AddGameName(builder, gameNameOffset);
-      RoomSettingsInfo.AddMaxPlayerNumber(builder, RoomSettings.MaxPlayerNumber);
-      RoomSettingsInfo.AddRoomName(builder, roomNameOffset);
-      RoomSettingsInfo.AddRoomId(builder, RoomSettings.RoomId);
-      var roomSettingsInfoOffset = RoomSettingsInfo.EndRoomSettingsInfo(builder);
+      var roomSettingsInfoOffset = default(global::FlatBuffers.Offset<RoomSettingsInfo>);
+      if (RoomSettings != null)
+      {
+        var gameVersionOffset = builder.CreateString(RoomSettings.GameVersion);
+        var gameNameOffset = builder.CreateString(RoomSettings.GameName);
+        var roomNameOffset = builder.CreateString(RoomSettings.RoomName);
+        RoomSettingsInfo.StartRoomSettingsInfo(builder);
+        RoomSettingsInfo.AddCreatorPlayerId(builder, RoomSettings.CreatorPlayerId);
+        RoomSettingsInfo.AddGameVersion(builder, gameVersionOffset);
+        RoomSettingsInfo.AddGameName(builder, gameNameOffset);
+        RoomSettingsInfo.AddMaxPlayerNumber(builder, RoomSettings.MaxPlayerNumber);
+        RoomSettingsInfo.AddRoomName(builder, roomNameOffset);
+        RoomSettingsInfo.AddRoomId(builder, RoomSettings.RoomId);
+        roomSettingsInfoOffset = RoomSettingsInfo.EndRoomSettingsInfo(builder);
+      }
 
       RequestToJoinRoomResponse.StartRequestToJoinRoomResponse(builder);
       RequestToJoinRoomResponse.AddMembers(builder, membersOffset);
-      RequestToJoinRoomResponse.AddRoomSettings(builder, roomSettingsInfoOffset);
+      if (RoomSettings != null)
+      {
+        RequestToJoinRoomResponse.AddRoomSettings(builder, roomSettingsInfoOffset);
+      }
       RequestToJoinRoomResponse.AddResult(builder, ResultCode);
       var responseOffset = RequestToJoinRoomResponse.EndRequestToJoinRoomResponse(builder);
       builder.Finish(responseOffset.Value);
