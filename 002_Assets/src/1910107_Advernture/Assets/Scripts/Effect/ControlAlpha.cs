@@ -32,7 +32,10 @@ public class ControlAlpha : MonoBehaviour
         {
             ChangeAlpha(r.material, alpha);
         }
-        ChangeAlpha(rend.material, alpha);
+        if (rend != null)
+        {
+            ChangeAlpha(rend.material, alpha);
+        }
     }
 
     //透明控制的函示
