@@ -135,7 +135,7 @@ public class NumberToggleSprite : NumberUI
 							tPosition.x +=IntevalOffset;
 						}else
 						{
-							var tSpriteData = defaultSprite.GetSprite();
+							var tSpriteData = sprites[i].GetSprite();
 							if(tSpriteData!=null)
 							{
 								tPosition.x +=(tSpriteData.width-tSpriteData.borderLeft-tSpriteData.borderRight);
