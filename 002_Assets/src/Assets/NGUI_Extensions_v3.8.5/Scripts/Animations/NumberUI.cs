@@ -91,6 +91,7 @@ public class NumberUI : MonoBehaviour
 		set
 		{
 			_minDigitAmount = Mathf.Max(0, value);
+			ResetFormat();
 		}
 	}
 
@@ -103,6 +104,7 @@ public class NumberUI : MonoBehaviour
 		set
 		{
 			_maxDigitAmount = Mathf.Clamp(value, 0, 9);
+			ResetFormat();
 		}
 	}
 
