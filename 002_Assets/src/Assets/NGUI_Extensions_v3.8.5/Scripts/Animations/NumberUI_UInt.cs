@@ -90,6 +90,7 @@ public class NumberUI_UInt : MonoBehaviour
 		set
 		{
 			_minDigitAmount = Mathf.Max(0, value);
+			ResetFormat();
 		}
 	}
 	
@@ -102,6 +103,7 @@ public class NumberUI_UInt : MonoBehaviour
 		set
 		{
 			_maxDigitAmount = Mathf.Clamp(value, 0, 9);
+			ResetFormat();
 		}
 	}
 	
