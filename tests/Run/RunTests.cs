@@ -99,6 +99,9 @@ namespace Tests.Run
             Assert.Empty(Object.FindObjectsOfType<PlayerControl>());
             Assert.Empty(Object.FindObjectsOfType<LevelDesign>());
             Play("click StartButton", "wait 2");
+            Until(() => Runner != null && Runner.IsRunning, 20);
+            // The role prefab, loaded for the first run, comes out of the cache once.
+            Assert.Single(Runner.transform.Cast<Transform>(), t => t.name == Runner.PlayerCharacter.HumanTextureName + "(Clone)");
             Until(() => Player.Find("LevelCompleteUI/ConfirmButton") != null, 90);
             coinsBefore = account.GoldCoin;
             coins = uint.Parse(Label("CollectedCoins"));

@@ -186,7 +186,8 @@ public class ResourceCenter : MonoBehaviour
             return o as T;
 
         o = Resources.Load<T>(resourcesPath);
-        resourcesCache.Add(Path.GetFileNameWithoutExtension(resourcesPath).ToLower(), new WeakReference(o));
+        if (o != null)
+            resourcesCache[Path.GetFileNameWithoutExtension(resourcesPath).ToLower()] = new WeakReference(o);
         return o as T;
     }
 
@@ -341,11 +342,8 @@ public class ResourceCenter : MonoBehaviour
             var resource = GetResource(rName);
             if (resource != null)
             {
-                List<CallBackTagPair> tempList;
-                if (asyncLoadRequire.TryGetValue(rName, out tempList))
-                    foreach (var cb in tempList)
-                        if (cb.CallBack != null && cb.CallBack.Target != null && !cb.CallBack.Target.Equals(null))
-                            cb.CallBack(rName, cb.Tag, resource);
+                SendAsyncLoadCallBack(rName, resource);
+                continue;
             }
 
             var filePath = GetFilePath(rName);
