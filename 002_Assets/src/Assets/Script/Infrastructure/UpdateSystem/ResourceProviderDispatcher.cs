@@ -48,6 +48,7 @@ class ResourceProviderDispatcher
 
         _fileServerGroup = config;
         List<FileHostInfo> hostList = new List<FileHostInfo>();
+        _defaultGameFile = null;
 
         for (int i = 0; i < _fileServerGroup.ServerList.Count; i++)
         {
@@ -73,6 +74,12 @@ class ResourceProviderDispatcher
                     hostList.Add(_fileServerGroup.ServerList[i]);
                 }
             }
+        }
+
+        if (hostList.Count == 0)
+        {
+            CommonFunction.DebugMsg("ResourceProviderDispatcher no game file host");
+            return;
         }
 
         _defaultGameFile = hostList[UnityEngine.Random.Range(0, hostList.Count)];
