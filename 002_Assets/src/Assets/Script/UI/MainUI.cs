@@ -815,7 +815,7 @@ public class MainUI : MonoBehaviour {
 
 	IEnumerator nextPage(List<RankData> rankData){
 		currentPage++;
-		if((currentPage + 1) * (displayLimit - columnsPerPage) > rankData.Count){
+		if(currentPage * (displayLimit - columnsPerPage) + columnsPerPage >= rankData.Count){
 			currentPage--;
 		}
 
