@@ -19,7 +19,7 @@ public class RandomBox : Collectable
 			return;
 		base.TriggerEffect (playerControl);
 
-		if ((Object)UnitySingleton<GameManager>.Instance.MainLevelControl != (Object)null)
+		if (playerControl && (Object)UnitySingleton<GameManager>.Instance.MainLevelControl != (Object)null)
 		{
 			UnitySingleton<GameManager>.Instance.MainLevelControl.GainRandomBox(playerControl.NetworkPlayerId);
 		}
