@@ -12,7 +12,7 @@ public class CollisionEnter2DReceiver : MonoBehaviour
 			callBack (this, collision);
 
 		//為避免在同一個collider內碰撞到兩個以上的實體,於第一次碰撞後將Collider隱藏
-		collision.collider.enabled = false;
+		GetComponent<Collider2D> ().enabled = false;
 	}
 
 }
