@@ -165,6 +165,22 @@ namespace Tests.Tools
         }
 
         [Fact]
+        public void FileUpdate_AFailedDownloadKeepsTheOldFileAndGoesOn()
+        {
+            using (var server = new FileServer())
+            {
+                server.Publish(new KeyValuePair<string, string>("/Json/A.json", "a"), new KeyValuePair<string, string>("/Json/B.json", "b"));
+                Update(server);
+                server.Publish(new KeyValuePair<string, string>("/Json/A.json", "a2"), new KeyValuePair<string, string>("/Json/B.json", "b2"));
+                File.Delete(Path.Combine(server.Root, "Json/B.json"));
+                Update(server);
+                Assert.Equal("a2", File.ReadAllText(Path.Combine(m_data, "GameFile/Json/A.json")));
+                Assert.Equal("b", File.ReadAllText(Path.Combine(m_data, "GameFile/Json/B.json")));
+                Assert.True(UnitySingleton<GameManager>.Instance.IsFileUpdateFinished);
+            }
+        }
+
+        [Fact]
         public void FileUpdate_FinishesWhenAPendingNameOfAnInterruptedRunIsNoLongerListed()
         {
             using (var server = new FileServer())

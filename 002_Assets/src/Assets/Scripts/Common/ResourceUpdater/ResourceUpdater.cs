@@ -368,6 +368,10 @@ public class ResourceUpdater : MonoBehaviour {
       {
         CommonFunction.DebugError(" UpdateFileLoaded : path outside game folder : " + fileInfoData.RelatedPath);
       }
+      else if (error != WWWErrorType.None || www == null)
+      {
+        CommonFunction.DebugError(" UpdateFileLoaded : download failed : " + info.FileName + " , Error " + error);
+      }
       else
       {
         string directory = Path.GetDirectoryName(outputFile);
