@@ -25,7 +25,7 @@ public class Balloon_Special : Collectable
 
         if (UnitySingleton<GameManager>.Instance.MainLevelControl != null)
         {
-            UnitySingleton<GameManager>.Instance.MainLevelControl.GainObject(playerControl, LevelControl.CollectionTypes.Balloon_Large);
+            UnitySingleton<GameManager>.Instance.MainLevelControl.GainObject(playerControl, mType == BalloonType.Medium ? LevelControl.CollectionTypes.Balloon_Medium : LevelControl.CollectionTypes.Balloon_Large);
         }
     }
 }
