@@ -526,7 +526,7 @@ public class PlayerData
         {
             if (_currentSelectSkateboard == null || _currentSelectSkateboard.ID == 0)
             {
-                string id = PlayerPrefs.GetString(KEY_SKATEBOARD, "1");
+                string id = PlayerPrefs.GetString(KEY_CURRENTSKATEBOARD, "1");
                 ushort uID;
                 ushort.TryParse(id, out uID);
                 _currentSelectSkateboard = GetSkateboard(uID) ?? GetSkateboard(1);
@@ -542,9 +542,9 @@ public class PlayerData
             _currentSelectSkateboard = value;
             if (_currentSelectSkateboard != null)
             {
-                PlayerPrefs.SetString(KEY_SKATEBOARD, _currentSelectSkateboard.ID.ToString());
+                PlayerPrefs.SetString(KEY_CURRENTSKATEBOARD, _currentSelectSkateboard.ID.ToString());
             }
-            SendValueChange(KEY_SKATEBOARD, CurrentSelectSkateboard);
+            SendValueChange(KEY_CURRENTSKATEBOARD, CurrentSelectSkateboard);
         }
     }
 
@@ -838,7 +838,7 @@ public class PlayerData
                     }
                     for (int i = 0; i < iLevelList.Count; i++)
                     {
-                        if (iLevelList[i].Id >= 0 && iLevelList[i].Id < 100)
+                        if (iLevelList[i].Id >= 0 && iLevelList[i].Id < m_data.Items.Count)
                         {
                             m_data.Items[iLevelList[i].Id] = iLevelList[i].Level;
                         }
