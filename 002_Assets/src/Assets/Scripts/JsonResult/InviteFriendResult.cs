@@ -27,7 +27,7 @@ public class InviteFriendResult : IProcessJsonResult {
                 if (FriendInviteDisplayer.CurrentClickedButton != null) {
                     FriendInviteDisplayer.CurrentClickedButton.isEnabled = false;
                 }
-                Debug.Log("invited firends: " + fuids[0]);
+                Debug.Log("invited firends: " + (fuids != null && fuids.Count > 0 ? fuids[0] : null));
             }
 
             object rewardjson = jsonData["rewardlist"];
