@@ -162,7 +162,7 @@ public class Projectile : SkillCarrier
 				}
 				else
 				{
-					return transform.InverseTransformPoint(Target.transform.position);
+					return transform.parent ? transform.parent.InverseTransformPoint(Target.transform.position) : Target.transform.position;
 				}
 			}
 			else
@@ -277,7 +277,7 @@ public class Projectile : SkillCarrier
 			}
 			else
 			{
-				_targetPos = transform.InverseTransformPoint(Target.transform.position);
+				_targetPos = transform.parent ? transform.parent.InverseTransformPoint(Target.transform.position) : Target.transform.position;
 			}
 		}
 		StartMove(startPosition, callBack);
