@@ -156,6 +156,7 @@ public class SkillObject : MonoBehaviour
         updateFunction -= SkillEffectUpdate;
         updateFunction += SkillEffectUpdate;
 		SkillEffectEndTime = Time.time + time;
+		SkillEndEffect = false;
 
         if (includeChild)
         {
