@@ -55,7 +55,7 @@ public class InviteFriendUI : MonoBehaviour {
 	private IEnumerator nextPage(List<FriendInviteData> friendData)
 	{
 		currentPage ++;
-		if((currentPage + 1) * (displayLimit - columnsPerPage)> friendData.Count)//超出最大頁面數
+		if(currentPage * (displayLimit - columnsPerPage) + columnsPerPage >= friendData.Count)//超出最大頁面數
 		{
 			currentPage --;
 		}
@@ -235,11 +235,11 @@ public class InviteFriendUI : MonoBehaviour {
 		{				
 			if(displayIndex >= displayLimit) break;
 			int currentIdx = (displayLimit - columnsPerPage) * currentPage + dataIndex;
-			if(currentIdx >= friendData.Count || dataIndex >= FriendDisplayer.Length) break;
+			if(currentIdx >= friendData.Count || displayIndex >= FriendDisplayer.Length) break;
 			if(!UnitySingleton<GameManager>.Instance.InvitedFriends.Contains(friendData[currentIdx].FBToken) 
-				&& FriendDisplayer[dataIndex] != null)
+				&& FriendDisplayer[displayIndex] != null)
 			{
-				FriendDisplayer[dataIndex].UpdateData(friendData[currentIdx]);
+				FriendDisplayer[displayIndex].UpdateData(friendData[currentIdx]);
 				displayIndex++;
 			}
 		}
