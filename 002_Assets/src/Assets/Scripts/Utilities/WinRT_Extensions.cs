@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 
 namespace WinRT_Extensions
 {
@@ -7,7 +8,7 @@ namespace WinRT_Extensions
     {
         public static bool IsValueType(this Type type)
         {
-            return type.IsValueType;
+            return type.GetTypeInfo().IsValueType;
         }
     }
 }
