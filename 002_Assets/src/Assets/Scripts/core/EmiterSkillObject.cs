@@ -240,9 +240,13 @@ public class EmiterSkillObject : SkillObject {
 		int index = CreateEmitSource();
 		if(index < 0)return;
 
-		_runningGOInfo[index].Position.x = (EmitFromShell ? Mathf.Sign(Random.Range(-1f,1)):Random.Range(-0.5f,0.5f)) * boxSize.x;
-		_runningGOInfo[index].Position.y = (EmitFromShell ? Mathf.Sign(Random.Range(-1f,1)):Random.Range(-0.5f,0.5f)) * boxSize.y;
-		_runningGOInfo[index].Position.z = (EmitFromShell ? Mathf.Sign(Random.Range(-1f,1)):Random.Range(-0.5f,0.5f)) * boxSize.z;
+		_runningGOInfo[index].Position.x = Random.Range(-0.5f,0.5f) * boxSize.x;
+		_runningGOInfo[index].Position.y = Random.Range(-0.5f,0.5f) * boxSize.y;
+		_runningGOInfo[index].Position.z = Random.Range(-0.5f,0.5f) * boxSize.z;
+		if(EmitFromShell){
+			int axis = Random.Range(0,3);
+			_runningGOInfo[index].Position[axis] = Mathf.Sign(Random.Range(-1f,1)) * 0.5f * boxSize[axis];
+		}
 		_runningGOInfo[index].Position = transform.TransformPoint(_runningGOInfo[index].Position);
 
 		if(_runningGO[index]){
