@@ -1042,7 +1042,7 @@ public class LevelControl : MonoBehaviour
 			}else if(intTag > 3 && intTag <= 6) {
 				elementIDmax0 = intTag - 4;
 				damage = mainAttribute.CharaAtk;
-                damage += Mathf.CeilToInt(mainAttribute.CharaAtk * GameFormula.GetElementAttackBonus(elementIDmax0, npc.MobElement));
+                damage += Mathf.CeilToInt(mainAttribute.CharaAtk * GameFormula.GetElementAttackBonus(elementIDmax0, npc.MobElement - 1));
                 damage += Mathf.CeilToInt(mainAttribute.CharaAtk * mainAttribute.CharaEleBonus[elementIDmax0]);
 				damage += Mathf.CeilToInt(mainAttribute.CharaAtk * comboBonus);
 				damage = GameFormula.DamagValue(mainAttribute.CharaLV, damage, npc.MobLV, npc.Def);
