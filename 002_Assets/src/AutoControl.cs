@@ -127,7 +127,7 @@ public class AutoControl : MonoBehaviour {
 
     protected void StuckDetect()
     {
-        if (!_control.IsRunning || !_control.Attribute.IsDisable || _control.IsDead || _control.HasReachedGoal)
+        if (!_control.IsRunning || _control.Attribute.IsDisable || _control.IsDead || _control.HasReachedGoal)
         {
             stuckDectectTime = Time.time;
             return;
