@@ -238,6 +238,8 @@ public class Skateboard
 	public void RefreshData()
 	{
 		data = DataTableManager.GetData(EnumDataTables.Skateboard, dataID) as SkateboardData;
+		if(data == null)
+			data = new SkateboardData();
         InitLevelBasedLists();
 	}
 
