@@ -81,7 +81,12 @@ public class FriendRankDisplayer : MonoBehaviour
 			}
 			else
 			{
-				StartCoroutine(LoadPictureEnumerator(data.ImgURL, MyPictureCallback));
+				string fbid = data.Fbid;
+				StartCoroutine(LoadPictureEnumerator(data.ImgURL, texture =>
+				{
+					if(data != null && data.Fbid == fbid)
+						MyPictureCallback(texture);
+				}));
 			}
 		}
 		else
