@@ -36,6 +36,8 @@ public class GlobalRankDisplayer : MonoBehaviour
 	Dictionary<string, string> profile;
 	string queryProfilePicStr = string.Empty;
 	string queryProfileNameStr = string.Empty;
+	bool profilePicRetried = false;
+	bool profileNameRetried = false;
 
 	public void UpdateData(RankData rankData)
 	{
@@ -82,6 +84,8 @@ public class GlobalRankDisplayer : MonoBehaviour
             if(!string.IsNullOrEmpty(data.Fbid))
             {
                 queryProfilePicStr = "/v2.3/" + data.Fbid.ToString() + "/picture";
+                profilePicRetried = false;
+                profileNameRetried = false;
                 FB.API(queryProfilePicStr, HttpMethod.GET, QueryProfilePicCallback);
                 if(FB.IsLoggedIn)
                 {
@@ -106,7 +110,11 @@ public class GlobalRankDisplayer : MonoBehaviour
         if (result.Error != null)
         {
 	        UnitySingleton<DebugManager>.Instance.LogError(result.Error);
-            FB.API(queryProfilePicStr, HttpMethod.GET, QueryProfilePicCallback);
+            if (!profilePicRetried)
+            {
+                profilePicRetried = true;
+                FB.API(queryProfilePicStr, HttpMethod.GET, QueryProfilePicCallback);
+            }
 			return;
         }
 		
@@ -122,8 +130,11 @@ public class GlobalRankDisplayer : MonoBehaviour
         if (result.Error != null)
         {
 	        UnitySingleton<DebugManager>.Instance.LogError(result.Error);
-        	if(FB.IsLoggedIn)
+        	if(FB.IsLoggedIn && !profileNameRetried)
+        	{
+        		profileNameRetried = true;
         		FB.API(queryProfileNameStr, HttpMethod.GET, QueryProfileNameCallback);
+        	}
 			return;
         }
 		
