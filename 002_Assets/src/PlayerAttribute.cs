@@ -534,6 +534,7 @@ public class PlayerAttribute
 				}
 			}
 		}
+		this.ReflashValue(BuffEffectTypes.AttributeBonus);
 		this.ReflashValue(BuffEffectTypes.Shield);
 	}
 
@@ -648,7 +649,7 @@ public class PlayerAttribute
 
 	public void UpdateBuffTrigger(BuffTriggerTypes type, float deltaValue)
 	{
-		foreach (TriggerBuff triggerBuff in this.triggerBuffs)
+		foreach (TriggerBuff triggerBuff in this.triggerBuffs.ToArray())
 		{
 			triggerBuff.UpdateTrigger(type, deltaValue);
 		}
@@ -801,9 +802,15 @@ public class PlayerAttribute
 					triggerBuff.UpdateTrigger(BuffTriggerTypes.UsingSkateBoard, (float)this.currentSkateboard.ID);
 					break;
 				case BuffTriggerTypes.UsingTreasure:
-					foreach (Treasure treasure in this.currentTreasure)
+					if (this.currentTreasure != null)
 					{
-						triggerBuff.UpdateTrigger(BuffTriggerTypes.UsingTreasure, (float)treasure.ID);
+						foreach (Treasure treasure in this.currentTreasure)
+						{
+							if (!(treasure == null))
+							{
+								triggerBuff.UpdateTrigger(BuffTriggerTypes.UsingTreasure, (float)treasure.ID);
+							}
+						}
 					}
 					break;
 				}
@@ -863,6 +870,10 @@ public class PlayerAttribute
 			foreach (BuffEffect buffEffect in buffList)
 			{
 				this.buffs.Remove(buffEffect);
+				if (buffEffect is TriggerBuff)
+				{
+					this.triggerBuffs.Remove(buffEffect as TriggerBuff);
+				}
 				if (!list.Contains(buffEffect.EffectType))
 				{
 					list.Add(buffEffect.EffectType);
