@@ -197,6 +197,7 @@ public class AudioController : MonoBehaviour
         if (Source == null)
         {
             Source = SESource.gameObject.AddComponent<AudioSource>();
+            Source.volume = SEVolume;
             StopableSESourceList.Add(Source);
         }
         
