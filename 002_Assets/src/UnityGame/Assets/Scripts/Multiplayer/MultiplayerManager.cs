@@ -1310,9 +1310,16 @@ public class MultiplayerManager : MonoBehaviour
         return player;
     }
 
+    private static readonly HashSet<string> ManagerCustomCalls = new HashSet<string>()
+    {
+        "OnPlayerCreating", "CreateNPCInstance", "OnStartGame", "NoticeMaster_PlayerReachGoal",
+        "OnReachedGoal", "OnChatTextSubmit", "SyncTimeStamp", "InitialRoomMessageReceived"
+    };
+
     private static void InvokeCustomCall(object targect, string methodName, float timeStamp, params string[] paramString)
     {
         if (targect == null || targect.Equals(null)) return;
+        if (targect is MultiplayerManager && !ManagerCustomCalls.Contains(methodName)) return;
         Type targetType = targect.GetType();
         MethodInfo[] methodInfos = targetType.GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Where((minfo) => { return minfo.Name == methodName; }).LinqToArray();
         int pc = paramString == null ? 0 : paramString.Length;
