@@ -565,6 +565,26 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void LoadingsThatEndInTimeLeaveNoTimeoutForTheNext()
+        {
+            var output = new StringWriter();
+            var player = Begin(output);
+            var msg = SharedMsgUI.Instance;
+            UnityEngine.EngineHost.Paced = false;
+            for (int i = 0; i < 2; i++)
+            {
+                msg.ShowLoading(true);
+                UnityEngine.EngineHost.Run(msg.MaxLoadingTimeOut * 0.75f);
+                msg.ShowLoading(false);
+            }
+            UnityEngine.EngineHost.Paced = true;
+            player.Execute("show");
+            player.Quit();
+
+            Assert.DoesNotContain("連線逾時", Last(output.ToString()));
+        }
+
+        [Fact]
         public void NotEnoughCoinsIsRefusedOnTheClientWithTheCoinShopOffered()
         {
             Play();

@@ -189,9 +189,10 @@ public class SharedMsgUI : MonoBehaviour
     {
         if (show)
         {
-            _isShowLoadingToMainThread = true;
+            _loadingTime = 0;
             if (_isShowing) CloseAll();
         }
+        _isShowLoadingToMainThread = show;
         LoadingGameObject.SetActive(show);
         _isShowing = show;
     }
@@ -345,7 +346,7 @@ public class SharedMsgUI : MonoBehaviour
         var title = DataTableManager.GetString((ushort)7839);
         var msg = DataTableManager.GetString((ushort)5068);
         var yes = DataTableManager.GetString((ushort)5067);
-        ShowMsg(title, msg, null);
+        ShowMsg(title, msg, yes, new EventDelegate.Callback(GoToJewelShop), null);
     }
 
     public void ShowNotEnoughHeart()
