@@ -273,7 +273,7 @@ public class LevelEditorControl : MonoBehaviour
 
 						EditorPrefabInfo info = overlaps[i].gameObject.GetComponent<EditorPrefabInfo>();
 
-						if( info.layerType == LayerType.Collectables.ToString() )
+						if( info != null && info.layerType == LayerType.Collectables.ToString() )
 						{
 							selection = overlaps[i].gameObject.AddComponent<CurrentSelection>();
 
