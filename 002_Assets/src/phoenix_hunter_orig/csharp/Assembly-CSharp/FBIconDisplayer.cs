@@ -10,6 +10,8 @@ public class FBIconDisplayer : MonoBehaviour
 
     private string queryProfilePicStr = string.Empty;
 
+    private bool m_Retried = false;
+
     public int Size = 50;
 
     private void OnEnable()
@@ -30,6 +32,7 @@ public class FBIconDisplayer : MonoBehaviour
         if (!string.IsNullOrEmpty(m_FBid))
         {
             queryProfilePicStr = string.Format("/v2.3/{0}/picture?width={1}&height={1}", m_FBid, Size);
+            m_Retried = false;
             FB.API(queryProfilePicStr, HttpMethod.GET, QueryProfilePicCallback);
         }
 
@@ -46,7 +49,13 @@ public class FBIconDisplayer : MonoBehaviour
         if (null != result.Error)
         {
             Debug.LogError(result.Error);
-            //retry query
+            //retry query once, then fall back to the default picture
+            if (m_Retried)
+            {
+                GetDefaultPic();
+                return;
+            }
+            m_Retried = true;
             FB.API(queryProfilePicStr, HttpMethod.GET, QueryProfilePicCallback);
             return;
         }
