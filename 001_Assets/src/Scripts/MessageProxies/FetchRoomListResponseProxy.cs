@@ -22,13 +22,14 @@ namespace Cynelor.LorviRex.MessageProxies
 
     public ArraySegment<byte> Serialize()
     {
-      var builder = new global::FlatBuffers.FlatBufferBuilder(512 + RoomInfos.Length * 512);
+      var roomInfos = RoomInfos ?? new RoomInfoProxy[0];
+      var builder = new global::FlatBuffers.FlatBufferBuilder(512 + roomInfos.Length * 512);
 
-      var roomInfoOffsets = new global::FlatBuffers.Offset<RoomInfo>[RoomInfos.Length];
+      var roomInfoOffsets = new global::FlatBuffers.Offset<RoomInfo>[roomInfos.Length];
 
-      for (var i = RoomInfos.Length - 1; i >= 0; i--)
+      for (var i = roomInfos.Length - 1; i >= 0; i--)
       {
-        var roomInfo = RoomInfos[i];
+        var roomInfo = roomInfos[i];
         var creatorPlayerDisplayNameOffset = builder.CreateString(roomInfo.CreatorPlayerDisplayName);
         var gameVersionOffset = builder.CreateString(roomInfo.GameVersion);
         var gameNameOffset = builder.CreateString(roomInfo.GameName);
