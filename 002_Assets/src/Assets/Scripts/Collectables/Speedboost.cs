@@ -14,7 +14,11 @@ public class Speedboost : Collectable
 
 	public override void TriggerEffect (PlayerControl playerControl = null)
 	{
+		if (playerControl && usedID.Contains (playerControl.NetworkPlayerId))
+			return;
 		base.TriggerEffect (playerControl);
+		if (playerControl && playerControl.IsNPC)
+			return;
 
 		UnitySingleton<GameManager>.Instance.MainLevelControl.MainPlayerControl.GetSpeedBoostItem ();
 	}

@@ -33,6 +33,8 @@ public class Energyboost : Collectable
         }
 
         base.TriggerEffect(playerControl);
+        if (playerControl && playerControl.IsNPC)
+            return;
         UnitySingleton<GameManager>.Instance.MainLevelControl.GainENBoost(energy, ValueType);
     }
 }

@@ -17,7 +17,11 @@ public class Enlarge : Collectable
 
     public override void TriggerEffect(PlayerControl playerControl = null)
     {
+        if (playerControl && usedID.Contains(playerControl.NetworkPlayerId))
+            return;
         base.TriggerEffect(playerControl);
+        if (playerControl && playerControl.IsNPC)
+            return;
         UnitySingleton<GameManager>.Instance.MainLevelControl.MainPlayerControl.GetEnlargeItem();
     }
 }
