@@ -34,7 +34,7 @@ namespace Tests.Lobby
         }
 
         [Fact]
-        public void L2_FetchRoomListFiltersAndFindRoomPicksTheMatch()
+        public void FetchRoomListFiltersAndFindRoomPicksTheMatch()
         {
             var a = Client("ann");
             var b = Client("bob");
@@ -49,7 +49,7 @@ namespace Tests.Lobby
         }
 
         [Fact]
-        public void L3_CreateRoomMakesTheLocalPlayerItsCreatorMember()
+        public void CreateRoomMakesTheLocalPlayerItsCreatorMember()
         {
             var a = Client("ann");
             a.CreateRoom("race", "pw", 4);
@@ -60,7 +60,7 @@ namespace Tests.Lobby
         }
 
         [Fact]
-        public void L4_JoinRoomWithItsPassword()
+        public void JoinRoomWithItsPassword()
         {
             var a = Client("ann");
             var b = Client("bob");
@@ -73,7 +73,7 @@ namespace Tests.Lobby
         }
 
         [Fact]
-        public void L5_CreatorChangesSettingsAndMembersSeeThem()
+        public void CreatorChangesSettingsAndMembersSeeThem()
         {
             var a = Client("ann");
             var b = Client("bob");
@@ -87,7 +87,7 @@ namespace Tests.Lobby
         }
 
         [Fact]
-        public void L6_L7_MembersSeeJoinAndLeave()
+        public void MembersSeeJoinAndLeave()
         {
             var a = Client("ann");
             var b = Client("bob");
@@ -107,7 +107,7 @@ namespace Tests.Lobby
         }
 
         [Fact]
-        public void L8_CreatorKicksAMember()
+        public void CreatorKicksAMember()
         {
             var a = Client("ann");
             var b = Client("bob");
@@ -122,7 +122,7 @@ namespace Tests.Lobby
         }
 
         [Fact]
-        public void L12_RawConnectionSendsAProtoAndReceivesTheReply()
+        public void RawConnectionSendsAProtoAndReceivesTheReply()
         {
             var data = new BlockingCollection<byte[]>();
             using (var connection = new Connection())

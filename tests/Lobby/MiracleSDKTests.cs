@@ -6,7 +6,7 @@ namespace Tests.Lobby
     public class MiracleSDKTests
     {
         [Fact]
-        public void L13_SDKCallsAnswerInitializedNotSignedInAndUnpaid()
+        public void SDKCallsAnswerInitializedNotSignedInAndUnpaid()
         {
             MiracleSDKNative.Attach();
             var seen = new List<string>();

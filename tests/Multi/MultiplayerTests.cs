@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Tests.Multi
 {
-    // G16 from the start: the game (the Player in process) and plain LobbySystem peers, which play the other games by hand,
+    // Multiplayer from the start: the game (the Player in process) and plain LobbySystem peers, which play the other games by hand,
     // in rooms of the lobby server stand-in.
     [Collection("Engine")]
     public class MultiplayerTests : IDisposable

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Run
 {
-    // G14 and G15 from the start (the Player in-process, against the game server stand-in); then the rules the run rests on.
+    // The race and its result from the start (the Player in-process, against the game server stand-in); then the rules the run rests on.
     [Collection("Engine")]
     public class RunTests
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Screens
 {
-    // G19: the BGM stack of AudioController on the engine stand-in.
+    // The BGM stack of AudioController on the engine stand-in.
     [Collection("Engine")]
     public class AudioTests : System.IDisposable
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Screens
 {
-    // The lobby screens (G4-G13) as the Player runs them: clicks on the buttons that carry their purpose,
+    // The lobby screens as the Player runs them: clicks on the buttons that carry their purpose,
     // against the game server stand-in.
     [Collection("Engine")]
     public class ScreenJobTests
@@ -52,7 +52,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G3_TheDaysFirstLoginShowsTheDailyRewardThenTheCoinAttributeIsStrengthened()
+        public void TheDaysFirstLoginShowsTheDailyRewardThenTheCoinAttributeIsStrengthened()
         {
             var output = new StringWriter();
             var player = new Player(m_options, output);
@@ -70,7 +70,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G3_TheMainScreenCountsDownToTheRankResetAndItsFriendRowOpensTheUserInfo()
+        public void TheMainScreenCountsDownToTheRankResetAndItsFriendRowOpensTheUserInfo()
         {
             var output = new StringWriter();
             var player = Begin(output, "wait 1", "show");
@@ -90,7 +90,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G3_TheEnergyTimerCountsDownToTheNextPoint()
+        public void TheEnergyTimerCountsDownToTheNextPoint()
         {
             Play();
             Account.Ap = 3;
@@ -108,7 +108,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G3_TheAdWallButtonOpensTheSDKsAdWall()
+        public void TheAdWallButtonOpensTheSDKsAdWall()
         {
             var shown = Last(Play("click ADWall", "wait 1", "show"));
 
@@ -116,7 +116,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G3_StartingWithNoEnergyOffersTheHeartShop()
+        public void StartingWithNoEnergyOffersTheHeartShop()
         {
             Play();
             Account.Ap = 0;
@@ -132,7 +132,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G3_BuyARandomEffectItemFromTheItemShelf()
+        public void BuyARandomEffectItemFromTheItemShelf()
         {
             var shown = Last(Play("click Item5", "wait 1", "click FunctionButton", "wait 2", "show"));
 
@@ -142,7 +142,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G4_LevelUpACharacterFromItsInfoScreen()
+        public void LevelUpACharacterFromItsInfoScreen()
         {
             var shown = Last(Play("click OpenCharacterUI", "wait 1", "click OpenCharacterInfoUI", "wait 1",
                 "click CharacterInfoUI/LevelUpButton", "wait 2", "show"));
@@ -155,7 +155,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G4_BuyASecondCharacterSelectItAndTheFirstBecomesTheRelayPartner()
+        public void BuyASecondCharacterSelectItAndTheFirstBecomesTheRelayPartner()
         {
             Play();
             Account.GoldCoin = 5000;
@@ -175,7 +175,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G5_LevelUpAPetFromItsInfoScreen()
+        public void LevelUpAPetFromItsInfoScreen()
         {
             var shown = Last(Play("click OpenPetUI", "wait 1", "click OpenPetInfoUI", "wait 1",
                 "click SkateboardInfoUI/LevelUpButton", "wait 2", "show"));
@@ -188,7 +188,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G5_SelectASecondPet()
+        public void SelectASecondPet()
         {
             Play();
             Account.SkateBoards[2] = 1;
@@ -206,7 +206,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G5_BuyAPetInThePetShop()
+        public void BuyAPetInThePetShop()
         {
             Play();
             Account.GoldCoin = 8000;
@@ -227,7 +227,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G5_ThePetWikiListsEveryPetAndOpensOnesInfo()
+        public void ThePetWikiListsEveryPetAndOpensOnesInfo()
         {
             var shown = Last(Play("click OpenPetWikiUI", "wait 2", "click OpenPetInfoFromWikiUI", "wait 1", "show"));
 
@@ -240,7 +240,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G6_BuyATreasureInTheTreasureShop()
+        public void BuyATreasureInTheTreasureShop()
         {
             var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureShopUI", "wait 1",
                 "click Item1/BuyTreasure", "wait 1", "click YesNo/YesButton", "wait 2", "show"));
@@ -251,7 +251,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G6_UnlockTheSecondTreasureSlotWithJewels()
+        public void UnlockTheSecondTreasureSlotWithJewels()
         {
             var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click centerPanel/UnlockButton", "wait 1",
                 "click YesNo/YesButton", "wait 2", "show"));
@@ -262,7 +262,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G6_SellATreasureFromTheBox()
+        public void SellATreasureFromTheBox()
         {
             Play();
             Account.Treasures[1] = 1;
@@ -281,7 +281,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G6_TheTreasureWikiOpensATreasuresInfo()
+        public void TheTreasureWikiOpensATreasuresInfo()
         {
             var shown = Last(Play("click OpenTreasureWikiUI", "wait 2", "click Item0/icon_Lv/IconButton", "wait 1", "show"));
 
@@ -290,7 +290,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G6_EquipATreasureInTheFirstSlotFromTheBox()
+        public void EquipATreasureInTheFirstSlotFromTheBox()
         {
             Play();
             Account.Treasures[1] = 1;
@@ -307,7 +307,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G6_UpgradeATreasureWithCoins()
+        public void UpgradeATreasureWithCoins()
         {
             Play();
             Account.Treasures[1] = 1;
@@ -336,7 +336,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G6_ExpandTheTreasureBoxWithJewels()
+        public void ExpandTheTreasureBoxWithJewels()
         {
             var shown = Last(Play("click OpenEquipmentUI", "wait 1", "click OpenTreasureBoxUI", "wait 2", "click ExpandTreasureBox", "wait 1",
                 "click YesNo/YesButton", "wait 2", "show"));
@@ -362,7 +362,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G7_BuyCoinsWithJewelsInTheCoinShop()
+        public void BuyCoinsWithJewelsInTheCoinShop()
         {
             var shown = Last(Play("click OpenCoinShopUI", "wait 1", "click BuyCoin", "wait 1", "click YesNo/YesButton", "wait 2", "click BuyCoin", "wait 1", "show"));
 
@@ -375,7 +375,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G7_BuyEnergyInTheHeartShop()
+        public void BuyEnergyInTheHeartShop()
         {
             var shown = Last(Play("click OpenHeartShopUI", "wait 1", "click BuyAP", "wait 1", "click YesNo/YesButton", "wait 2", "show"));
 
@@ -386,7 +386,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G7_DrawAGiftWithGiftPoints()
+        public void DrawAGiftWithGiftPoints()
         {
             var shut = Last(Play("click OpenGiftPointsUI", "wait 1", "click OpenLotteryBtn", "wait 1", "show"));
             Account.GiftPoint = 100;
@@ -408,7 +408,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G7_WithBillingSupportedTheJewelShopOpensFromThePaymentChoiceAndAPurchaseStaysUnpaid()
+        public void WithBillingSupportedTheJewelShopOpensFromThePaymentChoiceAndAPurchaseStaysUnpaid()
         {
             var output = new StringWriter();
             var player = Begin(output);
@@ -426,7 +426,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G7_TheJewelShopSaysBillingIsNotSetUpWhileTheStoreAnswersUnsupported()
+        public void TheJewelShopSaysBillingIsNotSetUpWhileTheStoreAnswersUnsupported()
         {
             var shown = Last(Play("click OpenJewelShopUI", "wait 1", "show"));
 
@@ -437,7 +437,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G8_ReceiveTheDailyRewardMail()
+        public void ReceiveTheDailyRewardMail()
         {
             var shown = Last(Play("click OpenMailBox", "wait 1", "click receiverBtn", "wait 3", "show"));
 
@@ -449,7 +449,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G8_ReceiveAllMailTakesTwoDaysRewardsAndSaysTheBoxIsEmpty()
+        public void ReceiveAllMailTakesTwoDaysRewardsAndSaysTheBoxIsEmpty()
         {
             Play();
             Account.LastLogin = Account.LastLogin.AddDays(-1);
@@ -464,7 +464,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G9_GlobalRankingListsThePlayerAndTheOwnRowOpensTheUserInfoUntilItsCloseButton()
+        public void GlobalRankingListsThePlayerAndTheOwnRowOpensTheUserInfoUntilItsCloseButton()
         {
             Play();
             Account.Ranks[0] = 2;
@@ -481,7 +481,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G9_AnotherPlayersRowShowsTheirBestPlace()
+        public void AnotherPlayersRowShowsTheirBestPlace()
         {
             Play();
             var other = new GameServer.Account { Guid = "other", QuickId = "100009", Score = 100 };
@@ -495,7 +495,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G9_InvitingFriendsWaitsForFacebook()
+        public void InvitingFriendsWaitsForFacebook()
         {
             var shown = Play("click OpenInviteFriendsUI", "wait 1", "show", "wait 3", "show");
 
@@ -505,7 +505,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G10_MusicOffSilencesTheMusicAndStaysOffAtTheNextStart()
+        public void MusicOffSilencesTheMusicAndStaysOffAtTheNextStart()
         {
             var output = new StringWriter();
             var player = Begin(output, "click OpenGameSettingUI", "wait 1", "click MusicToggle/Button", "wait 1", "show");
@@ -521,7 +521,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G10_ChoosingEnglishRestartsAtTheLoginInEnglish()
+        public void ChoosingEnglishRestartsAtTheLoginInEnglish()
         {
             try
             {
@@ -540,7 +540,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G11_ClaimADepositReward()
+        public void ClaimADepositReward()
         {
             Play();
             Account.DepositMoney = 150;
@@ -556,7 +556,7 @@ namespace Tests.Screens
         }
 
         [Fact]
-        public void G13_TheNoticeOpensInTheWebViewAndCloses()
+        public void TheNoticeOpensInTheWebViewAndCloses()
         {
             var shown = Play("click OpenGameSettingUI", "wait 1", "click NoticesBtn", "wait 2", "show", "click HideWebView", "wait 1", "show");
 

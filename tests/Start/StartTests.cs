@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Start
 {
-    // The start as the Player runs it (G1, G2), against the game server stand-in.
+    // The start as the Player runs it, against the game server stand-in.
     [Collection("Engine")]
     public class StartTests
     {

@@ -118,7 +118,7 @@ namespace Tests.Tools
 
         static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
 
-        // G18: the server's "file version too old" starts the update; changed files come down under the game path,
+        // The file update: the server's "file version too old" starts the update; changed files come down under the game path,
         // UIManager shows the count and progress, and GameManager goes on.
         void Update(FileServer server, Action each = null)
         {
@@ -207,7 +207,7 @@ namespace Tests.Tools
             }
         }
 
-        // G18 from the start: a server's newer file version answers the login with the update dialog; its OK runs the update
+        // The file update from the start: a server's newer file version answers the login with the update dialog; its OK runs the update
         // and stores the version, and the next login goes through.
         [Fact]
         public void Login_WithAnOlderFileVersion_UpdatesThenLogsIn()
@@ -232,7 +232,7 @@ namespace Tests.Tools
             finally { game.Stop(); }
         }
 
-        // G17: place, replace and remove on the grid, set a moving obstacle, run the test role, save, load back.
+        // The level editor: place, replace and remove on the grid, set a moving obstacle, run the test role, save, load back.
         [Fact]
         public void LevelEditor_PlacesSavesAndLoadsALevel()
         {
@@ -272,7 +272,7 @@ namespace Tests.Tools
             Assert.Equal(new[] { 2f, 0f, 1.44f }, new[] { vmo.movingSpeed, vmo.startY, vmo.endY });
         }
 
-        // G20: the crash tester's buttons make objects and arrays; the debug manager shows a thrown exception until closed.
+        // The crash tester's buttons make objects and arrays; the debug manager shows a thrown exception until closed.
         [Fact]
         public void CrashTest_CreatesObjects()
         {
