@@ -19,7 +19,7 @@ public class RandomBox : Collectable
 			return;
 		base.TriggerEffect (playerControl);
 
-		if (playerControl && (Object)UnitySingleton<GameManager>.Instance.MainLevelControl != (Object)null)
+		if (playerControl && UnitySingleton<GameManager>.Instance.MainLevelControl != null)
 		{
 			UnitySingleton<GameManager>.Instance.MainLevelControl.GainRandomBox(playerControl.NetworkPlayerId);
 		}

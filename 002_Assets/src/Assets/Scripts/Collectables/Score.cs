@@ -8,7 +8,7 @@ public class Score : Collectable
 	{
 		base.TriggerEffect (playerControl);
 
-		if ((Object)UnitySingleton<GameManager>.Instance.MainLevelControl != (Object)null)
+		if (UnitySingleton<GameManager>.Instance.MainLevelControl != null)
 		{
 			UnitySingleton<GameManager>.Instance.MainLevelControl.GainObject (playerControl, LevelControl.CollectionTypes.Score, new float[] { ScoreValue });
 		}
