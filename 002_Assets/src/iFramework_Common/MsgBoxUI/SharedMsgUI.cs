@@ -327,34 +327,33 @@ public class SharedMsgUI : MonoBehaviour
 
     public void ShowNoEnoughGiftPoint()
     {
-        var title = DataTableManager.GetString((ushort)5290);
-        var msg = DataTableManager.GetString((ushort)5068);
-        var yes = DataTableManager.GetString((ushort)5067);
-        ShowMsg(title, msg, new EventDelegate.Callback(CloseGiftLotteryUI));
+        var msg = DataTableManager.GetString((ushort)5290);
+        var yes = DataTableManager.GetString((ushort)5068);
+        ShowMsg(msg, yes, new EventDelegate.Callback(CloseGiftLotteryUI));
     }
 
     public void ShowNotEnoughCoin()
     {
-        var title = DataTableManager.GetString((ushort)5218);
-        var msg = DataTableManager.GetString((ushort)5068);
-        var yes = DataTableManager.GetString((ushort)5067);
-        ShowMsg(title, msg, yes, new EventDelegate.Callback(GoToCoinShop), null);
+        var msg = DataTableManager.GetString((ushort)5218);
+        var yes = DataTableManager.GetString((ushort)5068);
+        var no = DataTableManager.GetString((ushort)5067);
+        ShowMsg(msg, yes, no, new EventDelegate.Callback(GoToCoinShop), null);
     }
 
     public void ShowNotEnoughJewel()
     {
-        var title = DataTableManager.GetString((ushort)7839);
-        var msg = DataTableManager.GetString((ushort)5068);
-        var yes = DataTableManager.GetString((ushort)5067);
-        ShowMsg(title, msg, yes, new EventDelegate.Callback(GoToJewelShop), null);
+        var msg = DataTableManager.GetString((ushort)7839);
+        var yes = DataTableManager.GetString((ushort)5068);
+        var no = DataTableManager.GetString((ushort)5067);
+        ShowMsg(msg, yes, no, new EventDelegate.Callback(GoToJewelShop), null);
     }
 
     public void ShowNotEnoughHeart()
     {
-        var title = DataTableManager.GetString((ushort)5219);
-        var msg = DataTableManager.GetString((ushort)5068);
-        var yes = DataTableManager.GetString((ushort)5067);
-        ShowMsg(title, msg, yes, new EventDelegate.Callback(GoToHeartShop), null);
+        var msg = DataTableManager.GetString((ushort)5219);
+        var yes = DataTableManager.GetString((ushort)5068);
+        var no = DataTableManager.GetString((ushort)5067);
+        ShowMsg(msg, yes, no, new EventDelegate.Callback(GoToHeartShop), null);
     }
 
     public void ShowTreasureInfo(string iconSprite, int rare, string itemName, string itemInfo, string yesString,
