@@ -602,6 +602,26 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void NotEnoughJewelsIsRefusedOnTheClientWithTheJewelShopOffered()
+        {
+            Play();
+            Account.Jewel = 0;
+
+            var output = new StringWriter();
+            var player = Begin(output);
+            Cynelor.Store.StoreEvents.OnBillingSupported();
+            foreach (var line in new[] { "click OpenCoinShopUI", "wait 1", "click BuyCoin", "wait 1", "show", "click YesNo/YesButton", "wait 1", "show" })
+                player.Execute(line);
+            player.Quit();
+
+            var shown = output.ToString();
+            var refusal = Last(shown.Substring(0, shown.LastIndexOf("scene: ", StringComparison.Ordinal)));
+            Assert.Contains("dialog YesNo", refusal);
+            Assert.Contains(DataTableManager.GetString((ushort)7839), refusal);
+            Assert.Contains("screen PaymentPlatformSelectUI", Last(shown));
+        }
+
+        [Fact]
         public void ACharacterAtTheMaxLevelOffersNoLevelUp()
         {
             Play();
