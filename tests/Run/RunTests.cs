@@ -171,6 +171,13 @@ namespace Tests.Run
             coin.ResetEffectPosition();
             coin.TriggerEffect(Runner);
             Assert.Equal(coins + 2 * one, Level.CollectedCoins);
+            var special = new GameObject("CoinSpecial").AddComponent<CoinSpecial>();
+            coins = Level.CollectedCoins;
+            special.TriggerEffect(Runner);
+            uint amount = Level.CollectedCoins - coins;
+            Assert.True(amount >= 100);
+            special.TriggerEffect(Runner);
+            Assert.Equal(coins + amount, Level.CollectedCoins);
 
             // A balloon turns into an orb; the orb charges one pet skill once.
             var orb = Object.FindObjectsOfType<Orb>().First();

@@ -21,6 +21,11 @@ public class Balloon_Special : Collectable
 
     public override void TriggerEffect(PlayerControl playerControl = null)
     {
+        if (playerControl && usedID.Contains(playerControl.NetworkPlayerId))
+        {
+            return;
+        }
+
         base.TriggerEffect(playerControl);
 
         if (UnitySingleton<GameManager>.Instance.MainLevelControl != null)

@@ -19,6 +19,11 @@ public class CoinSpecial : Collectable {
 
     public override void TriggerEffect(PlayerControl playerControl = null)
     {
+        if (playerControl && usedID.Contains(playerControl.NetworkPlayerId))
+        {
+            return;
+        }
+
         base.TriggerEffect(playerControl);
 
         if (UnitySingleton<GameManager>.Instance.MainLevelControl != null)
