@@ -518,7 +518,7 @@ public class Projectile : SkillCarrier
 							continue;
 						}
 						player = hit[i].transform.GetComponent<PlayerControl>();
-						if (player)
+						if (player && player != CarrySkill.Caster)
 						{
 							player.HitBySkillCarrier(this);
 						}
