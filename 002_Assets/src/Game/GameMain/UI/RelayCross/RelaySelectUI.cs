@@ -39,6 +39,8 @@ public class RelaySelectUI : MonoBehaviour
 
     private void OnDisable()
     {
+        GameManager.Instance.StopWatchingValue("relaycharacter", RelaySettingChange);
+        GameManager.Instance.StopWatchingValue("Characters", RelaySettingChange);
     }
 
     private void ReflashContent()
