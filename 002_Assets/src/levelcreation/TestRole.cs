@@ -12,6 +12,7 @@ public class TestRole : MonoBehaviour {
 
 	private List<Vector3> drawPoints = new List<Vector3>();
 	private float samepleSec = 0.04f;
+	private bool m_jump = false;
 
 	public List<Vector3> DrawPoints {
 		get {
@@ -34,6 +35,9 @@ public class TestRole : MonoBehaviour {
 			drawPoints.Add( transform.position );
 			m_timer = 0f;
 		}
+
+		if( Input.GetKeyDown( KeyCode.Space ) )
+			m_jump = true;
 	}
 
 	void FixedUpdate()
@@ -42,8 +46,9 @@ public class TestRole : MonoBehaviour {
 
 		GetComponent<Rigidbody2D>().velocity = new Vector2 (move * maxSpeed, GetComponent<Rigidbody2D>().velocity.y); 
 
-		if( Input.GetKeyDown( KeyCode.Space ) )
+		if( m_jump )
 		{
+			m_jump = false;
 			GetComponent<Rigidbody2D>().velocity = new Vector2( GetComponent<Rigidbody2D>().velocity.x, 0f );
 			GetComponent<Rigidbody2D>().AddForce( new Vector2( 0f, jumpForce ) );
 		}
