@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System;
 
 /// <summary>
-/// @brief 避免重複下載相同的檔案，透過RelatedPath的記錄來篩選
+/// @brief 避免重複下載相同的檔案，透過檔名的記錄來篩選
 /// </summary>
 public class DownloadingRecorder
 {
@@ -15,7 +15,7 @@ public class DownloadingRecorder
 
     public bool AddItem(DownloadingProcess item)
     {
-        string str = item.RelatedPath;
+        string str = item.Info.FileName;
         if (_items.Contains(str))
         {
             CommonFunction.DebugMsg("重複紀錄下載檔案 : " + str);
